@@ -1,0 +1,18 @@
+using System;
+using System.Xml.Serialization;
+
+namespace CYTATOR.Syverio.Checklist
+{
+	[XmlType("AMentalQuestionXML")]
+	public abstract class AbstractMentalQuestionSerializable : ChecklistComponentSerializable
+	{
+		[XmlElement(ElementName = "Question", DataType = "string")]
+		public string Question = string.Empty;
+		[XmlElement(ElementName = "Flags", DataType = "int")]
+		public int Flags = 0x5;
+
+		public AbstractMentalQuestionSerializable()
+		{
+		}
+	}
+}
