@@ -8,7 +8,7 @@ public static class ColorExtension
 {
 	private const float LIGHT_DARK_LIMIT = 0.65f;
 
-	public static Color ParseHexaColor(string html)
+	public static Color ParseHexaColor(this string html)
 	{
 		// An unparsable string leaves color as default, which is transparent black.
 		ColorUtility.TryParseHtmlString(html, out Color color);
@@ -18,7 +18,7 @@ public static class ColorExtension
 	/// <summary>
 	/// Packed as RRGGBBAA: 0xFF000080 gives red at alpha 128.
 	/// </summary>
-	public static Color ParseHexaColor(uint x)
+	public static Color ParseHexaColor(this uint x)
 	{
 		return new Color32(
 			(byte)(x >> 24),
@@ -27,7 +27,7 @@ public static class ColorExtension
 			(byte)x);
 	}
 
-	public static Color[] ColorsFromHexa(uint[] hexaColors)
+	public static Color[] ColorsFromHexa(this uint[] hexaColors)
 	{
 		Color[] colors = new Color[hexaColors.Length];
 

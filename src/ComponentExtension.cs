@@ -21,6 +21,11 @@ public static class ComponentExtension
 		return component.transform.GetComponentsInDirectActiveChildren<T>();
 	}
 
+	public static T As<T>(this Component component) where T : Component
+	{
+		return component as T;
+	}
+
 	public static void DestroyComponent(this Component component)
 	{
 		Object.Destroy(component);

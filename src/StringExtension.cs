@@ -51,4 +51,12 @@ public static class StringExtension
 	{
 		return new string(@string.Where(c => !chars.Contains(c)).ToArray());
 	}
+
+	/// <summary>
+	/// The translation of this key, with the arguments filled in.
+	/// </summary>
+	public static string Tr(this string key, params object[] args)
+	{
+		return CYTATOR.Syverio.I18n.Tr(key, args);
+	}
 }

@@ -52,5 +52,13 @@ namespace CYTATOR.Syverio.Animation
         public MotionContainerSerializable()
         {
         }
+
+        /// Hips move in world space, the other bones relative to their parent.
+        public MotionContainerSerializable(MotionContainer motionContainer)
+        {
+            bone = motionContainer.Bone.ToString();
+            space = motionContainer.Bone == HumanBodyBones.Hips ? "World" : "Local";
+            keyframes = Array.ConvertAll(motionContainer.Keyframes, displacement => new DisplacementSerializable(displacement));
+        }
     }
 }

@@ -176,7 +176,7 @@ namespace CYTATOR.Syverio.Common
         /// </summary>
         /// <param name="path">File to check</param>
         /// <returns>The result of the check</returns>
-        public static bool CheckFile(string path)
+        public static bool CheckFile(this string path)
         {
             return File.Exists(path);
         }

@@ -8,7 +8,7 @@ namespace CYTATOR.Syverio.Database
         public static bool TableExists(this SQLiteConnection sqlite, string tableName)
         {
             // The name is passed as a parameter, so it is not placed in the SQL text.
-            return sqlite.Query<object>("SELECT name FROM sqlite_master WHERE type = 'table' AND name = ?", tableName).Count != 0;
+            return sqlite.ExecuteScalar<int>("SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = ?", tableName) != 0;
         }
 
         public static void RenameTable(this SQLiteConnection sqlite, string oldName, string newName)

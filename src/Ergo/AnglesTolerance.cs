@@ -1,4 +1,3 @@
-using Galterex.TranslationTools;
 
 namespace CYTATOR.Syverio.Ergo
 {

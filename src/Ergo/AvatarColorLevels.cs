@@ -19,7 +19,7 @@ namespace CYTATOR.Syverio.Ergo
         {
             m_ColorGradient = MonoBehaviourSingleton<ColorTheme>.Instance.AvatarGradient;
             // One slot per ColoredBone value below MaxValue; bone casts must stay in that range.
-            m_ColoredBonesLevel = new int[(int)ColoredBone.MaxValue];
+            m_ColoredBonesLevel = new int[(int)ColoredBone.LastBone];
             // MaxColorLevels is read once here, so an override that builds a new array each time
             // is only copied at construction.
             m_MaxColorLevels = assessment.MaxColorLevels;

@@ -1,7 +1,5 @@
 using CYTATOR.Syverio.Labeling;
 using UnityEngine;
-using Galterex;
-using Galterex.TranslationTools;
 
 namespace CYTATOR.Syverio.Ergo
 {
@@ -725,7 +723,7 @@ namespace CYTATOR.Syverio.Ergo
         Vector3 Right(HumanBodyBones bone);
         Vector3 Forward(HumanBodyBones bone);
         Vector3 Position(HumanBodyBones bone);
-        Galterex.Displacement Displacement(HumanBodyBones bone);
+        Displacement Displacement(HumanBodyBones bone);
 
         #endregion
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using CYTATOR.Syverio.Ergo.Scripts.Assessments;
 using UnityEngine;
 
 namespace CYTATOR.Syverio.Ergo
@@ -28,7 +27,7 @@ namespace CYTATOR.Syverio.Ergo
         /// <summary>
         /// A new array is built on each read, with every bone's maximum set to 6.
         /// </summary>
-        public override int[] MaxColorLevels => new int[(int)ColoredBone.MaxValue].Populate(6);
+        public override int[] MaxColorLevels => new int[(int)ColoredBone.LastBone].Populate(6);
 
         public override int[] Criticalities { get; } = {0, 25, 50};
 
@@ -60,24 +59,24 @@ namespace CYTATOR.Syverio.Ergo
             m_Score.Result[(int)EawsWholeScore.WholeBody] = m_EawsCompute.WholeBodyScore;
             m_Score.Result[(int)EawsWholeScore.Posture] = m_EawsCompute.PostureScore;
             m_Score.Result[(int)EawsWholeScore.Loads] = m_EawsCompute.LoadsScore;
-            m_Score.Result[(int)EawsWholeScore.Forces] = m_EawsCompute.ForcesScore;
+            m_Score.Result[(int)EawsWholeScore.Force] = m_EawsCompute.ForcesScore;
             m_Score.Result[(int)EawsWholeScore.Extra] = m_EawsCompute.ExtraScore;
-            m_Score.Result[(int)EawsWholeScore.BasicPostureSumEffect] = m_EawsCompute.BasicPostureSumScore;
-            m_Score.Result[(int)EawsWholeScore.AsymmetricalSumEffect] = m_EawsCompute.AsymmetricSumScore;
-            m_Score.Result[(int)EawsWholeScore.TrunkRotationSumEffect] = m_EawsCompute.TrunkRotationSumEffect;
-            m_Score.Result[(int)EawsWholeScore.TrunkLateralBendingSumEffect] = m_EawsCompute.TrunkLateralBendingSumEffect;
-            m_Score.Result[(int)EawsWholeScore.FarReachSumEffect] = m_EawsCompute.FarReachSumEffect;
+            m_Score.Result[(int)EawsWholeScore.PostureEffectSum] = m_EawsCompute.BasicPostureSumScore;
+            m_Score.Result[(int)EawsWholeScore.AsymmetryEffectSum] = m_EawsCompute.AsymmetricSumScore;
+            m_Score.Result[(int)EawsWholeScore.TrunkRotationSum] = m_EawsCompute.TrunkRotationSumEffect;
+            m_Score.Result[(int)EawsWholeScore.TrunkLateralSum] = m_EawsCompute.TrunkLateralBendingSumEffect;
+            m_Score.Result[(int)EawsWholeScore.FarReachSum] = m_EawsCompute.FarReachSumEffect;
 
-            m_Score.MiddleSideTab[(int)EawsPostureScore.BasicPostureBodyPart] = (int)EawsParameters.EawsPosture;
+            m_Score.MiddleSideTab[(int)EawsPostureScore.BasicPostureState] = (int)EawsParameters.EawsPosture;
             // Convert.ToInt32 is used to store the basic posture effect in the integer score slot.
-            m_Score.MiddleSideTab[(int)EawsPostureScore.BasicPostureEffect] = Convert.ToInt32(m_EawsCompute.BasicPostureEffect);
-            m_Score.MiddleSideTab[(int)EawsPostureScore.AsymmetricEffect] = m_EawsCompute.AsymmetricEffect.AsymmetricScore;
-            m_Score.MiddleSideTab[(int)EawsPostureScore.TrunkAxialRotationEffect] = m_EawsCompute.AsymmetricEffect.TrunkRotationEffect;
-            m_Score.MiddleSideTab[(int)EawsPostureScore.TrunkLateralBendingEffect] = m_EawsCompute.AsymmetricEffect.TrunkLateralBendingEffect;
+            m_Score.MiddleSideTab[(int)EawsPostureScore.BasicPositionEffect] = Convert.ToInt32(m_EawsCompute.BasicPostureEffect);
+            m_Score.MiddleSideTab[(int)EawsPostureScore.AsymmetryEffect] = m_EawsCompute.AsymmetricEffect.AsymmetricScore;
+            m_Score.MiddleSideTab[(int)EawsPostureScore.TrunkRotationEffect] = m_EawsCompute.AsymmetricEffect.TrunkRotationEffect;
+            m_Score.MiddleSideTab[(int)EawsPostureScore.TrunkLateralEffect] = m_EawsCompute.AsymmetricEffect.TrunkLateralBendingEffect;
             m_Score.MiddleSideTab[(int)EawsPostureScore.FarReachEffect] = m_EawsCompute.AsymmetricEffect.FarReachEffect;
-            m_Score.MiddleSideTab[(int)EawsPostureScore.TrunkAxialRotationEffectIntensity] = m_EawsCompute.AsymmetricEffect.TrunkRotationIntensity;
-            m_Score.MiddleSideTab[(int)EawsPostureScore.TrunkLateralBendingEffectIntensity] = m_EawsCompute.AsymmetricEffect.TrunkLateralBendingIntensity;
-            m_Score.MiddleSideTab[(int)EawsPostureScore.FarReachEffectIntensity] = m_EawsCompute.AsymmetricEffect.FarReachIntensity;
+            m_Score.MiddleSideTab[(int)EawsPostureScore.TrunkRotationIntensity] = m_EawsCompute.AsymmetricEffect.TrunkRotationIntensity;
+            m_Score.MiddleSideTab[(int)EawsPostureScore.TrunkLateralIntensity] = m_EawsCompute.AsymmetricEffect.TrunkLateralBendingIntensity;
+            m_Score.MiddleSideTab[(int)EawsPostureScore.FarReachIntensity] = m_EawsCompute.AsymmetricEffect.FarReachIntensity;
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYTATOR.Syverio.UI;
-using I18N;
 using UnityEngine;
 
 namespace CYTATOR.Syverio.Ergo

@@ -1,5 +1,4 @@
 using CYTATOR.Syverio.Labeling;
-using Galterex.TranslationTools;
 
 namespace CYTATOR.Syverio.Ergo
 {

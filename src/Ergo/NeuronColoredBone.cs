@@ -2,7 +2,7 @@ namespace CYTATOR.Syverio.Ergo
 {
     /// <summary>
     /// Neuron skeleton segments. The explicit numbers in the comments are the implicit enum values,
-    /// 0 to 33 (34 entries), so the order must match any array indexed by them.
+    /// 0 to 34 (35 entries), so the order must match any array indexed by them.
     /// </summary>
     public enum NeuronColoredBone
     {
@@ -39,6 +39,7 @@ namespace CYTATOR.Syverio.Ergo
         RightThigh, // 30
         RightLeg, // 31
         RightAnkle, // 32
-        RightToes // 33
+        RightToes, // 33
+        Head1 // 34
     }
 }

@@ -1,4 +1,3 @@
-using CYTATOR.Syverio.Data;
 using CYTATOR.Syverio.Labeling;
 
 using System.Linq;

@@ -1,6 +1,5 @@
 using CYTATOR.Syverio.Labeling;
 using UnityEngine;
-using Galterex.TranslationTools;
 
 namespace CYTATOR.Syverio.Ergo
 {

@@ -194,22 +194,22 @@ namespace CYTATOR.Syverio.Ergo
         {
             // UpperNearIndex picks the band of ShoulderLevels (shared with RULA) for the flexion,
             // and that band selects the base note.
-            m_Score.LeftSideTab[(int)RapidSide.UpperLevel] = MathMiscf.UpperNearIndex(ShoulderLevels, flexion);
-            int score = UpperArmNotes[m_Score.LeftSideTab[(int)RapidSide.UpperLevel]];
+            m_Score.LeftSideTab[(int)RapidSide.UpperArm] = MathMiscf.UpperNearIndex(ShoulderLevels, flexion);
+            int score = UpperArmNotes[m_Score.LeftSideTab[(int)RapidSide.UpperArm]];
             // Shoulder elevation above 15 degrees adds one point. The flag is stored for display.
-            score += m_Score.LeftSideTab[(int)RapidSide.Nine] = shoulderElevation > ShoulderDepression ? 1 : 0;
+            score += m_Score.LeftSideTab[(int)RapidSide.Shoulder] = shoulderElevation > ShoulderDepression ? 1 : 0;
             // Abduction or adduction beyond 110 degrees adds one point.
-            score += m_Score.LeftSideTab[(int)RapidSide.Ten] = lateralFlexion > ShoulderAbdAdd ? 1 : 0;
+            score += m_Score.LeftSideTab[(int)RapidSide.Abduction] = lateralFlexion > ShoulderAbdAdd ? 1 : 0;
 
             // Support removes one point only when the score is above 1, so a supported arm never
             // drops below 1 at this step.
             score -= (m_RebaParam.LeftArmSupporting && score > 1) ? 1 : 0;
-            m_Score.LeftSideTab[(int)RapidSide.SupportLevel] = m_RebaParam.LeftArmSupporting ? 1 : 0;// advised in reba.JPG
+            m_Score.LeftSideTab[(int)RapidSide.SupportedArm] = m_RebaParam.LeftArmSupporting ? 1 : 0;// advised in reba.JPG
             // MinScore >> 1 is 0, so the clamp only caps the arm at 6 and does not raise the lower
             // bound.
             score = Mathf.Clamp(score, MinScore >> 1, 6);
 
-            m_Compute.LeftUpperArm = m_Score.Result[(int)RapidScore.LeftUpper] = score;
+            m_Compute.LeftUpperArm = m_Score.Result[(int)RapidScore.LeftUpperArm] = score;
         }
 
 
@@ -226,18 +226,18 @@ namespace CYTATOR.Syverio.Ergo
         /// <param name="shoulderElevation">Angle made by spine normal and shoulder</param>  
         private void SetRightUpperArmLevel(float flexion, float lateralFlexion, float shoulderElevation)
         {
-            m_Score.RightSideTab[(int)RapidSide.UpperLevel] = MathMiscf.UpperNearIndex(ShoulderLevels, flexion);
-            int score = UpperArmNotes[m_Score.RightSideTab[(int)RapidSide.UpperLevel]];
-            score += m_Score.RightSideTab[(int)RapidSide.Nine] = shoulderElevation > ShoulderDepression ? 1 : 0;
-            score += m_Score.RightSideTab[(int)RapidSide.Ten] = lateralFlexion > ShoulderAbdAdd ? 1 : 0;
+            m_Score.RightSideTab[(int)RapidSide.UpperArm] = MathMiscf.UpperNearIndex(ShoulderLevels, flexion);
+            int score = UpperArmNotes[m_Score.RightSideTab[(int)RapidSide.UpperArm]];
+            score += m_Score.RightSideTab[(int)RapidSide.Shoulder] = shoulderElevation > ShoulderDepression ? 1 : 0;
+            score += m_Score.RightSideTab[(int)RapidSide.Abduction] = lateralFlexion > ShoulderAbdAdd ? 1 : 0;
             // Support removes one point only when the score is above 1, matching the left arm.
             score -= (m_RebaParam.RightArmSupporting && score > 1) ? 1 : 0;
-            m_Score.RightSideTab[(int)RapidSide.SupportLevel] = m_RebaParam.RightArmSupporting ? 1 : 0;// advised in reba.JPG
+            m_Score.RightSideTab[(int)RapidSide.SupportedArm] = m_RebaParam.RightArmSupporting ? 1 : 0;// advised in reba.JPG
             // The lower clamp bound MinScore >> 1 evaluates to 0. Only the cap of 6 has any effect
             // here.
             score = Mathf.Clamp(score, MinScore >> 1, 6);
 
-            m_Compute.RightUpperArm = m_Score.Result[(int)RapidScore.RightUpper] = score;
+            m_Compute.RightUpperArm = m_Score.Result[(int)RapidScore.RightUpperArm] = score;
         }
 
 
@@ -249,10 +249,10 @@ namespace CYTATOR.Syverio.Ergo
         {
             // The elbow bands are shared with RULA. The middle band scores 1 and either side of it
             // scores 2.
-            m_Score.LeftSideTab[(int)RapidSide.LowerLevel] = MathMiscf.UpperNearIndex(ElbowLevels, flexion);
-            int score = LowerArmNotes[m_Score.LeftSideTab[(int)RapidSide.LowerLevel]];
+            m_Score.LeftSideTab[(int)RapidSide.LowerArm] = MathMiscf.UpperNearIndex(ElbowLevels, flexion);
+            int score = LowerArmNotes[m_Score.LeftSideTab[(int)RapidSide.LowerArm]];
 
-            m_Compute.LeftLowerArm = m_Score.Result[(int)RapidScore.LeftLower] = score;
+            m_Compute.LeftLowerArm = m_Score.Result[(int)RapidScore.LeftLowerArm] = score;
         }
 
 
@@ -262,10 +262,10 @@ namespace CYTATOR.Syverio.Ergo
         /// <param name="flexion">Angle between arm and forearm planes</param>
         private void SetRightLowerArmLevel(float flexion)
         {
-            m_Score.RightSideTab[(int)RapidSide.LowerLevel] = MathMiscf.UpperNearIndex(ElbowLevels, flexion);
-            int score = LowerArmNotes[m_Score.RightSideTab[(int)RapidSide.LowerLevel]];
+            m_Score.RightSideTab[(int)RapidSide.LowerArm] = MathMiscf.UpperNearIndex(ElbowLevels, flexion);
+            int score = LowerArmNotes[m_Score.RightSideTab[(int)RapidSide.LowerArm]];
 
-            m_Compute.RightLowerArm = m_Score.Result[(int)RapidScore.RightLower] = score;
+            m_Compute.RightLowerArm = m_Score.Result[(int)RapidScore.RightLowerArm] = score;
         }
 
 
@@ -281,13 +281,13 @@ namespace CYTATOR.Syverio.Ergo
             // by magnitude against the 15 degree level.
             if (Math.Abs(flexion) < 6.3f)
                 flexion = 0f;
-            m_Score.LeftSideTab[(int)RapidSide.WristLevel] = MathMiscf.UpperNearIndex(WristLevels, Math.Abs(flexion));
-            m_Compute.LeftWrist = WristNotes[m_Score.LeftSideTab[(int)RapidSide.WristLevel]];
+            m_Score.LeftSideTab[(int)RapidSide.Wrist] = MathMiscf.UpperNearIndex(WristLevels, Math.Abs(flexion));
+            m_Compute.LeftWrist = WristNotes[m_Score.LeftSideTab[(int)RapidSide.Wrist]];
 
             // Forearm twist and wrist deviation each add one point once they pass the forearm
             // tolerance.
-            m_Compute.LeftWrist += m_Score.LeftSideTab[(int)RapidSide.Twist] = IsAboveForearmTolerance(forearmPronosupination) ? 1 : 0;
-            m_Compute.LeftWrist += m_Score.LeftSideTab[(int)RapidSide.Lateral] = IsAboveForearmTolerance(deviation) ? 1 : 0;
+            m_Compute.LeftWrist += m_Score.LeftSideTab[(int)RapidSide.ForearmPronoSupination] = IsAboveForearmTolerance(forearmPronosupination) ? 1 : 0;
+            m_Compute.LeftWrist += m_Score.LeftSideTab[(int)RapidSide.WristDeviation] = IsAboveForearmTolerance(deviation) ? 1 : 0;
             // Wrist is capped at 3. Band note (1 or 2) plus twist and deviation could otherwise
             // reach 4.
             m_Compute.LeftWrist = Mathf.Clamp(m_Compute.LeftWrist, MinScore >> 1, 3);
@@ -308,11 +308,11 @@ namespace CYTATOR.Syverio.Ergo
             // before the band lookup.
             if (Math.Abs(flexion) < 6.3f)
                 flexion = 0f;
-            m_Score.RightSideTab[(int)RapidSide.WristLevel] = MathMiscf.UpperNearIndex(WristLevels, Math.Abs(flexion));
-            m_Compute.RightWrist = WristNotes[m_Score.RightSideTab[(int)RapidSide.WristLevel]];
+            m_Score.RightSideTab[(int)RapidSide.Wrist] = MathMiscf.UpperNearIndex(WristLevels, Math.Abs(flexion));
+            m_Compute.RightWrist = WristNotes[m_Score.RightSideTab[(int)RapidSide.Wrist]];
 
-            m_Compute.RightWrist += m_Score.RightSideTab[(int)RapidSide.Twist] = IsAboveForearmTolerance(forearmPronosupination) ? 1 : 0;
-            m_Compute.RightWrist += m_Score.RightSideTab[(int)RapidSide.Lateral] = IsAboveForearmTolerance(deviation) ? 1 : 0;
+            m_Compute.RightWrist += m_Score.RightSideTab[(int)RapidSide.ForearmPronoSupination] = IsAboveForearmTolerance(forearmPronosupination) ? 1 : 0;
+            m_Compute.RightWrist += m_Score.RightSideTab[(int)RapidSide.WristDeviation] = IsAboveForearmTolerance(deviation) ? 1 : 0;
             // Caps the right wrist at 3, the same as the left.
             m_Compute.RightWrist = Mathf.Clamp(m_Compute.RightWrist, MinScore >> 1, 3);
 
@@ -335,13 +335,13 @@ namespace CYTATOR.Syverio.Ergo
             // scores as the neutral neck band instead of the extension band.
             if (flexion.IsBetween(-12.6f, NeckLevels[1]))
                 flexion = 0f;
-            m_Score.MiddleSideTab[(int)RapidMiddle.UpperLevel] = MathMiscf.UpperNearIndex(NeckLevels, flexion);
-            int score = NeckNotes[m_Score.MiddleSideTab[(int)RapidMiddle.UpperLevel]];
-            score += m_Score.MiddleSideTab[(int)RapidMiddle.Lateral] = Math.Abs(lateral) > 10 ? 1 : 0;
-            score += m_Score.MiddleSideTab[(int)RapidMiddle.Twist] = Math.Abs(twist) > 10 ? 1 : 0;
+            m_Score.MiddleSideTab[(int)RapidMiddle.Neck] = MathMiscf.UpperNearIndex(NeckLevels, flexion);
+            int score = NeckNotes[m_Score.MiddleSideTab[(int)RapidMiddle.Neck]];
+            score += m_Score.MiddleSideTab[(int)RapidMiddle.NeckBending] = Math.Abs(lateral) > 10 ? 1 : 0;
+            score += m_Score.MiddleSideTab[(int)RapidMiddle.NeckAxialRotation] = Math.Abs(twist) > 10 ? 1 : 0;
             // The unclamped neck score is stored for display. Only the clamped value, capped at 3,
             // feeds the REBA computation.
-            m_Score.Result[(int)RapidScore.Neck] = score;
+            m_Score.Result[(int)RapidScore.Head] = score;
 
             // The neck is capped at 3: band note 2 plus lateral bend and twist could otherwise
             // reach 4.
@@ -368,13 +368,13 @@ namespace CYTATOR.Syverio.Ergo
             // an index into TrunkNotes again, so the stored level is a note rather than a band
             // index. For example, flexion 30 falls in band 3, which gives note 3 and then
             // TrunkNotes[3] = 3; flexion 0 gives band 1, note 1, then TrunkNotes[1] = 1.
-            m_Score.MiddleSideTab[(int)RapidMiddle.Levels] = TrunkNotes[MathMiscf.UpperNearIndex(TrunkLevels, flexion)];
-            int score = TrunkNotes[m_Score.MiddleSideTab[(int)RapidMiddle.Levels]];
+            m_Score.MiddleSideTab[(int)RapidMiddle.Trunk] = TrunkNotes[MathMiscf.UpperNearIndex(TrunkLevels, flexion)];
+            int score = TrunkNotes[m_Score.MiddleSideTab[(int)RapidMiddle.Trunk]];
 
             // Seated is recorded for display only and adds nothing to the trunk score.
-            m_Score.MiddleSideTab[(int)RapidMiddle.SittingOrBending] = m_RebaParam.Seated  ? 1 : 0;
-            score += m_Score.MiddleSideTab[(int)RapidMiddle.Lateral] = Math.Abs(lateral) > 10 ? 1 : 0;
-            score += m_Score.MiddleSideTab[(int)RapidMiddle.Twist] = Math.Abs(twist) > 10 ? 1 : 0;
+            m_Score.MiddleSideTab[(int)RapidMiddle.Seat] = m_RebaParam.Seated  ? 1 : 0;
+            score += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkBending] = Math.Abs(lateral) > 10 ? 1 : 0;
+            score += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkAxialRotation] = Math.Abs(twist) > 10 ? 1 : 0;
 
             // The unclamped trunk score goes to the results used for colouring. The computation
             // receives it capped at 5.
@@ -403,18 +403,18 @@ namespace CYTATOR.Syverio.Ergo
             int max = 0;
 
             // Both display flags are reset first so a seated posture leaves them at 0.
-            m_Score.MiddleSideTab[(int)RapidMiddle.LegBase] = m_Score.MiddleSideTab[(int)RapidMiddle.Score] = 0;
+            m_Score.MiddleSideTab[(int)RapidMiddle.Legs] = m_Score.MiddleSideTab[(int)RapidMiddle.LegsBend] = 0;
             if (!m_RebaParam.Seated)
             {
                 // Unequal left and right flexion notes count as an uneven base. For example, left
                 // 40 degrees gives note 1 and right 10 degrees gives note 0, so the base is 2 and
                 // max is 1, giving a legs score of 3.
                 score = left == right ? 1 : 2;
-                m_Score.MiddleSideTab[(int)RapidMiddle.LegBase] = score - 1;
+                m_Score.MiddleSideTab[(int)RapidMiddle.Legs] = score - 1;
                 max = Mathf.Max(left, right);
                 // This stores the index of the max note inside LegNotes. It is a band position
                 // used for display and is not added to the score.
-                m_Score.MiddleSideTab[(int)RapidMiddle.Score] = MathMisc.UpperNearIndex(LegNotes, max);
+                m_Score.MiddleSideTab[(int)RapidMiddle.LegsBend] = MathMisc.UpperNearIndex(LegNotes, max);
             }
             m_Score.Result[(int)RapidScore.Legs] = score + max;
 
@@ -427,7 +427,7 @@ namespace CYTATOR.Syverio.Ergo
         /// </summary>
         private void UpdateLeftCoupling()
         {
-            m_Compute.LeftCouplingScore = m_Score.LeftSideTab[(int)RapidSide.CouplingAdding] = m_RebaParam.leftCouplingScore;
+            m_Compute.LeftCouplingScore = m_Score.LeftSideTab[(int)RapidSide.Force] = m_RebaParam.leftCouplingScore;
         }
 
 
@@ -436,7 +436,7 @@ namespace CYTATOR.Syverio.Ergo
         /// </summary>
         private void UpdateRightCoupling()
         {
-            m_Compute.RightCouplingScore = m_Score.RightSideTab[(int)RapidSide.CouplingAdding] = m_RebaParam.rightCouplingScore;
+            m_Compute.RightCouplingScore = m_Score.RightSideTab[(int)RapidSide.Force] = m_RebaParam.rightCouplingScore;
         }
 
 
@@ -445,7 +445,7 @@ namespace CYTATOR.Syverio.Ergo
         /// </summary>
         private void UpdateForceLoad()
         {
-            m_Compute.ForceLoad = m_Score.MiddleSideTab[(int)RapidMiddle.ForceLoad] = m_RebaParam.forceLoadScore;
+            m_Compute.ForceLoad = m_Score.MiddleSideTab[(int)RapidMiddle.Force] = m_RebaParam.forceLoadScore;
         }
 
 

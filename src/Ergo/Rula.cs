@@ -63,7 +63,7 @@ namespace CYTATOR.Syverio.Ergo
         public override int[] MaxColorLevels => new[] { 5, 5, 5, 5, 5, 5, 2, 4, 5, 5, 2, 4, 1, 1, 1, 1, 1, 1, 1, 1 };
 
         public override void Compute(RawPostureParameters rawPostureParameters,
-                                     Labeling.LabelParameters labelParameters,
+                                     LabelParameters labelParameters,
                                      IAssessmentAvatar assessmentAvatar)
         {
             // Raw angles and label flags are both loaded before any Set call, because the level
@@ -120,7 +120,7 @@ namespace CYTATOR.Syverio.Ergo
             ColorLevels.SetColorLevel(ColoredBone.RightHandColor, m_Compute.RightWrist + m_Compute.RightForearmPronosupination - 1);
 
             // Legs stance is already stored zero-based, so no -1 is applied here.
-            int legsScore = m_Score.MiddleSideTab[(int)RapidMiddle.LegsStance];
+            int legsScore = m_Score.MiddleSideTab[(int)RapidMiddle.Legs];
 
             ColorLevels.SetColorLevel(ColoredBone.RightThighColor, legsScore);
             ColorLevels.SetColorLevel(ColoredBone.RightLegColor, legsScore);
@@ -135,65 +135,65 @@ namespace CYTATOR.Syverio.Ergo
 
         private void SetLeftUpperArmLevel(float flexion, float lateralFlexion, float shoulderElevation)
         {
-            m_Score.LeftSideTab[(int)RapidSide.ArmFlexion] = MathMiscf.UpperNearIndex(ShoulderLevels, flexion);
+            m_Score.LeftSideTab[(int)RapidSide.UpperArm] = MathMiscf.UpperNearIndex(ShoulderLevels, flexion);
 
             // The flexion band selects the base note, and each flag below adds 1. The assignment
             // inside the addition both records the flag and adds it to the score.
-            int mag = UpperArmNotes[m_Score.LeftSideTab[(int)RapidSide.ArmFlexion]];
+            int mag = UpperArmNotes[m_Score.LeftSideTab[(int)RapidSide.UpperArm]];
 
-            mag += m_Score.LeftSideTab[(int)RapidSide.DepressedShoulder] = shoulderElevation > ShoulderDepression ? 1 : 0;
+            mag += m_Score.LeftSideTab[(int)RapidSide.Shoulder] = shoulderElevation > ShoulderDepression ? 1 : 0;
 
-            mag += m_Score.LeftSideTab[(int)RapidSide.AbdAddArm] = lateralFlexion > ShoulderAbdAdd ? 1 : 0;
+            mag += m_Score.LeftSideTab[(int)RapidSide.Abduction] = lateralFlexion > ShoulderAbdAdd ? 1 : 0;
 
             // A supported arm removes 1 point, but never takes the score below 1. For example, a
             // base of 2 with support becomes 1, while a base of 1 stays 1.
             mag = mag - (m_RulaParam.LeftArmSupporting && (mag > 1) ? 1 : 0);
 
             // RaisedArm records the support flag, not an elevation angle.
-            m_Score.LeftSideTab[(int)RapidSide.RaisedArm] = m_RulaParam.LeftArmSupporting ? 1 : 0;
+            m_Score.LeftSideTab[(int)RapidSide.SupportedArm] = m_RulaParam.LeftArmSupporting ? 1 : 0;
 
-            m_Compute.LeftUpperArm = m_Score.Result[(int)RapidScore.LeftArmAndShoulder] = mag;
+            m_Compute.LeftUpperArm = m_Score.Result[(int)RapidScore.LeftUpperArm] = mag;
         }
 
         private void SetRightUpperArmLevel(float flexion, float lateralFlexion, float shoulderElevation)
         {
-            m_Score.RightSideTab[(int)RapidSide.ArmFlexion] = MathMiscf.UpperNearIndex(ShoulderLevels, flexion);
+            m_Score.RightSideTab[(int)RapidSide.UpperArm] = MathMiscf.UpperNearIndex(ShoulderLevels, flexion);
 
-            int mag = UpperArmNotes[m_Score.RightSideTab[(int)RapidSide.ArmFlexion]];
+            int mag = UpperArmNotes[m_Score.RightSideTab[(int)RapidSide.UpperArm]];
 
-            mag += m_Score.RightSideTab[(int)RapidSide.DepressedShoulder] = shoulderElevation > ShoulderDepression ? 1 : 0;
+            mag += m_Score.RightSideTab[(int)RapidSide.Shoulder] = shoulderElevation > ShoulderDepression ? 1 : 0;
 
-            mag += m_Score.RightSideTab[(int)RapidSide.AbdAddArm] = lateralFlexion > ShoulderAbdAdd ? 1 : 0;
+            mag += m_Score.RightSideTab[(int)RapidSide.Abduction] = lateralFlexion > ShoulderAbdAdd ? 1 : 0;
 
             mag = mag - (m_RulaParam.RightArmSupporting && (mag > 1) ? 1 : 0);
 
-            m_Score.RightSideTab[(int)RapidSide.RaisedArm] = m_RulaParam.RightArmSupporting ? 1 : 0;
+            m_Score.RightSideTab[(int)RapidSide.SupportedArm] = m_RulaParam.RightArmSupporting ? 1 : 0;
 
-            m_Compute.RightUpperArm = m_Score.Result[(int)RapidScore.RightArmAndShoulder] = mag;
+            m_Compute.RightUpperArm = m_Score.Result[(int)RapidScore.RightUpperArm] = mag;
         }
 
         private void SetLeftLowerArmLevel(float flexion, bool crossMiddle)
         {
-            m_Score.LeftSideTab[(int)RapidSide.ForearmFlexion] = MathMiscf.UpperNearIndex(ElbowLevels, flexion);
+            m_Score.LeftSideTab[(int)RapidSide.LowerArm] = MathMiscf.UpperNearIndex(ElbowLevels, flexion);
             // Band 1 covers 60 to 100 degrees of flexion and scores 1; flexion below 60 or above
             // 100 scores 2.
-            int mag = LowerArmNotes[m_Score.LeftSideTab[(int)RapidSide.ForearmFlexion]];
+            int mag = LowerArmNotes[m_Score.LeftSideTab[(int)RapidSide.LowerArm]];
 
-            m_Score.LeftSideTab[(int)RapidSide.CrossingMiddleLine] = crossMiddle ? 1 : 0;
+            m_Score.LeftSideTab[(int)RapidSide.MiddleLine] = crossMiddle ? 1 : 0;
             // Crossing the body midline adds 1.
             mag += crossMiddle ? 1 : 0;
-            m_Compute.LeftLowerArm = m_Score.Result[(int)RapidScore.LeftForearm] = mag;
+            m_Compute.LeftLowerArm = m_Score.Result[(int)RapidScore.LeftLowerArm] = mag;
         }
 
         private void SetRightLowerArmLevel(float flexion, bool crossMiddle)
         {
-            m_Score.RightSideTab[(int)RapidSide.ForearmFlexion] = MathMiscf.UpperNearIndex(ElbowLevels, flexion);
-            int mag = LowerArmNotes[m_Score.RightSideTab[(int)RapidSide.ForearmFlexion]];
+            m_Score.RightSideTab[(int)RapidSide.LowerArm] = MathMiscf.UpperNearIndex(ElbowLevels, flexion);
+            int mag = LowerArmNotes[m_Score.RightSideTab[(int)RapidSide.LowerArm]];
 
-            m_Score.RightSideTab[(int)RapidSide.CrossingMiddleLine] = crossMiddle ? 1 : 0;
+            m_Score.RightSideTab[(int)RapidSide.MiddleLine] = crossMiddle ? 1 : 0;
 
             mag += crossMiddle ? 1 : 0;
-            m_Compute.RightLowerArm = m_Score.Result[(int)RapidScore.RightForearm] = mag;
+            m_Compute.RightLowerArm = m_Score.Result[(int)RapidScore.RightLowerArm] = mag;
         }
 
         private void SetLeftWristLevel(float flexion, float deviation, float forearmPronosupination)
@@ -204,9 +204,9 @@ namespace CYTATOR.Syverio.Ergo
 
             // Flexion and extension are scored by absolute angle, so both directions land in the
             // same bands.
-            m_Score.LeftSideTab[(int)RapidSide.WristFlexion] = MathMiscf.UpperNearIndex(WristLevels, Math.Abs(flexion));
+            m_Score.LeftSideTab[(int)RapidSide.Wrist] = MathMiscf.UpperNearIndex(WristLevels, Math.Abs(flexion));
 
-            int mag = WristNotes[m_Score.LeftSideTab[(int)RapidSide.WristFlexion]];
+            int mag = WristNotes[m_Score.LeftSideTab[(int)RapidSide.Wrist]];
 
             mag += m_Score.LeftSideTab[(int)RapidSide.WristDeviation] = IsAboveForearmTolerance(deviation) ? 1 : 0;
 
@@ -214,7 +214,7 @@ namespace CYTATOR.Syverio.Ergo
             // The wrist score is kept without pronosupination, which is stored separately in
             // m_Compute; the Result entry includes both.
             m_Compute.LeftWrist = mag;
-            m_Compute.LeftForearmPronosupination = m_Score.LeftSideTab[(int)RapidSide.ForearmPronosupination] = IsAboveForearmTolerance(forearmPronosupination) ? 1 : 0;
+            m_Compute.LeftForearmPronosupination = m_Score.LeftSideTab[(int)RapidSide.ForearmPronoSupination] = IsAboveForearmTolerance(forearmPronosupination) ? 1 : 0;
 
             m_Score.Result[(int)RapidScore.LeftWrist] = mag + m_Compute.LeftForearmPronosupination;
         }
@@ -226,15 +226,15 @@ namespace CYTATOR.Syverio.Ergo
             if (Math.Abs(flexion) < 6.3f)
                 flexion = 0;
 
-            m_Score.RightSideTab[(int)RapidSide.WristFlexion] = MathMiscf.UpperNearIndex(WristLevels, Math.Abs(flexion));
+            m_Score.RightSideTab[(int)RapidSide.Wrist] = MathMiscf.UpperNearIndex(WristLevels, Math.Abs(flexion));
 
-            int mag = WristNotes[m_Score.RightSideTab[(int)RapidSide.WristFlexion]];
+            int mag = WristNotes[m_Score.RightSideTab[(int)RapidSide.Wrist]];
 
             mag += m_Score.RightSideTab[(int)RapidSide.WristDeviation] = IsAboveForearmTolerance(deviation) ? 1 : 0;
 
 
             m_Compute.RightWrist = mag;
-            m_Compute.RightForearmPronosupination = m_Score.RightSideTab[(int)RapidSide.ForearmPronosupination] = IsAboveForearmTolerance(forearmPronosupination) ? 1 : 0;
+            m_Compute.RightForearmPronosupination = m_Score.RightSideTab[(int)RapidSide.ForearmPronoSupination] = IsAboveForearmTolerance(forearmPronosupination) ? 1 : 0;
 
             m_Score.Result[(int)RapidScore.RightWrist] = mag + m_Compute.RightForearmPronosupination;
         }
@@ -246,16 +246,16 @@ namespace CYTATOR.Syverio.Ergo
             if (flexion.IsBetween(-12.6f, NeckLevels[1]))
                 flexion = 0;
 
-            m_Score.MiddleSideTab[(int)RapidMiddle.NeckFlexion] = MathMiscf.UpperNearIndex(NeckLevels, flexion);
+            m_Score.MiddleSideTab[(int)RapidMiddle.Neck] = MathMiscf.UpperNearIndex(NeckLevels, flexion);
 
-            int mag = NeckNotes[m_Score.MiddleSideTab[(int)RapidMiddle.NeckFlexion]];
+            int mag = NeckNotes[m_Score.MiddleSideTab[(int)RapidMiddle.Neck]];
 
-            mag += m_Score.MiddleSideTab[(int)RapidMiddle.NeckLateralBending] =
+            mag += m_Score.MiddleSideTab[(int)RapidMiddle.NeckBending] =
                 (Math.Abs(lateralBending) > 10) ? 1 : 0;
             mag += m_Score.MiddleSideTab[(int)RapidMiddle.NeckAxialRotation] =
                 (Math.Abs(axialRotation) > 10) ? 1 : 0;
 
-            m_Compute.NeckScore = m_Score.Result[(int)RapidScore.Neck] = mag;
+            m_Compute.NeckScore = m_Score.Result[(int)RapidScore.Head] = mag;
         }
 
         private void SetTrunkLevel(float flexion, float lateral, float rotation)
@@ -265,14 +265,14 @@ namespace CYTATOR.Syverio.Ergo
             if (flexion.IsBetween(-12.6f, 12.6f))
                 flexion = 0;
 
-            m_Score.MiddleSideTab[(int)RapidMiddle.TrunkFlexion] = MathMiscf.UpperNearIndex(TrunkLevels, flexion);
+            m_Score.MiddleSideTab[(int)RapidMiddle.Trunk] = MathMiscf.UpperNearIndex(TrunkLevels, flexion);
 
-            int mag = TrunkNotes[m_Score.MiddleSideTab[(int)RapidMiddle.TrunkFlexion]];
+            int mag = TrunkNotes[m_Score.MiddleSideTab[(int)RapidMiddle.Trunk]];
 
             // The seated flag is only recorded here; it does not change the trunk score.
-            m_Score.MiddleSideTab[(int)RapidMiddle.TrunkFlexionSeated] = m_RulaParam.Seated ? 1 : 0;
+            m_Score.MiddleSideTab[(int)RapidMiddle.Seat] = m_RulaParam.Seated ? 1 : 0;
 
-            mag += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkLateralBending] =
+            mag += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkBending] =
                 (Math.Abs(lateral) > 10) ? 1 : 0;
             mag += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkAxialRotation] =
                 (Math.Abs(rotation) > 10) ? 1 : 0;
@@ -285,37 +285,37 @@ namespace CYTATOR.Syverio.Ergo
             // Legs score 2 only when the worker is unbalanced and not seated. The stored stance
             // value is this score minus 1, so it is either 0 or 1.
             int position = m_Compute.LegsScore = m_RulaParam.Unbalanced && !m_RulaParam.Seated ? 2 : 1;
-            m_Score.MiddleSideTab[(int)RapidMiddle.LegsStance] = position - 1;
+            m_Score.MiddleSideTab[(int)RapidMiddle.Legs] = position - 1;
         }
 
         private void UpdateLeftMuscle()
         {
-            m_Compute.LeftMuscle = m_Score.LeftSideTab[(int)RapidSide.LeftArmMuscleStaticDynamic] = m_RulaParam.LeftMuscleStaticDynamic ? 1 : 0;
+            m_Compute.LeftMuscle = m_Score.LeftSideTab[(int)RapidSide.Muscle] = m_RulaParam.LeftMuscleStaticDynamic ? 1 : 0;
         }
 
         private void UpdateRightMuscle()
         {
-            m_Compute.RightMuscle = m_Score.RightSideTab[(int)RapidSide.RightArmMuscleStaticDynamic] = m_RulaParam.RightMuscleStaticDynamic ? 1 : 0;
+            m_Compute.RightMuscle = m_Score.RightSideTab[(int)RapidSide.Muscle] = m_RulaParam.RightMuscleStaticDynamic ? 1 : 0;
         }
 
         private void UpdateMiddleMuscle()
         {
-            m_Compute.MiddleMuscle = m_Score.MiddleSideTab[(int)RapidMiddle.MiddleMuscleStaticDynamic] = m_RulaParam.TrunkMuscleStaticDynamic ? 1 : 0;
+            m_Compute.MiddleMuscle = m_Score.MiddleSideTab[(int)RapidMiddle.Muscle] = m_RulaParam.TrunkMuscleStaticDynamic ? 1 : 0;
         }
 
         private void UpdateLeftForce()
         {
-            m_Compute.LeftForce = m_Score.LeftSideTab[(int)RapidSide.LeftLoad] = m_RulaParam.LeftForce;
+            m_Compute.LeftForce = m_Score.LeftSideTab[(int)RapidSide.Force] = m_RulaParam.LeftForce;
         }
 
         private void UpdateRightForce()
         {
-            m_Compute.RightForce = m_Score.RightSideTab[(int)RapidSide.RightLoad] = m_RulaParam.RightForce;
+            m_Compute.RightForce = m_Score.RightSideTab[(int)RapidSide.Force] = m_RulaParam.RightForce;
         }
 
         private void UpdateMiddleForce()
         {
-            m_Compute.MiddleForce = m_Score.MiddleSideTab[(int)RapidMiddle.MiddleLoad] = m_RulaParam.TrunkForce;
+            m_Compute.MiddleForce = m_Score.MiddleSideTab[(int)RapidMiddle.Force] = m_RulaParam.TrunkForce;
         }
     }
 
@@ -386,7 +386,7 @@ namespace CYTATOR.Syverio.Ergo
             rightWristDeviationDegree = rawData.RightWristDeviation;
         }
 
-        public virtual void UpdateAssessmentParameters(Labeling.LabelParameters labelParameters)
+        public virtual void UpdateAssessmentParameters(LabelParameters labelParameters)
         {
             LeftArmSupporting = labelParameters.GetMeasure<bool>(Labeling.AssessmentMeasure.LeftArmSupported);
             RightArmSupporting = labelParameters.GetMeasure<bool>(Labeling.AssessmentMeasure.RightArmSupported);

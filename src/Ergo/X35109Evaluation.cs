@@ -17,16 +17,16 @@ namespace CYTATOR.Syverio.Ergo
                 System.Environment.NewLine);
 
             var needrest = I18n.Tr("Max acceptable: {0:N2} {1} | {2:N2} {3}{4}",
-                Results[(int)X35109Threshold.Medium],
+                Results[(int)X35109Threshold.Acceptable],
                 unit,
-                TonnageResults[(int)X35109Threshold.Medium],
+                TonnageResults[(int)X35109Threshold.Acceptable],
                 tonUnit,
                 System.Environment.NewLine);
 
             var lownorisk = I18n.Tr("Minimum risk: {0:N2} {1} | {2:N2} {3}{4}",
-                Results[(int)X35109Threshold.Low],
+                Results[(int)X35109Threshold.Min],
                 unit,
-                TonnageResults[(int)X35109Threshold.Low],
+                TonnageResults[(int)X35109Threshold.Min],
                 tonUnit,
                 System.Environment.NewLine);
 
@@ -73,7 +73,7 @@ namespace CYTATOR.Syverio.Ergo
                 if (WeightHandled > Results[(int)X35109Threshold.Max])
                     return ErgonomicsCriticality.High;
 
-                return WeightHandled > Results[(int)X35109Threshold.Medium] ? ErgonomicsCriticality.Medium : ErgonomicsCriticality.Low;
+                return WeightHandled > Results[(int)X35109Threshold.Acceptable] ? ErgonomicsCriticality.Medium : ErgonomicsCriticality.Low;
             }
         }
 

@@ -1,7 +1,6 @@
 using CYTATOR.Syverio.Common;
 using CYTATOR.Syverio.Ergo;
 using CYTATOR.Syverio.Statistics;
-using CYTATOR.Syverio.Services;
 using CYTATOR.Syverio.Core;
 using CYTATOR.Syverio.UI.Popups;
 
@@ -56,7 +55,7 @@ namespace CYTATOR.Syverio.Export
                             Dispatcher.InvokeAsync(() =>
                                 PopupManager.OpenMessageBox("Invalid access rights.", type: PopupType.Error));
                         }
-                    }), onCompleted: () =>
+                    }), onClose: () =>
                         PopupManager.OpenMessageBox(
                             I18n.Tr("Ergonomic report successfully saved."),
                             type: PopupType.Information)

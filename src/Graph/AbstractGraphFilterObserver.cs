@@ -16,6 +16,8 @@ namespace CYTATOR.Syverio.Graph
     {
         public static readonly Array IndexerValues = EnumExtension.Values<FilterIndexer>();
         public static readonly int IndexerSize = IndexerValues.Length;
+        public const int IndexerShown = (int)FilterIndexer.SHOW;
+        public const int IndexerLocked = (int)FilterIndexer.LOCK;
         public static readonly int StatsBoneCount = EnumExtension.Count<StatsBone>();
         public static readonly int StatsRotationCount = EnumExtension.Count<StatsRotation>();
         public static readonly int StatsGlobalCount = EnumExtension.Count<StatsGlobal>();

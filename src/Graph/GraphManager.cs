@@ -4,13 +4,11 @@ using System.Runtime.CompilerServices;
 
 using UnityEngine;
 
-using CYTATOR.Syverio.Attention;
 using CYTATOR.Syverio.Common;
 using CYTATOR.Syverio.Core;
 using CYTATOR.Syverio.Ergo;
 using CYTATOR.Syverio.Labeling.UI;
 using CYTATOR.Syverio.Statistics;
-using CYTATOR.Syverio.Structure;
 using CYTATOR.Syverio.UI;
 using CYTATOR.Syverio.UI.Popups;
 using CYTATOR.Syverio.Widgets;

@@ -1,6 +1,6 @@
 using CYTATOR.Syverio.Common;
 using CYTATOR.Syverio.UI.Popups;
-using CYTATOR.Syverio.UI.Popups.ColorPicker;
+using static CYTATOR.Syverio.UI.Popups.ColorPicker;
 using CYTATOR.Syverio.Statistics;
 
 using UnityEngine;

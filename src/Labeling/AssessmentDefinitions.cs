@@ -1,5 +1,3 @@
-using CYTATOR.Syverio.Utils;
-using Galterex;
 
 namespace CYTATOR.Syverio.Labeling
 {

@@ -6,7 +6,6 @@ using CYTATOR.Syverio.Storage;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using ColorExtension = CYTATOR.Syverio.Ergo.ColorExtension;
 using ITake = CYTATOR.Syverio.Storage.ITake;
 
 namespace CYTATOR.Syverio.Labeling

@@ -5,9 +5,6 @@ namespace CYTATOR.Syverio.Labeling
 {
     /// <summary>Defines the <see cref="MeasureSerializable" />. Classe serializable d'une AssessmentMeasure. </summary>
     [ProtoContract]
-    [ProtoInclude(151, typeof(Measure<int>))]
-    [ProtoInclude(152, typeof(Measure<float>))]
-    [ProtoInclude(153, typeof(Measure<bool>))]
     public class MeasureSerializable : IEquatable<MeasureSerializable>
     {
         /// <summary>Gets or sets the value of the <see cref="MeasureSerializable.AssessmentMeasure" />. </summary>

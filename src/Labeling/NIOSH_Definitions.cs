@@ -1,7 +1,5 @@
-using Galterex;
 using UnityEngine;
 using CYTATOR.Syverio.Labeling;
-using Galterex.TranslationTools;
 
 namespace CYTATOR.Syverio.Labeling
 {

@@ -1,4 +1,3 @@
-using CYTATOR.Syverio.Runtime;
 using ProtoBuf;
 using System;
 

@@ -179,7 +179,7 @@ namespace CYTATOR.Syverio.Maths
         }
 
         /// <returns>The index of the closest lower value in the array.</returns>
-        public static int LowerNearIndex(float[] array, float level)
+        public static int LowerNearIndex(this float[] array, float level)
         {
             // Index 0 is the fallback when no value is at or below level.
             int levelIndex = array.Length - 1;

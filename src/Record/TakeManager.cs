@@ -7,7 +7,7 @@ using CYTATOR.Syverio.Storage;
 using CYTATOR.Syverio.UI.Popups;
 using System;
 using System.IO;
-using I18n = CYTATOR.Syverio.Localization.XLLexiconSO;
+using I18n = CYTATOR.Syverio.I18n;
 using UnityEngine;
 
 namespace CYTATOR.Syverio.Record

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Array = System.Array;
 using CYTATOR.Syverio.Ergo;
 using CYTATOR.Syverio.Animation;
@@ -225,6 +226,44 @@ namespace CYTATOR.Syverio.Statistics
 			{
 				GenerateStatistics();
 			}
+		}
+
+		/// <summary>
+		/// Reviews every range not yet reviewed, then regenerates once.
+		/// </summary>
+		public void ReviewRanges(IEnumerable<TimeRange> ranges)
+		{
+			var added = false;
+			foreach (var range in ranges)
+				added |= m_Reviews.Add(CreateFrameRange(range));
+			if (added)
+			{
+				GenerateStatistics();
+			}
+		}
+
+		/// <summary>
+		/// Unreviews every range reviewed, then regenerates once.
+		/// </summary>
+		public void UnreviewRanges(IEnumerable<TimeRange> ranges)
+		{
+			var removed = false;
+			foreach (var range in ranges)
+				removed |= m_Reviews.Remove(CreateFrameRange(range));
+			if (removed)
+			{
+				GenerateStatistics();
+			}
+		}
+
+		/// <summary>
+		/// Reviews these ranges alone, then regenerates.
+		/// </summary>
+		public void ReviewRangesOnly(IEnumerable<TimeRange> ranges)
+		{
+			m_Reviews.Clear();
+			m_Reviews.UnionWith(ranges.Select(CreateFrameRange));
+			GenerateStatistics();
 		}
 
 		public void ClearReviewedRanges()

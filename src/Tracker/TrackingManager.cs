@@ -71,7 +71,7 @@ namespace CYTATOR.Syverio.Tracker
             // are checked here.
             if (DeviceSpawner.Exists)
             {
-                List<AbstractSpawnable> humans = DeviceSpawner.Instance.GetHumans();
+                List<AbstractSpawnable> humans = DeviceSpawner.Instance.GetHumans().ToList();
                 foreach (AbstractSpawnable human in humans)
                 {
                     CheckTracker(human.gameObject);

@@ -38,8 +38,6 @@ namespace CYTATOR.Syverio.UI
                     m_Height = 280;
                     ShowMuriScore();
                     break;
-                case RapidAssessment.OwasShortened:
-                case RapidAssessment.Stoop:
                 case RapidAssessment.ErgoSquare:
                     // These assessments draw only the empty framing boxes.
                     break;

@@ -99,7 +99,7 @@ namespace CYTATOR.Syverio.UI
         protected override void UpdateAssessment(RapidAssessment assessement)
         {
             // SpineBottom can only be selected under REBA.
-            Limbs[(int)StatsBone.SpineBottom].interactable = assessement == RapidAssessment.Reba;
+            Limbs[(int)StatsBone.Legs].interactable = assessement == RapidAssessment.Reba;
         }
     }
 }

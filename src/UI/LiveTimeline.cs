@@ -1,8 +1,6 @@
-using CYTATOR.Syverio.Configuration;
 using CYTATOR.Syverio.Ergo;
 using CYTATOR.Syverio.Graph;
 using CYTATOR.Syverio.Record;
-using CYTATOR.Syverio.Util;
 using CYTATOR.Syverio.Widgets;
 using System.Linq;
 using UnityEngine;

@@ -182,7 +182,7 @@ namespace CYTATOR.Syverio.UI
             foreach (ITake take in takes)
             {
                 take.Delete();
-                if (handler.IncreaseProgress())
+                if (handler.IncreaseProgress(1))
                     yield return new WaitForEndOfFrame();
             }
 

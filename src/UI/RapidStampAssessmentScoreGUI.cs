@@ -145,99 +145,99 @@ namespace CYTATOR.Syverio.UI {
           Rula.NeckNotes
       );
 
-      rapidMiddleStamps[(int) RapidMiddle.NeckSide] = CreateStamp
-         (bonesHeaders[(int) StatsBone.Head], () => MiddleSide[(int) RapidMiddle.NeckSide],
+      rapidMiddleStamps[(int) RapidMiddle.NeckBending] = CreateStamp
+         (bonesHeaders[(int) StatsBone.Head], () => MiddleSide[(int) RapidMiddle.NeckBending],
           HeadLateral);
       
-      rapidMiddleStamps[(int) RapidMiddle.NeckTwist] = CreateStamp(bonesHeaders[(int) StatsBone.Head],
-        () => MiddleSide[(int) RapidMiddle.NeckTwist],
+      rapidMiddleStamps[(int) RapidMiddle.NeckAxialRotation] = CreateStamp(bonesHeaders[(int) StatsBone.Head],
+        () => MiddleSide[(int) RapidMiddle.NeckAxialRotation],
         HeadTwist);
 
       rapidMiddleStamps[(int) RapidMiddle.Trunk] = CreateStamp(
-          bonesHeaders[(int) StatsBone.Spine],
+          bonesHeaders[(int) StatsBone.Trunk],
           () => MathMiscf.UpperNearIndex(Rula.TrunkLevels,
             LevelDown(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.TrunkFlexionExtension, 6.3f)),
           TrunkForward, Rula.TrunkNotes);
 
-      rapidMiddleStamps[(int) RapidMiddle.TrunkSide] =
-        CreateStamp(bonesHeaders[(int) StatsBone.Spine], () => MiddleSide[(int) RapidMiddle.TrunkSide],TrunkLateral);
+      rapidMiddleStamps[(int) RapidMiddle.TrunkBending] =
+        CreateStamp(bonesHeaders[(int) StatsBone.Trunk], () => MiddleSide[(int) RapidMiddle.TrunkBending],TrunkLateral);
 
-      rapidMiddleStamps[(int) RapidMiddle.TrunkTwist] = CreateStamp(bonesHeaders[(int) StatsBone.Spine],
-        () => MiddleSide[(int) RapidMiddle.TrunkTwist],
+      rapidMiddleStamps[(int) RapidMiddle.TrunkAxialRotation] = CreateStamp(bonesHeaders[(int) StatsBone.Trunk],
+        () => MiddleSide[(int) RapidMiddle.TrunkAxialRotation],
         TrunkTwist);
       
       rapidMiddleStamps[(int) RapidMiddle.Legs] = CreateStamp(
-          bonesHeaders[(int) StatsBone.Leg],
+          bonesHeaders[(int) StatsBone.Legs],
           () => MiddleSide[(int) RapidMiddle.Legs],
           RebaLegs);
 
-      rapidMiddleStamps[(int) RapidMiddle.LegsFlexion] = CreateStamp(
-          bonesHeaders[(int) StatsBone.Leg],
-          () => MiddleSide[(int) RapidMiddle.LegsFlexion],
+      rapidMiddleStamps[(int) RapidMiddle.LegsBend] = CreateStamp(
+          bonesHeaders[(int) StatsBone.Legs],
+          () => MiddleSide[(int) RapidMiddle.LegsBend],
           RebaLegsBending);
 
-      rapidLeftSideStamps[(int) RapidSide.Arm] = CreateStamp(bonesHeaders[(int) StatsBone.LeftUpperArm],
+      rapidLeftSideStamps[(int) RapidSide.UpperArm] = CreateStamp(bonesHeaders[(int) StatsBone.LeftShoulder],
         () =>MathMiscf.UpperNearIndex(Rula.ShoulderLevels, m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.LeftShoulderFlexionExtension),
         UpperArmLeftForward, Rula.UpperArmNotes);
 
-      rapidLeftSideStamps[(int) RapidSide.Coudes] = CreateStamp(bonesHeaders[(int) StatsBone.LeftLowerArm],
+      rapidLeftSideStamps[(int) RapidSide.LowerArm] = CreateStamp(bonesHeaders[(int) StatsBone.LeftElbow],
         () =>
           MathMiscf.UpperNearIndex(Rula.ElbowLevels,m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.LeftElbowFlexion),
         LowerArmLeftForward,
         Rula.LowerArmNotes);
 
-      rapidLeftSideStamps[(int) RapidSide.CoudesSide] =
-        CreateStamp(bonesHeaders[(int) StatsBone.LeftLowerArm],() => LeftSide[(int) RapidSide.CoudesSide],LowerArmLeftLateral);
+      rapidLeftSideStamps[(int) RapidSide.MiddleLine] =
+        CreateStamp(bonesHeaders[(int) StatsBone.LeftElbow],() => LeftSide[(int) RapidSide.MiddleLine],LowerArmLeftLateral);
 
       // The absolute angle is taken so flexion and extension grade alike; angles under 20 are
       // treated as 0.
-      rapidLeftSideStamps[(int) RapidSide.Wrist] = CreateStamp(bonesHeaders[(int) StatsBone.LeftHand],
+      rapidLeftSideStamps[(int) RapidSide.Wrist] = CreateStamp(bonesHeaders[(int) StatsBone.LeftWrist],
         () => MathMiscf.UpperNearIndex(Rula.WristLevels,
           LevelDown(Math.Abs(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.LeftWristFlexionExtension), 20)),
        WristLeftForward,
         Rula.WristNotes);
 
-      rapidLeftSideStamps[(int) RapidSide.WristSide] = CreateStamp(
-        bonesHeaders[(int) StatsBone.LeftHand],
-        () => LeftSide[(int) RapidSide.WristSide],
+      rapidLeftSideStamps[(int) RapidSide.WristDeviation] = CreateStamp(
+        bonesHeaders[(int) StatsBone.LeftWrist],
+        () => LeftSide[(int) RapidSide.WristDeviation],
         WristLeftLateral);
 
-      rapidLeftSideStamps[(int) RapidSide.WristTwist] = CreateStamp(
-        bonesHeaders[(int) StatsBone.LeftHand],
-        () => LeftSide[(int) RapidSide.WristTwist],
+      rapidLeftSideStamps[(int) RapidSide.ForearmPronoSupination] = CreateStamp(
+        bonesHeaders[(int) StatsBone.LeftWrist],
+        () => LeftSide[(int) RapidSide.ForearmPronoSupination],
         WristLeftTwist);
 
 
-      rapidRightSideStamps[(int) RapidSide.Arm] = CreateStamp(bonesHeaders[(int) StatsBone.RightUpperArm],
+      rapidRightSideStamps[(int) RapidSide.UpperArm] = CreateStamp(bonesHeaders[(int) StatsBone.RightShoulder],
         () =>MathMiscf.UpperNearIndex(Rula.ShoulderLevels, m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.RightShoulderFlexionExtension),
         UpperArmRightForward, 
         Rula.UpperArmNotes);
 
-      rapidRightSideStamps[(int) RapidSide.Coudes] = CreateStamp(bonesHeaders[(int) StatsBone.RightLowerArm],
+      rapidRightSideStamps[(int) RapidSide.LowerArm] = CreateStamp(bonesHeaders[(int) StatsBone.RightElbow],
         () =>
           MathMiscf.UpperNearIndex(Rula.ElbowLevels,m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.RightElbowFlexion),
         LowerArmRightForward,
         Rula.LowerArmNotes);
 
-      rapidRightSideStamps[(int) RapidSide.CoudesSide] =
-        CreateStamp(bonesHeaders[(int) StatsBone.RightLowerArm],
-          () => RightSide[(int) RapidSide.CoudesSide],
+      rapidRightSideStamps[(int) RapidSide.MiddleLine] =
+        CreateStamp(bonesHeaders[(int) StatsBone.RightElbow],
+          () => RightSide[(int) RapidSide.MiddleLine],
           LowerArmRightLateral);
 
-      rapidRightSideStamps[(int) RapidSide.Wrist] = CreateStamp(bonesHeaders[(int) StatsBone.RightHand],
+      rapidRightSideStamps[(int) RapidSide.Wrist] = CreateStamp(bonesHeaders[(int) StatsBone.RightWrist],
         () => MathMiscf.UpperNearIndex(Rula.WristLevels,
           LevelDown(Math.Abs(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.RightWristFlexionExtension), 20)),
         WristRightForward,
         Rula.WristNotes);
 
-      rapidRightSideStamps[(int) RapidSide.WristSide] = CreateStamp(
-        bonesHeaders[(int) StatsBone.RightHand],
-        () => RightSide[(int) RapidSide.WristSide],
+      rapidRightSideStamps[(int) RapidSide.WristDeviation] = CreateStamp(
+        bonesHeaders[(int) StatsBone.RightWrist],
+        () => RightSide[(int) RapidSide.WristDeviation],
         WristRightLateral);
 
-      rapidRightSideStamps[(int) RapidSide.WristTwist] = CreateStamp(
-        bonesHeaders[(int) StatsBone.RightHand],
-        () => RightSide[(int) RapidSide.WristTwist],
+      rapidRightSideStamps[(int) RapidSide.ForearmPronoSupination] = CreateStamp(
+        bonesHeaders[(int) StatsBone.RightWrist],
+        () => RightSide[(int) RapidSide.ForearmPronoSupination],
         WristRightTwist);
     }
     #endregion
@@ -294,7 +294,7 @@ namespace CYTATOR.Syverio.UI {
         case RapidAssessment.Rula:
           ShowBoneHeaders(true);
           // RULA has no legs item, so the leg header is hidden after all headers are shown.
-          bonesHeaders[(int) StatsBone.Leg].gameObject.SetActive(false);
+          bonesHeaders[(int) StatsBone.Legs].gameObject.SetActive(false);
           RulaSprites();
           RulaGrades();
           RulaCallbacks();
@@ -302,7 +302,7 @@ namespace CYTATOR.Syverio.UI {
           break;
         case RapidAssessment.Reba:
           ShowBoneHeaders(true);
-          bonesHeaders[(int) StatsBone.Leg].gameObject.SetActive(true);
+          bonesHeaders[(int) StatsBone.Legs].gameObject.SetActive(true);
           RebaSprites();
           RebaGrades();
           RebaCallbacks();
@@ -352,8 +352,8 @@ namespace CYTATOR.Syverio.UI {
     }
 
     private void RulaSprites() {
-      rapidLeftSideStamps[(int) RapidSide.CoudesSide].gameObject.SetActive(false);
-      rapidRightSideStamps[(int) RapidSide.CoudesSide].gameObject.SetActive(false);
+      rapidLeftSideStamps[(int) RapidSide.MiddleLine].gameObject.SetActive(false);
+      rapidRightSideStamps[(int) RapidSide.MiddleLine].gameObject.SetActive(false);
 
       rapidMiddleStamps[(int) RapidMiddle.Neck].Sprites = HeadForward;
       rapidMiddleStamps[(int) RapidMiddle.Trunk].Sprites = TrunkForward;
@@ -361,8 +361,8 @@ namespace CYTATOR.Syverio.UI {
       rapidRightSideStamps[(int) RapidSide.Wrist].Sprites = WristRightForward;
     }
     private void RebaSprites() {
-      rapidLeftSideStamps[(int) RapidSide.CoudesSide].gameObject.SetActive(false);
-      rapidRightSideStamps[(int) RapidSide.CoudesSide].gameObject.SetActive(false);
+      rapidLeftSideStamps[(int) RapidSide.MiddleLine].gameObject.SetActive(false);
+      rapidRightSideStamps[(int) RapidSide.MiddleLine].gameObject.SetActive(false);
 
       rapidMiddleStamps[(int) RapidMiddle.Neck].Sprites = RebaNeck;
       rapidMiddleStamps[(int) RapidMiddle.Trunk].Sprites = RebaTrunk;
@@ -370,28 +370,28 @@ namespace CYTATOR.Syverio.UI {
       rapidRightSideStamps[(int) RapidSide.Wrist].Sprites = RebaRightWrist;
 
       rapidMiddleStamps[(int) RapidMiddle.Legs].Sprites = RebaLegs;
-      rapidMiddleStamps[(int) RapidMiddle.LegsFlexion].Sprites = RebaLegsBending;
+      rapidMiddleStamps[(int) RapidMiddle.LegsBend].Sprites = RebaLegsBending;
     }
 
     private void RulaGrades() {
       rapidMiddleStamps[(int) RapidMiddle.Neck].Grades = Rula.NeckNotes;
       rapidMiddleStamps[(int) RapidMiddle.Trunk].Grades = Rula.TrunkNotes;
-      rapidLeftSideStamps[(int) RapidSide.Arm].Grades = Rula.UpperArmNotes;
-      rapidLeftSideStamps[(int) RapidSide.Coudes].Grades = Rula.LowerArmNotes;
+      rapidLeftSideStamps[(int) RapidSide.UpperArm].Grades = Rula.UpperArmNotes;
+      rapidLeftSideStamps[(int) RapidSide.LowerArm].Grades = Rula.LowerArmNotes;
       rapidLeftSideStamps[(int) RapidSide.Wrist].Grades = Rula.WristNotes;
-      rapidRightSideStamps[(int) RapidSide.Arm].Grades = Rula.UpperArmNotes;
-      rapidRightSideStamps[(int) RapidSide.Coudes].Grades = Rula.LowerArmNotes;
+      rapidRightSideStamps[(int) RapidSide.UpperArm].Grades = Rula.UpperArmNotes;
+      rapidRightSideStamps[(int) RapidSide.LowerArm].Grades = Rula.LowerArmNotes;
       rapidRightSideStamps[(int) RapidSide.Wrist].Grades = Rula.WristNotes;
     }
 
     private void RebaGrades() {
       rapidMiddleStamps[(int) RapidMiddle.Neck].Grades          = Reba.NeckNotes;
       rapidMiddleStamps[(int) RapidMiddle.Trunk].Grades         = Reba.TrunkNotes;
-      rapidLeftSideStamps[(int) RapidSide.Arm].Grades           = Reba.UpperArmNotes;
-      rapidLeftSideStamps[(int) RapidSide.Coudes].Grades        = Reba.LowerArmNotes;
+      rapidLeftSideStamps[(int) RapidSide.UpperArm].Grades           = Reba.UpperArmNotes;
+      rapidLeftSideStamps[(int) RapidSide.LowerArm].Grades        = Reba.LowerArmNotes;
       rapidLeftSideStamps[(int) RapidSide.Wrist].Grades         = Reba.WristNotes;
-      rapidRightSideStamps[(int) RapidSide.Arm].Grades          = Reba.UpperArmNotes;
-      rapidRightSideStamps[(int) RapidSide.Coudes].Grades       = Reba.LowerArmNotes;
+      rapidRightSideStamps[(int) RapidSide.UpperArm].Grades          = Reba.UpperArmNotes;
+      rapidRightSideStamps[(int) RapidSide.LowerArm].Grades       = Reba.LowerArmNotes;
       rapidRightSideStamps[(int) RapidSide.Wrist].Grades        = Reba.WristNotes;
     }
 
@@ -416,16 +416,16 @@ namespace CYTATOR.Syverio.UI {
         // Fixed offsets into the score's Result array; they must match the layout that
         // SideAssessmentScore fills. Head is at 8, trunk at 9, legs (REBA only) at 10.
         bonesHeaders[(int) StatsBone.Head].LimbScore            = Results[7 + 1];
-        bonesHeaders[(int) StatsBone.Spine].LimbScore           = Results[7 + 2];
-        bonesHeaders[(int) StatsBone.LeftLowerArm].LimbScore    = Results[3 + 1];
-        bonesHeaders[(int) StatsBone.LeftUpperArm].LimbScore    = Results[2];
+        bonesHeaders[(int) StatsBone.Trunk].LimbScore           = Results[7 + 2];
+        bonesHeaders[(int) StatsBone.LeftElbow].LimbScore    = Results[3 + 1];
+        bonesHeaders[(int) StatsBone.LeftShoulder].LimbScore    = Results[2];
 
-        bonesHeaders[(int) StatsBone.LeftHand].LimbScore        = Results[3 + 3];
-        bonesHeaders[(int) StatsBone.RightLowerArm].LimbScore   = Results[3 + 2];
-        bonesHeaders[(int) StatsBone.RightUpperArm].LimbScore   = Results[3];
-        bonesHeaders[(int) StatsBone.RightHand].LimbScore       = Results[3 + 4];
+        bonesHeaders[(int) StatsBone.LeftWrist].LimbScore        = Results[3 + 3];
+        bonesHeaders[(int) StatsBone.RightElbow].LimbScore   = Results[3 + 2];
+        bonesHeaders[(int) StatsBone.RightShoulder].LimbScore   = Results[3];
+        bonesHeaders[(int) StatsBone.RightWrist].LimbScore       = Results[3 + 4];
         if (m_Ergo.AssessmentType == RapidAssessment.Reba) {
-          bonesHeaders[(int) StatsBone.Leg].LimbScore = Results[7 + 3];
+          bonesHeaders[(int) StatsBone.Legs].LimbScore = Results[7 + 3];
         }
       }
     }

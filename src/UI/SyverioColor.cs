@@ -8,14 +8,14 @@ namespace CYTATOR.Syverio.UI
 		/// Hex literals are RGBA, eight digits with alpha last.
 		/// </summary>
 		public static readonly Color SyverioWhiteColor = 0xF2F2F2FF.ParseHexaColor();
-		public static readonly Color SyverioGreyColor = 0x444F59FF.ParseHexaColor();
-		public static readonly Color RangeNormalColor = 0x0BA7AFFF.ParseHexaColor();
-		public static readonly Color HeaderNormalColor = 0x252A2DFF.ParseHexaColor();
-		public static readonly Color RangeHighlightColor = 0xDF6E21FF.ParseHexaColor();
-		public static readonly Color RangeSelectedColor = 0xA92F2FFF.ParseHexaColor();
-		public static readonly Color RightVectorColor = 0xFF2A00FF.ParseHexaColor();
-		public static readonly Color UpVectorColor = 0x97FF00FF.ParseHexaColor();
-		public static readonly Color ForwardVectorColor = 0x00B7FFFF.ParseHexaColor();
+		public static readonly Color SyverioGreyColor = 0x444F59FFu.ParseHexaColor();
+		public static readonly Color RangeNormalColor = 0x0BA7AFFFu.ParseHexaColor();
+		public static readonly Color HeaderNormalColor = 0x252A2DFFu.ParseHexaColor();
+		public static readonly Color RangeHighlightColor = 0xDF6E21FFu.ParseHexaColor();
+		public static readonly Color RangeSelectedColor = 0xA92F2FFFu.ParseHexaColor();
+		public static readonly Color RightVectorColor = 0xFF2A00FFu.ParseHexaColor();
+		public static readonly Color UpVectorColor = 0x97FF00FFu.ParseHexaColor();
+		public static readonly Color ForwardVectorColor = 0x00B7FFFFu.ParseHexaColor();
 
 		/// <summary>
 		/// Three score levels, indexed by criticality: low, medium, high.

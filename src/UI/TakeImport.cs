@@ -1,16 +1,12 @@
-using CYTATOR.Syverio.Action.Tracking;
 using ProtoBuf;
-using SharpCompress.Archive;
-using SharpCompress.Archive.Zip;
+using SharpCompress.Archives;
+using SharpCompress.Archives.Zip;
 using SharpCompress.Common;
-using TagModule.UI;
-using TagModule.UI.Filters;
 using CYTATOR.Syverio.Common;
 using CYTATOR.Syverio.Graph;
 using CYTATOR.Syverio.Labeling;
 using CYTATOR.Syverio.Record;
 using CYTATOR.Syverio.Storage;
-using CYTATOR.Syverio.Tagging;
 using CYTATOR.Syverio.UI.Popups;
 using System;
 using System.Collections;
@@ -48,12 +44,12 @@ namespace CYTATOR.Syverio.UI
             int restoredFiles = 0;
             foreach (var file in archive.Entries)
             {
-                string outputPath = Path.Combine(outputFolder, file.FilePath);
+                string outputPath = Path.Combine(outputFolder, file.Key);
                 // Entries whose path resolves outside the project folder, for instance through
                 // "..", are skipped but still counted toward progress.
                 if (!IsInsideFolder(outputFolder, outputPath))
                 {
-                    Debug.LogWarning("TakeImport: Skipping archive entry outside of the project folder: " + file.FilePath);
+                    Debug.LogWarning("TakeImport: Skipping archive entry outside of the project folder: " + file.Key);
                     progress.IncreaseProgress(fileWeight);
                     continue;
                 }
@@ -84,7 +80,7 @@ namespace CYTATOR.Syverio.UI
                         // Restore missing files
                         if (!Path.GetExtension(outputPath).Replace(".", string.Empty).Equals(TakeExport.INFO_EXTENSION))
                         {
-                            file.WriteToDirectory(outputFolder, ExtractOptions.ExtractFullPath);
+                            file.WriteToDirectory(outputFolder, new ExtractionOptions { ExtractFullPath = true });
                             restoredFiles++;
                         }
                     }
@@ -92,7 +88,7 @@ namespace CYTATOR.Syverio.UI
                     {
                         // A new take folder is extracted in full, and its ".take" info file is
                         // queued for registration.
-                        file.WriteToDirectory(outputFolder, ExtractOptions.ExtractFullPath);
+                        file.WriteToDirectory(outputFolder, new ExtractionOptions { ExtractFullPath = true });
 
                         // Retrieve the files to be processed
                         FileInfo fileInfo = new FileInfo(outputPath);

@@ -1,4 +1,3 @@
-using CYTATOR.Syverio.UI.NCharts;
 using UnityEngine;
 using WhiteCat.Tween;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CYTATOR.Syverio.Extension;
 namespace CYTATOR.Syverio.Widgets
 {
     /// <summary>

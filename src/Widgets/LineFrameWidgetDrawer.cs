@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CYTATOR.Syverio.Extension;
 using CYTATOR.Syverio.Tools;
 namespace CYTATOR.Syverio.Widgets
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CYTATOR.Syverio.Extension;
 using CYTATOR.Syverio.Tools;
 namespace CYTATOR.Syverio.Widgets
 {

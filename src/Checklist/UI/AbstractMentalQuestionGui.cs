@@ -19,19 +19,19 @@ namespace CYTATOR.Syverio.Checklist.UI
         {
             // Builds the prefix shown before the question text. For example, number "2." at index
             // 0 with both flags set gives "2.1. * ".
-            string questionOffset = string.Concat(checklistComponent.Is(MentalQuestionFlags.Numbering) ? string.Format("{0}{1}. ", questionNumber, index + 1) : string.Empty,
-                    checklistComponent.Is(MentalQuestionFlags.Mandatory) ? "* " : string.Empty);
+            string questionOffset = string.Concat(checklistComponent.Is(QuestionFlags.Numbered) ? string.Format("{0}{1}. ", questionNumber, index + 1) : string.Empty,
+                    checklistComponent.Is(QuestionFlags.Marked) ? "* " : string.Empty);
 
             m_QuestionText.color = theme.TextColor;
             m_QuestionText.text = offset + Common.RichText.ApplyColorTag(questionOffset, theme.HighlightColor) + checklistComponent.Question;
-            if (checklistComponent.Is(MentalQuestionFlags.ConditionalSubQuestions))
+            if (checklistComponent.Is(QuestionFlags.Conditional))
             {
                 var subQuestions = checklistComponent.Components;
                 // The container kind is chosen from the first sub-question of the first answer
                 // group. Null, when there are none, falls through to the default container.
                 Transform childContainer = GenerateContainer(subQuestions.Length > 0 && subQuestions[0].Components.Length > 0 ?
                     subQuestions[0].Components[0] : null, theme);
-                bool subQuestionsAreNumbered = checklistComponent.Is(MentalQuestionFlags.Numbering);
+                bool subQuestionsAreNumbered = checklistComponent.Is(QuestionFlags.Numbered);
 
                 int totalChildren = 0;
                 m_ChecklistComponent = checklistComponent;

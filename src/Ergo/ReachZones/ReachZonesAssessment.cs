@@ -39,7 +39,7 @@ namespace CYTATOR.Syverio.Ergo.ReachZones
         public override int MaxScore => 2;
 
         public override void Compute(RawPostureParameters rawPostureParameters,
-                                     Labeling.LabelParameters labelParameters,
+                                     LabelParameters labelParameters,
                                      IAssessmentAvatar assessmentAvatar)
         {
             // Right is taken as the horizontal perpendicular to the hips' forward direction, so

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CYTATOR.Syverio.UI;
 using CYTATOR.Syverio.UI.Popups;
-using CYTATOR.Syverio.UI.Popups.MessageBox;
+using static CYTATOR.Syverio.UI.Popups.MessageBox;
 using UnityEngine;
 using UnityEngine.UI;
 using TweenEngine;

@@ -8,7 +8,7 @@ using CYTATOR.Syverio.Statistics;
 using CYTATOR.Syverio.UI;
 using CYTATOR.Syverio.UI.Layout;
 using CYTATOR.Syverio.UI.Popups;
-using CYTATOR.Syverio.UI.Popups.MessageBox;
+using static CYTATOR.Syverio.UI.Popups.MessageBox;
 
 namespace CYTATOR.Syverio.Labeling.UI
 {

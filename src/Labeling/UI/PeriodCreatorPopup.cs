@@ -1,6 +1,6 @@
 using CYTATOR.Syverio.Record;
 using CYTATOR.Syverio.UI.Popups;
-using CYTATOR.Syverio.UI.Popups.ColorPicker;
+using static CYTATOR.Syverio.UI.Popups.ColorPicker;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

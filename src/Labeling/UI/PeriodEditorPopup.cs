@@ -1,5 +1,5 @@
 using CYTATOR.Syverio.UI.Popups;
-using CYTATOR.Syverio.UI.Popups.ColorPicker;
+using static CYTATOR.Syverio.UI.Popups.ColorPicker;
 using UnityEngine;
 using UnityEngine.UI;
 

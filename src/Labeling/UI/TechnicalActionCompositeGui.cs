@@ -1,8 +1,6 @@
 using CYTATOR.Syverio.Common;
-using CYTATOR.Syverio.DataModel;
 using CYTATOR.Syverio.UI.Popups;
-using CYTATOR.Syverio.UI.Popups.MessageBox;
-using I18N;
+using static CYTATOR.Syverio.UI.Popups.MessageBox;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

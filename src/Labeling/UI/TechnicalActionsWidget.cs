@@ -3,8 +3,7 @@ using System.Linq;
 using CYTATOR.Syverio.Common;
 using CYTATOR.Syverio.Statistics;
 using CYTATOR.Syverio.UI.Popups;
-using CYTATOR.Syverio.UI.Popups.MessageBox;
-using I18N;
+using static CYTATOR.Syverio.UI.Popups.MessageBox;
 using UnityEngine;
 
 namespace CYTATOR.Syverio.Labeling.UI

@@ -59,12 +59,12 @@ namespace CYTATOR.Syverio.Storage.FileStorage
                 value.Save();
                 return value;
             }
-            return Serializer.Deserialize<StorageInformation>(StorageInfoPath);
+            return IO.Serializer.Deserialize<StorageInformation>(StorageInfoPath);
         }
 
         public void Save()
         {
-            Serializer.Serialize(this, StorageInfoPath);
+            IO.Serializer.Serialize(this, StorageInfoPath);
         }
     }
 }

@@ -2,7 +2,7 @@ using CYTATOR.Syverio.UI.Popups;
 using System;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using I18n = CYTATOR.Syverio.Common.FileManagement.I18n;
+using I18n = CYTATOR.Syverio.I18n;
 
 namespace CYTATOR.Syverio.UI.Popups
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Threading;
 using UnityEngine;
-using I18n = CYTATOR.Syverio.Common.FileManagement.I18n;
+using I18n = CYTATOR.Syverio.I18n;
 
 namespace CYTATOR.Syverio.UI.Popups
 {

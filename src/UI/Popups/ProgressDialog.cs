@@ -1,6 +1,6 @@
 using System;
 using UnityEngine.UI;
-using I18n = CYTATOR.Syverio.Common.FileManagement.I18n;
+using I18n = CYTATOR.Syverio.I18n;
 
 namespace CYTATOR.Syverio.UI.Popups
 {
