@@ -49,6 +49,7 @@ namespace Host
             ("shou_4:head", HumanBodyBones.Head), ("shou_4:joint_head", HumanBodyBones.Head),
             ("shou_4:joint_neck", HumanBodyBones.Neck), ("shou_4:joint_backbone_4", HumanBodyBones.UpperChest),
             ("shou_4:chest", HumanBodyBones.UpperChest), ("shou_4:back_upper", HumanBodyBones.Chest),
+            ("shou_4:joint_backbone_3", HumanBodyBones.Chest),
             ("shou_4:back_down", HumanBodyBones.Spine), ("shou_4:hip", HumanBodyBones.Hips),
             ("shou_4:collar_left", HumanBodyBones.LeftShoulder), ("shou_4:upper_arm_left", HumanBodyBones.LeftUpperArm),
             ("shou_4:down_arm_left", HumanBodyBones.LeftLowerArm), ("shou_4:polySurface6", HumanBodyBones.LeftHand),
@@ -83,8 +84,13 @@ namespace Host
                 bones[bone] = transform;
             }
 
+            var material = new Material(Shader.Find("Standard"));
             foreach (var (name, bone) in s_Renderers)
-                new GameObject(name, typeof(MeshRenderer)).transform.SetParent(bones[bone], false);
+            {
+                var renderer = new GameObject(name, typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+                renderer.transform.SetParent(bones[bone], false);
+                renderer.sharedMaterial = material;
+            }
 
             root.AddComponent<Animator>().avatar = new Avatar("Placeholder");
             root.AddComponent<ParametricColors>();

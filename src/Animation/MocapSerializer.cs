@@ -26,8 +26,8 @@ namespace CYTATOR.Syverio.Animation
         public void Initialize(SimpleBone[] bones)
         {
             // Hips get the HipsMotionWrapper subtype and every other bone gets a plain
-            // MotionWrapper. Calling Initialize again adds more wrappers to the set without
-            // clearing it.
+            // MotionWrapper. The wrappers of a previous recording are dropped first.
+            m_Wrappers.Clear();
             foreach (SimpleBone bone in bones)
                 if (bone.Bone == HumanBodyBones.Hips)
                     m_Wrappers.Add(new HipsMotionWrapper(bone, HumanBodyBones.Hips));

@@ -18,9 +18,9 @@ namespace CYTATOR.Syverio.Checklist
 
 		public ChecklistsAnswersContainer(ChecklistComponent[] checklists, bool[] checklistsFillState)
 		{
-			// Null entries are kept for checklists that are not loaded, so indexes still line up
+			// Empty entries are kept for checklists that are not loaded, so indexes still line up
 			// with ChecklistType.
-			Checklists = Array.ConvertAll(checklists, checklist => checklist == null ? null : checklist.GetSerializableAnswers());
+			Checklists = Array.ConvertAll(checklists, checklist => checklist == null ? new ChecklistComponentAnswersSerializable() : checklist.GetSerializableAnswers());
 			ChecklistsFillState = checklistsFillState;
 		}
 	}

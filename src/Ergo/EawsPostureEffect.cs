@@ -74,8 +74,8 @@ namespace CYTATOR.Syverio.Ergo
             ++BasicPostureFrameCount[(int)posture];
             // Rows 2 and 3 are replaced on every call according to bodySupport, so their initial
             // contents do not matter after the first call.
-            basicPostureScoreArray[2] = bodySupport ? StandingBent : StandingBentSupport;
-            basicPostureScoreArray[3] = bodySupport ? StandingStronglyBent : StandingStronglyBentSupport;
+            basicPostureScoreArray[2] = bodySupport ? StandingBentSupport : StandingBent;
+            basicPostureScoreArray[3] = bodySupport ? StandingStronglyBentSupport : StandingStronglyBent;
 
             // Every posture is recomputed, not only the current one.
             for (int i = 0; i < BasicPostureFrameCount.Length; ++i)

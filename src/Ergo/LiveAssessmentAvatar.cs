@@ -51,7 +51,7 @@ namespace CYTATOR.Syverio.Ergo
 
         public override Vector3 Position(HumanBodyBones bone)
         {
-            return Bones.GetShiftedBone(bone).Transform.position;
+            return Bones.GetShiftedBone(bone).WorldDisplacement.position;
         }
 
         public override Displacement Displacement(HumanBodyBones bone)

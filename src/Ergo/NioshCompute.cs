@@ -48,7 +48,7 @@ namespace CYTATOR.Syverio.Ergo
 		};
 
 		public float AsymmetricMultiplier =>
-			1.0f - 0.0032f * Mathf.Clamp(Mathf.Abs(Vector3.SignedAngle(m_HandsStart - HipsStart, m_HandsEnd - HipsEnd, Vector3.up)), 0, 90);
+			1.0f - 0.0032f * Mathf.Clamp(Mathf.Abs((m_HandsStart - HipsStart).ProjectionAngle(m_HandsEnd - HipsEnd, Vector3.up)), 0, 90);
 
 		public float DistanceMultiplier
 		{

@@ -51,7 +51,7 @@ namespace CYTATOR.Syverio.Ergo
 		{
 			// Sorting happens on a copy, so the caller's array order is left alone.
 			var sortedRanges = nioshRanges.ShallowClone<NioshRange>();
-			System.Array.Sort(sortedRanges, (x, y) => x.NioshEvaluation.STLI.CompareTo(y.NioshEvaluation.STLI));
+			System.Array.Sort(sortedRanges, (x, y) => y.NioshEvaluation.STLI.CompareTo(x.NioshEvaluation.STLI));
 
 			switch (sortedRanges.Length)
 			{
@@ -60,8 +60,8 @@ namespace CYTATOR.Syverio.Ergo
 				case 1 : return new Score(sortedRanges[0].NioshEvaluation.LI, sortedRanges);
 
 				default:
-					// Tasks are taken in ascending order of single-task index. The composite
-					// starts from the lowest one.
+					// Tasks are taken in descending order of single-task index. The composite
+					// starts from the highest one.
 					var cli = sortedRanges[0].NioshEvaluation.STLI;
 					var fm = new float[sortedRanges.Length];
 

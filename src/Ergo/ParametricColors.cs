@@ -67,8 +67,6 @@ namespace CYTATOR.Syverio.Ergo
             Color lumbarColor = m_ColorLevels.GetBoneColor(ColoredBone.LumbarColor);
             SetBoneColor(NeuronColoredBone.Lumbar, lumbarColor);
             SetBoneColor(NeuronColoredBone.Lumbar1, lumbarColor);
-            // Head1 and Thoracic have no renderer assigned in the initialization, so colouring
-            // them reads a null slot.
             SetBoneColor(NeuronColoredBone.Thoracic, ColoredBone.ThoracicColor);
             SetBoneColor(NeuronColoredBone.Waist, ColoredBone.WaistColor);
 
@@ -131,6 +129,7 @@ namespace CYTATOR.Syverio.Ergo
             m_ColoredBones[(int)NeuronColoredBone.Neck] = allChildrenByName["shou_4:joint_neck"];
             m_ColoredBones[(int)NeuronColoredBone.Neck1] = allChildrenByName["shou_4:joint_backbone_4"];
             m_ColoredBones[(int)NeuronColoredBone.Neck2] = allChildrenByName["shou_4:chest"];
+            m_ColoredBones[(int)NeuronColoredBone.Thoracic] = allChildrenByName["shou_4:joint_backbone_3"];
 
             m_ColoredBones[(int)NeuronColoredBone.Lumbar] = allChildrenByName["shou_4:back_upper"];
             m_ColoredBones[(int)NeuronColoredBone.Lumbar1] = allChildrenByName["shou_4:back_down"];

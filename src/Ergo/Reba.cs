@@ -364,11 +364,7 @@ namespace CYTATOR.Syverio.Ergo
             // near zero from landing in the extension band below -1.
             if (flexion.IsBetween(-12.6f, 12.6f))
                 flexion = 0f;
-            // The table lookup already yields a trunk note (1 to 4), and that note is then used as
-            // an index into TrunkNotes again, so the stored level is a note rather than a band
-            // index. For example, flexion 30 falls in band 3, which gives note 3 and then
-            // TrunkNotes[3] = 3; flexion 0 gives band 1, note 1, then TrunkNotes[1] = 1.
-            m_Score.MiddleSideTab[(int)RapidMiddle.Trunk] = TrunkNotes[MathMiscf.UpperNearIndex(TrunkLevels, flexion)];
+            m_Score.MiddleSideTab[(int)RapidMiddle.Trunk] = MathMiscf.UpperNearIndex(TrunkLevels, flexion);
             int score = TrunkNotes[m_Score.MiddleSideTab[(int)RapidMiddle.Trunk]];
 
             // Seated is recorded for display only and adds nothing to the trunk score.

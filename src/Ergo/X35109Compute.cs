@@ -147,8 +147,8 @@ namespace CYTATOR.Syverio.Ergo
         }
 
         /// <summary>
-        /// When carrying, the worst factor found at the lowest or highest foot height decides.
-        /// Otherwise the mean height of both feet over the frames is scored.
+        /// When carrying, the worst factor found at the lowest or highest hand height decides.
+        /// Otherwise the mean height of both hands over the frames is scored.
         /// </summary>
         private float ComputeVerticalFactor(bool transportation, int start, int end)
         {
@@ -158,13 +158,13 @@ namespace CYTATOR.Syverio.Ergo
             {
                 // Seeding min and max from the start frame keeps them valid even if the loop never
                 // runs.
-                var min = mocapAnalyzer.GetAvatar(start).Position(UnityEngine.HumanBodyBones.LeftFoot).y;
+                var min = mocapAnalyzer.GetAvatar(start).Position(UnityEngine.HumanBodyBones.LeftHand).y;
                 var max = min;
                 // The end frame is excluded from both loops.
                 for (var i = start; i < end; i++)
                 {
-                    var left = mocapAnalyzer.GetAvatar(i).Position(UnityEngine.HumanBodyBones.LeftFoot).y;
-                    var right = mocapAnalyzer.GetAvatar(i).Position(UnityEngine.HumanBodyBones.RightFoot).y;
+                    var left = mocapAnalyzer.GetAvatar(i).Position(UnityEngine.HumanBodyBones.LeftHand).y;
+                    var right = mocapAnalyzer.GetAvatar(i).Position(UnityEngine.HumanBodyBones.RightHand).y;
 
                     min = UnityEngine.Mathf.Min(min, left, right);
                     max = UnityEngine.Mathf.Max(max, left, right);
@@ -177,11 +177,11 @@ namespace CYTATOR.Syverio.Ergo
                 var avg = 0f;
                 for (var i = start; i < end; i++)
                 {
-                    avg += mocapAnalyzer.GetAvatar(i).Position(UnityEngine.HumanBodyBones.LeftFoot).y
-                        + mocapAnalyzer.GetAvatar(i).Position(UnityEngine.HumanBodyBones.RightFoot).y;
+                    avg += mocapAnalyzer.GetAvatar(i).Position(UnityEngine.HumanBodyBones.LeftHand).y
+                        + mocapAnalyzer.GetAvatar(i).Position(UnityEngine.HumanBodyBones.RightHand).y;
                 }
 
-                // Each frame adds two feet, so the sum is halved and then divided by the frame
+                // Each frame adds two hands, so the sum is halved and then divided by the frame
                 // count. When start equals end the divisor is zero and the float result is NaN,
                 // which reaches the lowest factor.
                 return GetVerticalFactor(avg / 2 / (end - start));

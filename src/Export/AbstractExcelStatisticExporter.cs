@@ -61,7 +61,7 @@ namespace CYTATOR.Syverio.Export
             foreach (FrameRange range in sortedFrameRange)
             {
                 for (int frame = range.Begin;
-                    frame < range.End;
+                    frame <= range.End;
                     ++frame)
                 {
                     var exportData = new ExportData();

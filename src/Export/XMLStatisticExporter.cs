@@ -34,8 +34,7 @@ namespace CYTATOR.Syverio.Export
 
             foreach (var frameRange in sortedRanges)
             {
-                // Range End is exclusive.
-                for (var i = frameRange.Begin; i < frameRange.End; i++)
+                for (var i = frameRange.Begin; i <= frameRange.End; i++)
                 {
                     var frameData = (ExportData) Activator.CreateInstance(typeof(ExportData));
                     // Time stamp is the frame index times the animation step, e.g. frame 30 at a

@@ -36,8 +36,9 @@ namespace CYTATOR.Syverio.Graph
                     return RapidAssessment.None;
                 }
 
-                // Assumes a focused avatar exists whenever ErgoController exists.
-                return ErgoController.Instance.FocusedAvatar.Assessment.AssessmentType;
+                // None until an avatar is focused: a licence check loads an assessment before the
+                // first avatar is added.
+                return ErgoController.Instance.FocusedAvatar?.AssessmentType ?? RapidAssessment.None;
             }
         }
 

@@ -36,6 +36,11 @@ namespace CYTATOR.Syverio
 		public const string LICENSE_FILE_NAME = "license.lic";
 
 		/// <summary>
+		/// Resources path of the registration popup's prefab.
+		/// </summary>
+		public const string REGISTRATION_POPUP_PATH = "Popups/UserInformationPopup";
+
+		/// <summary>
 		/// The licence file's key, its IV and the product id are not part of this source: none is
 		/// given here, so no licence file validates.
 		/// </summary>
@@ -82,7 +87,7 @@ namespace CYTATOR.Syverio
 			{
 				Debug.LogWarning("LicenseManager: " + failure);
 				if (PopupManager.Instantiated)
-					PopupManager.OpenMessageBox(failure, type: PopupType.Warning);
+					PopupManager.OpenMessageBox(failure, OfferRegistration, PopupType.Warning);
 			}
 
 			OnLicenceChecked?.Invoke();
@@ -111,6 +116,34 @@ namespace CYTATOR.Syverio
 		public static bool IsFeatureAvailable(Feature feature)
 		{
 			return Checked && s_License.IsActive(s_ProductId.Value, (int)feature);
+		}
+
+		/// <summary>
+		/// Once the user has read that no licence file exists, opens the registration popup, whose
+		/// validation writes the user's registration file, or tells why it could not.
+		/// </summary>
+		private static void OfferRegistration(MessageBox.MessageBoxArgs args)
+		{
+			var prefab = Resources.Load<UserInformationPopup>(REGISTRATION_POPUP_PATH);
+			if (!args.Validated || File.Exists(LicenseFilePath) || !prefab)
+				return;
+
+			UserInformationPopup popup = null;
+			popup = PopupManager.OpenCustomInteractablePopup(prefab, closing =>
+			{
+				if (!closing.Validated)
+					return;
+				try
+				{
+					// Reads the OS key, which only Windows' registry holds.
+					new UserInformation(popup.NameInputField.text, popup.FirstnameInputField.text, popup.EmailInputField.text)
+						.Serialize(popup.FileNameInputField.text);
+				}
+				catch (Exception e)
+				{
+					PopupManager.OpenMessageBox(I18n.Tr("The registration file could not be written: {0}", e.Message), type: PopupType.Error);
+				}
+			});
 		}
 
 		/// <returns>Null when the licence is valid, else why it isn't.</returns>

@@ -1,6 +1,5 @@
 using CYTATOR.Syverio.Ergo;
 using ProtoBuf;
-using ProtoBuf.Meta;
 using System;
 
 namespace CYTATOR.Syverio.Labeling
@@ -16,17 +15,6 @@ namespace CYTATOR.Syverio.Labeling
     [ProtoInclude(153, typeof(Measure<bool>))]
     public abstract class Measure :  IEquatable<Measure>
     {
-        /// <summary>
-        /// Registers each closed generic type with protobuf-net's default model, field 1 mapping to
-        /// Value, so the subtypes listed in ProtoInclude can be serialized.
-        /// </summary>
-        static Measure()
-        {
-            RuntimeTypeModel.Default.Add(typeof(Measure<int>), false).Add(1, "Value");
-            RuntimeTypeModel.Default.Add(typeof(Measure<float>), false).Add(1, "Value");
-            RuntimeTypeModel.Default.Add(typeof(Measure<bool>), false).Add(1, "Value");
-        }
-
         protected abstract object ValueObject { get; set; }
 
         /// <summary>Clone a measure.</summary>

@@ -156,9 +156,10 @@ namespace CYTATOR.Syverio.Labeling
 
             // Begin is settled before end so the end check compares against the final begin. If
             // MaximumTime is below MinRange, the end is capped and the span can be shorter than
-            // MinRange.
-            m_BeginTime = beginTime <= endTime - m_MinRange ? beginTime : Mathf.Max(endTime - m_MinRange, 0);
-            m_EndTime = endTime >= m_BeginTime + m_MinRange
+            // MinRange. The span is compared as Range computes it, so a loaded range whose minimum
+            // is its own span keeps its bounds to the bit.
+            m_BeginTime = endTime - beginTime >= m_MinRange ? beginTime : Mathf.Max(endTime - m_MinRange, 0);
+            m_EndTime = endTime - m_BeginTime >= m_MinRange
                 ? endTime
                 : Mathf.Min(m_BeginTime + m_MinRange, RangeData.MaximumTime);
             OnChanged?.Invoke();

@@ -65,11 +65,11 @@ namespace CYTATOR.Syverio.Statistics {
                 // With a 5% limit, 6 red frames out of 100 make the criterion High, whatever the
                 // yellow share.
                 if(exposition[0] >= RED_RATIO_LIMIT)
-                    CriteriaResult[criteria] = (int)ErgonomicsCriticality.High;
+                    CriteriaResult[criteria] = (int)ErgonomicsCriticality.High + 1;
                 else if(exposition[1] >= YELLOW_RATIO_LIMIT)
-                    CriteriaResult[criteria] = (int)ErgonomicsCriticality.Medium;
+                    CriteriaResult[criteria] = (int)ErgonomicsCriticality.Medium + 1;
                 else
-                    CriteriaResult[criteria] = (int)ErgonomicsCriticality.Low;
+                    CriteriaResult[criteria] = (int)ErgonomicsCriticality.Low + 1;
             }
             MeanScore = CriteriaResult.Sum();
         }

@@ -73,7 +73,7 @@ namespace CYTATOR.Syverio.UI
                     item.Action.Invoke(CurrentContextMenu.Target);
                     CloseCurrentContextMenu();
                 });
-                button.GetComponentInChildren<Text>().text = I18n.Tr(item.Label);
+                button.GetComponentInChildren<Text>(true).text = I18n.Tr(item.Label);
             }
 
             var rectTransform = (RectTransform)transform;

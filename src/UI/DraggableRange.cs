@@ -166,8 +166,12 @@ namespace CYTATOR.Syverio.UI
                 max = Bounds.Maximum;
             }
 
+            // Moving up, the maximum is set first, or the minimum is clamped below the old maximum.
+            if (dataOffset > 0)
+                MaximumHandle.Value = max;
             MinimumHandle.Value = min;
-            MaximumHandle.Value = max;
+            if (dataOffset <= 0)
+                MaximumHandle.Value = max;
         }
     }
 }

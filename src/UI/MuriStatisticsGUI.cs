@@ -110,22 +110,21 @@ namespace CYTATOR.Syverio.UI
             foreach (var ta in actions.Values)
             {
                 stats.ReviewRangesOnly(ta.Ranges);
+                var actionResult = (MuriStatisticResult)stats.Results;
 
                 var item = Instantiate(m_ActivityItemPrefab, m_MuriScrollRect.content, false);
 
                 // Numbering starts at 1 because the global item uses 0.
                 item.Describe(m_ActivityItems.Count + 1, ta.Name);
 
-                // Uses the statisticsResult passed in, not data fetched again after
-                // ReviewRangesOnly.
-                var subScoreExprs = statisticsResult.SubScoreExposition;
+                var subScoreExprs = actionResult.SubScoreExposition;
                 for (var ruleIdx = 0; ruleIdx < System.Enum.GetNames(typeof(MuriScore)).Length; ruleIdx++)
                 {
                     item.Expose((MuriScore) ruleIdx, subScoreExprs[ruleIdx]);
-                    item.Criterias[ruleIdx].ExpositionText[3 - statisticsResult.CriteriaResult[ruleIdx]].GetComponentInParent<Image>().color = SyverioColor.ScoresColors[statisticsResult.CriteriaResult[ruleIdx] - 1]; // Paint the displayed score according to its value
+                    item.Criterias[ruleIdx].ExpositionText[3 - actionResult.CriteriaResult[ruleIdx]].GetComponentInParent<Image>().color = SyverioColor.ScoresColors[actionResult.CriteriaResult[ruleIdx] - 1]; // Paint the displayed score according to its value
                 }
                 
-                item.MuriScore.text = statisticsResult.MeanScore.ToString();
+                item.MuriScore.text = actionResult.MeanScore.ToString();
                 m_ActivityItems.Add(item);
             }
 

@@ -327,13 +327,11 @@ namespace CYTATOR.Syverio.UI {
         MathMiscf.UpperNearIndex(Rula.TrunkLevels,
           LevelDown(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.TrunkFlexionExtension, 6.3f));
 
-      // These wrist callbacks pass the signed angle to LevelDown, whereas the ones set in
-      // CreateStamps pass its absolute value.
       rapidLeftSideStamps[(int) RapidSide.Wrist].StampValueCallback  =
-        () => MathMiscf.UpperNearIndex(Rula.WristLevels, LevelDown(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.LeftWristFlexionExtension, 20));
+        () => MathMiscf.UpperNearIndex(Rula.WristLevels, LevelDown(Math.Abs(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.LeftWristFlexionExtension), 20));
 
       rapidRightSideStamps[(int) RapidSide.Wrist].StampValueCallback =
-        () => MathMiscf.UpperNearIndex(Rula.WristLevels, LevelDown(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.RightWristFlexionExtension, 20));
+        () => MathMiscf.UpperNearIndex(Rula.WristLevels, LevelDown(Math.Abs(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.RightWristFlexionExtension), 20));
     }
     private void RebaCallbacks() {
       rapidMiddleStamps[(int) RapidMiddle.Neck].StampValueCallback = () =>
@@ -345,10 +343,10 @@ namespace CYTATOR.Syverio.UI {
           LevelDown(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.TrunkFlexionExtension, 6.3f));
 
       rapidLeftSideStamps[(int) RapidSide.Wrist].StampValueCallback =
-        () => MathMiscf.UpperNearIndex(Reba.WristLevels, LevelDown(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.LeftWristFlexionExtension, 20));
+        () => MathMiscf.UpperNearIndex(Reba.WristLevels, LevelDown(Math.Abs(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.LeftWristFlexionExtension), 20));
 
       rapidRightSideStamps[(int) RapidSide.Wrist].StampValueCallback =
-        () => MathMiscf.UpperNearIndex(Reba.WristLevels, LevelDown(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.RightWristFlexionExtension, 20));
+        () => MathMiscf.UpperNearIndex(Reba.WristLevels, LevelDown(Math.Abs(m_Ergo.FocusedAvatar.AssessmentAvatar.PostureParameters.RightWristFlexionExtension), 20));
     }
 
     private void RulaSprites() {

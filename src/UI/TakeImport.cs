@@ -161,6 +161,7 @@ namespace CYTATOR.Syverio.UI
 
         private TakeSerializable DeserializeTakeInfo(string filePath)
         {
+            TakeSerializable.ProtobufInitialization();
             FileStream file = new FileStream(filePath, FileMode.Open, FileAccess.Read);
             try
             {

@@ -51,8 +51,10 @@ namespace CYTATOR.Syverio.camera
                 {
                     return;
                 }
-                // Destroy previous abstract camera behavior script
-                Destroy(AbstractBehavior);
+                // Destroy previous abstract camera behavior script; for the headset view, only once
+                // a headset is found, so that the camera keeps it otherwise.
+                if (value != CameraBehavior.HeadsetView)
+                    Destroy(AbstractBehavior);
                 // Destroy is deferred to the end of the frame, so the old component still exists
                 // while the new one is added.
                 switch (value)
@@ -82,6 +84,7 @@ namespace CYTATOR.Syverio.camera
                                 .Where(t => t.gameObject.activeInHierarchy).FirstOrDefault();
                             if (headset)
                             {
+                                Destroy(AbstractBehavior);
                                 AbstractBehavior = gameObject.GetAddComponent<HeadsetViewCamera>();
                                 (AbstractBehavior as HeadsetViewCamera).Target = headset.transform;
                                 break;

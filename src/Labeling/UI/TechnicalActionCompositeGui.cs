@@ -60,9 +60,11 @@ namespace CYTATOR.Syverio.Labeling.UI
                 default:
                     PopupManager.OpenMessageBox(I18n.Tr("You can't create a period here.{0}Periods can't overlap.", Environment.NewLine), popup =>
                         {
-                            // Zeroing the range before removal clears the rejected period's time
-                            // span; removal happens only after the user closes the warning.
-                            rangeGui.Range.SetRange(0, 0);
+                            // The rejected period leaves its own technical action, then is emptied
+                            // so that RemoveRange matches no period of the composite, which never
+                            // held it; removal happens only after the user closes the warning.
+                            rangeGui.RangeLineGui.RangeLine.Ranges.RemoveAll(range => ReferenceEquals(range, rangeGui.Range));
+                            rangeGui.Range.SetRange(0, 0, 0);
                             RemoveRange(rangeGui);
                         }, PopupType.Warning);
                     break;

@@ -1,0 +1,58 @@
+using CYTATOR.Syverio;
+using CYTATOR.Syverio.camera;
+using CYTATOR.Syverio.Devices;
+using CYTATOR.Syverio.Ergo;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class CameraTests : EngineScene
+    {
+        private static void Press(KeyCode key)
+        {
+            EngineHost.PressKey(key);
+            EngineHost.Step();
+            EngineHost.ReleaseKey(key);
+            EngineHost.Step();
+        }
+
+        [Fact]
+        public void KeysSwitchModesAndOrbitFollowsFocusedHumanoidsHips()
+        {
+            LoadScene();
+            var controller = MainCameraController.Instance;
+            var keys = InputManager.Instance;
+            Assert.Equal(CameraBehavior.MouseOrbitalZoom, controller.BehaviorType);
+
+            Press(keys.flyThroughCameraTargetKey);
+            Assert.IsType<FlyThroughCamera>(controller.AbstractBehavior);
+            Assert.Null(controller.GetComponent<MouseOrbitZoom>());
+
+            // A new humanoid brings the orbit back, around its hips.
+            var humanoid = DeviceSpawner.Instance.InstantiateDevice(Device.Humanoid);
+            EngineHost.Step();
+            var orbit = Assert.IsType<MouseOrbitTarget>(controller.AbstractBehavior);
+            Assert.Null(controller.GetComponent<FlyThroughCamera>());
+            var hips = humanoid.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Hips);
+            Assert.Same(ErgoController.Instance.FocusedAvatar.gameObject, humanoid.gameObject);
+            Assert.Same(hips, orbit.Target);
+
+            hips.position += new Vector3(3f, 0f, 0f);
+            EngineHost.Run(120);
+            Assert.InRange(Vector3.Angle(controller.transform.forward, hips.position - controller.transform.position), 0f, 0.5f);
+        }
+
+        [Fact]
+        public void HeadsetViewWithoutHeadsetKeepsTheCamera()
+        {
+            LoadScene();
+            var controller = MainCameraController.Instance;
+
+            Press(InputManager.Instance.headsetViewCameraTargetKey);
+
+            Assert.Equal(CameraBehavior.MouseOrbitalZoom, controller.BehaviorType);
+            Assert.NotNull(controller.GetComponent<MouseOrbitTarget>());
+        }
+    }
+}
