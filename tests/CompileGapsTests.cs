@@ -104,63 +104,12 @@ namespace Tests
             Assert.Equal(projectPath, UserSession.Instance.ProjectPath);
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void LicenceCheckRefusesWithoutAReadableLicence(bool garbageFile)
-        {
-            LoadScene();
-            if (garbageFile)
-                File.WriteAllText(LicenseManager.LicenseFilePath, "not a licence \u0001\u0002 ==");
-            var warnings = 0;
-            var checkedEvents = 0;
-            Action<LogType, string> onLog = (type, text) => warnings += type == LogType.Warning && text.StartsWith("LicenseManager") ? 1 : 0;
-            Action onChecked = () => checkedEvents++;
-            EngineHost.LogMessage += onLog;
-            LicenseManager.OnLicenceChecked += onChecked;
-            Assert.False(PopupManager.IsPopupOpened);
-            try
-            {
-                // The user clicks the licence button.
-                UnityEngine.Object.FindObjectOfType<LicenseManagerGui>().GetComponent<Button>().onClick.Invoke();
-                EngineHost.Step();
-            }
-            finally
-            {
-                EngineHost.LogMessage -= onLog;
-                LicenseManager.OnLicenceChecked -= onChecked;
-            }
-
-            Assert.False(LicenseManager.Checked);
-            Assert.All(Enum.GetValues<LicenseManager.Feature>(), f => Assert.False(LicenseManager.IsFeatureAvailable(f)));
-            Assert.Empty(ErgoController.AvailableRapidAssessments);
-            Assert.Equal(1, checkedEvents);
-            Assert.True(warnings > 0);
-            Assert.True(PopupManager.IsPopupOpened);
-        }
-
         [Fact]
         public void ReviewRangesRegenerateTheStatisticsOnce()
         {
             LoadScene();
-            DeviceSpawner.Instance.InstantiateDevice(Device.Humanoid);
-            EngineHost.Step();
-            ITake recorded = null;
-            TakeManager.Instance.OnTakeRecorded += take => recorded = take;
-            // The recorder samples 30 frames per second of real time, the take loads on a thread.
-            void StepUntil(Func<bool> done)
-            {
-                for (var i = 0; i < 1000 && !done(); i++)
-                {
-                    Thread.Sleep(5);
-                    EngineHost.Step();
-                }
-            }
-            TakeManager.Instance.StartRecording();
-            StepUntil(() => TakeManager.Instance.Recorder.FramesNumber >= 10);
-            TakeManager.Instance.StopRecording();
-            TakeManager.Instance.StartReplay(recorded.ID);
-            StepUntil(() => TakeManager.Instance.TakeOpened);
+            TakeJobsTests.SpawnHumanoid();
+            TakeJobsTests.Replay(TakeJobsTests.Record(10));
 
             var statistics = StatisticsController.Instance;
             var generated = 0;

@@ -87,6 +87,7 @@ namespace Tests
             Assert.Equal(1, ClickLicenceButton());
 
             Assert.False(LicenseManager.Checked);
+            Assert.All(Enum.GetValues<LicenseManager.Feature>(), f => Assert.False(LicenseManager.IsFeatureAvailable(f)));
             Assert.Empty(ErgoController.AvailableRapidAssessments);
             Assert.StartsWith("The licence could not be read", LastPopup<MessageBox>().Text.text);
             // No registration is offered while a licence file exists.
