@@ -222,6 +222,37 @@ namespace Tests
         }
 
         [Fact]
+        public void RigWithAMultiRigFileReadsItsBonesThroughTheShifts()
+        {
+            LoadScene();
+            // The rig's reference pose has the left arm hanging: its rotations read from there.
+            var hanging = Quaternion.Euler(0, 0, 90);
+            var configuration = new CYTATOR.Syverio.Animation.MultiRigConfiguration();
+            for (var i = 0; i < configuration.LocalShifts.Length; i++)
+                configuration.LocalShifts[i] = configuration.WorldShifts[i] = i == (int)HumanBodyBones.LeftUpperArm ? hanging : Quaternion.identity;
+            var directory = CYTATOR.Syverio.Animation.MultiRigConfigurationSerializable.MultiRigDirectory;
+            System.IO.Directory.CreateDirectory(directory);
+            var file = directory + "MultiRig_Placeholder.bin";
+            Assert.True(configuration.Serialize(file));
+            try
+            {
+                var avatar = SpawnHumanoid();
+                var arm = avatar.ParametricBones.GetShiftedBone(HumanBodyBones.LeftUpperArm);
+                Assert.IsType<MultiRigBone>(arm);
+
+                arm.Transform.localRotation = hanging;
+                Assert.True(Quaternion.Angle(Quaternion.identity, arm.LocalRotation) < 0.01f);
+                Assert.True(Quaternion.Angle(Quaternion.identity, arm.Rotation) < 0.01f);
+                arm.LocalRotation = Quaternion.Euler(30, 0, 0);
+                Assert.True(Quaternion.Angle(Quaternion.Euler(30, 0, 0) * hanging, arm.Transform.localRotation) < 0.01f);
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void LiftingIndexAndCarryingLimitsComeFromLabelMeasuresOverTheTake()
         {
             LoadScene();
