@@ -315,7 +315,7 @@ namespace Tests
         {
             LoadScene();
             var avatar = DeviceSpawner.Instance.InstantiateDevice(Device.Humanoid).GetComponent<SyverioAvatar>();
-            avatar.StartAssessment(AssessmentFactory.Create(RapidAssessment.ErgoSquare));
+            ErgoController.Instance.LoadAssessment(RapidAssessment.ErgoSquare);
             EngineHost.Step(1f);
             var manager = avatar.GetComponent<ErgoSquareHumanoidManager>();
             TakeManager.Instance.StartRecording();

@@ -341,7 +341,6 @@ namespace Tests
         {
             Open();
             var avatar = CYTATOR.Syverio.Devices.DeviceSpawner.Instance.InstantiateDevice(CYTATOR.Syverio.Devices.Device.Humanoid).GetComponent<SyverioAvatar>();
-            avatar.StartAssessment(AssessmentFactory.Create(RapidAssessment.ErgoSquare));
             EngineHost.Step(1f);
             TakeJobsTests.CloseMessages();
             var ergo = ErgoController.Instance;
