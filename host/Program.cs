@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 namespace Host
@@ -10,6 +12,8 @@ namespace Host
     /// </summary>
     public static class Program
     {
+        private const float FRAME_TIME = 1f / 60f;
+
         public static int Main(string[] args)
         {
             var frames = -1;
@@ -23,7 +27,14 @@ namespace Host
             EngineHost.SetPaths(AppContext.BaseDirectory,
                 Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Ergonomics"));
             Scene.Load();
-            EngineHost.Run(frames);
+            // Frames are paced to the frame time, so that game time follows real time.
+            var clock = Stopwatch.StartNew();
+            for (var frame = 0; frame != frames && EngineHost.Step(FRAME_TIME); frame++)
+            {
+                var ahead = (frame + 1) * FRAME_TIME - clock.Elapsed.TotalSeconds;
+                if (ahead > 0)
+                    Thread.Sleep(TimeSpan.FromSeconds(ahead));
+            }
             return 0;
         }
     }
