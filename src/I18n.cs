@@ -71,11 +71,12 @@ namespace CYTATOR.Syverio
                     result = m_Instance.FindTranslation(translationPart, key, args);
             }
 
-            // An empty translation counts as missing as well, and the key itself is shown instead.
+            // An empty translation counts as missing as well, and the key itself is shown instead,
+            // with args filled into its placeholders as for a translation.
             if (result == string.Empty)
             {
                 Debug.LogWarning("Missing translation for : " + key);
-                return key;
+                return args.Length != 0 ? string.Format(key, args) : key;
             }
             
             return result;

@@ -144,6 +144,25 @@ namespace Tests
         }
 
         [Fact]
+        public void MuriScoresATrunkTwistOrSideBendAlikeToEitherSide()
+        {
+            LoadScene();
+            var avatar = SpawnHumanoid();
+            avatar.StartAssessment(AssessmentFactory.Create(RapidAssessment.Muri));
+            int Score(Vector3 spine)
+            {
+                Pose(avatar, Neutral.Append((HumanBodyBones.Spine, spine)).ToArray());
+                EngineHost.Step();
+                return avatar.Assessment.Score.GetResult(0);
+            }
+
+            // Neutral 9; 50° either way is closest to the 45° level of both tables: a twist adds
+            // 1, a side bend 1 and its 50° tilt, closest to the 30° flexion level, 2 more.
+            Assert.Equal(new[] { 10, 10 }, new[] { Score(new Vector3(0, -50, 0)), Score(new Vector3(0, 50, 0)) });
+            Assert.Equal(new[] { 13, 13 }, new[] { Score(new Vector3(0, 0, -50)), Score(new Vector3(0, 0, 50)) });
+        }
+
+        [Fact]
         public void ChosenMethodIsLoadedStoredAndFallsBackToNoneWithoutLicence()
         {
             LoadScene();

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Serialization;
 using CYTATOR.Syverio.Ergo;
 using CYTATOR.Syverio.Export;
@@ -44,6 +45,16 @@ namespace Tests
             return (System.Collections.IList)containerType.GetField("ExportData").GetValue(new XmlSerializer(containerType).Deserialize(file));
         }
 
+        /// <summary>
+        /// Clicks the scene's active export button of the kind.
+        /// </summary>
+        private static void Click(ExportRunnerBehaviour.ExportType type)
+        {
+            var field = typeof(ExportRunnerBehaviour).GetField("m_SelectedType", BindingFlags.Instance | BindingFlags.NonPublic);
+            var button = UnityEngine.Object.FindObjectsOfType<ExportRunnerBehaviour>().Single(b => (ExportRunnerBehaviour.ExportType)field.GetValue(b) == type);
+            ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        }
+
         [Fact]
         public void ExportButtonWritesTheFocusedPostureToAWorkbookWithViewsOrToXml()
         {
@@ -53,11 +64,9 @@ namespace Tests
             ErgoController.Instance.LoadAssessment(RapidAssessment.Rula);
             EngineHost.Step();
             var score = (BasicAssessmentScore)ErgoController.Instance.FocusedAvatar.Assessment.Score;
-            var button = UnityEngine.Object.FindObjectOfType<ExportRunnerBehaviour>();
-            void Click() => ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 
             var workbookPath = Path.Combine(UserFolder, "posture.xlsm");
-            SaveAs(workbookPath, Click);
+            SaveAs(workbookPath, () => Click(ExportRunnerBehaviour.ExportType.Excel));
             var workbook = OpenWorkbook(workbookPath);
             var rows = workbook.GetSheet("RawData");
             Assert.Equal(1, rows.LastRowNum);
@@ -67,9 +76,8 @@ namespace Tests
             Assert.Equal(4, workbook.GetAllPictures().Count);
             Assert.NotNull(workbook.GetSheet("Screenshot"));
 
-            Host.Scene.SetField(button, "m_SelectedType", ExportRunnerBehaviour.ExportType.XML);
             var xmlPath = Path.Combine(UserFolder, "posture.xml");
-            SaveAs(xmlPath, Click);
+            SaveAs(xmlPath, () => Click(ExportRunnerBehaviour.ExportType.XML));
             var frame = (RulaRebaExportData)Assert.Single(OpenXml(xmlPath, typeof(RulaRebaExportData)));
             Assert.Equal(score.Result[0], frame.LeftScore);
             Assert.Equal(0, EngineHost.ExceptionCount);
@@ -80,16 +88,18 @@ namespace Tests
         [InlineData(RapidAssessment.Muri, "Muri", typeof(MuriExportData))]
         [InlineData(RapidAssessment.ReachZones, "ReachZones", typeof(ReachZonesExportData))]
         [InlineData(RapidAssessment.None, "None", typeof(DefaultExportData))]
-        public void StatisticReportsHoldEveryFrameOfTheLoadedTake(RapidAssessment method, string prefix, Type rowType)
+        public void StatisticsButtonsWriteEveryFrameOfTheLoadedTake(RapidAssessment method, string prefix, Type rowType)
         {
             var take = StatisticJobsTests.LoadTake();
             ErgoController.Instance.LoadAssessment(method);
+            // The statistics panel shown for the take starts its buttons with the next frame.
+            EngineHost.Step();
             // A lifting label adds the NIOSH workbook, as the label popup makes one.
             var lifting = new LabelLine(Assessment.Niosh, "Lifting", take.RangeConfiguration.RangeData);
             lifting.TryInsertRange(RangeFactory.Create(lifting, 0.1f, 0.3f, 0));
             take.RangeConfiguration.Labels.Add(lifting);
 
-            SaveAs(Path.Combine(UserFolder, "Report"), () => ExporterFactory.CreateExcelStatisticExporter().OpenExportLocationPopup());
+            SaveAs(Path.Combine(UserFolder, "Report"), () => Click(ExportRunnerBehaviour.ExportType.ExcelStatistics));
             var rows = OpenWorkbook(Path.Combine(UserFolder, prefix + "Report.xlsm")).GetSheet("RawData");
             Assert.Equal(20, rows.LastRowNum);
             Assert.Equal(19 * take.Mocap.DeltaTime, rows.GetRow(20).GetCell(0).NumericCellValue, 4);
@@ -97,7 +107,7 @@ namespace Tests
             Assert.Equal(1, lifts.LastRowNum);
 
             var xmlPath = Path.Combine(UserFolder, "Report.xml");
-            SaveAs(xmlPath, () => ExporterFactory.CreateXmlStatisticExporter().OpenExportLocationPopup());
+            SaveAs(xmlPath, () => Click(ExportRunnerBehaviour.ExportType.XMLStatistics));
             Assert.Equal(20, OpenXml(xmlPath, rowType).Count);
             Assert.Equal(0, EngineHost.ExceptionCount);
         }

@@ -52,7 +52,7 @@ namespace Tests
             Assert.Equal(RapidAssessment.None, ErgoController.Instance.AssessmentType);
             Assert.Equal(new[] { RapidAssessment.None.GetTranslation() }, dropdown.options.ConvertAll(o => o.text));
             var warning = LastPopup<MessageBox>();
-            Assert.StartsWith("No licence file was found", warning.Text.text);
+            Assert.Equal($"No licence file was found at {LicenseManager.LicenseFilePath}.", warning.Text.text);
 
             // Reading the warning offers registration.
             warning.ValidationButton.onClick.Invoke();

@@ -59,10 +59,10 @@ namespace CYTATOR.Syverio.Ergo
 			// The slot indices are not in body order. The colour grouping in UpdateColorLevels
 			// depends on this slot layout.
 			m_Score.MiddleSideTab[0] = trunkLevels.ClosestTo(m_MuriParam.TrunkFlexionExtensionDegree) + 1;
-			m_Score.MiddleSideTab[1] = trunkLateralBendingLevels.ClosestTo(m_MuriParam.TrunkLateralBendingDegree) + 1;
-			// For example, a rotation of 50° is closest to 45°, which is index 1, so the score is
+			m_Score.MiddleSideTab[1] = trunkLateralBendingLevels.ClosestTo(Mathf.Abs(m_MuriParam.TrunkLateralBendingDegree)) + 1;
+			// For example, a rotation of 50° either way is closest to 45°, which is index 1, so the score is
 			// 2.
-			m_Score.MiddleSideTab[6] = trunkTwistLevels.ClosestTo(m_MuriParam.TrunkAxialRotationDegree) + 1;
+			m_Score.MiddleSideTab[6] = trunkTwistLevels.ClosestTo(Mathf.Abs(m_MuriParam.TrunkAxialRotationDegree)) + 1;
 			m_Score.MiddleSideTab[4] = ComputeWristTwist(m_MuriParam.LeftForearmPronosupinationDegree, m_MuriParam.RightForearmPronosupinationDegree);
 			m_Score.MiddleSideTab[2] = ComputeWristAltitude(m_MuriParam.LeftHandAltitude, m_MuriParam.RightHandAltitude, m_MuriParam.LeftShoulderAltitude, m_MuriParam.RightShoulderAltitude);
 			m_Score.MiddleSideTab[5] = (int) m_MuriParam.LiftQuality + 1;

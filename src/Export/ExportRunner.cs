@@ -8,8 +8,8 @@ using UnityEngine;
 namespace CYTATOR.Syverio.Export
 {
     /// <summary>
-    /// Runs single-frame exports; for spreadsheets it first renders screenshots of the focused
-    /// avatar.
+    /// Runs single-frame and statistics exports; for single-frame spreadsheets it first renders
+    /// screenshots of the focused avatar.
     /// </summary>
     public class ExportRunner
     {
@@ -66,9 +66,30 @@ namespace CYTATOR.Syverio.Export
 
             OpenMissingAvatarPopup();
         }
+
+        public void ExportExcelStatisticReport()
+        {
+            OpenExportLocationPopup(ExporterFactory.CreateExcelStatisticExporter());
+        }
+
+        public void ExportXmlStatisticReport()
+        {
+            OpenExportLocationPopup(ExporterFactory.CreateXmlStatisticExporter());
+        }
         #endregion
 
         #region Private
+
+        private void OpenExportLocationPopup(AbstractExporter exporter)
+        {
+            if (exporter != null)
+            {
+                exporter.OpenExportLocationPopup();
+                return;
+            }
+
+            OpenMissingAvatarPopup();
+        }
 
         private void OpenMissingAvatarPopup()
         {

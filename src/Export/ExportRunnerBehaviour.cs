@@ -15,7 +15,9 @@ namespace CYTATOR.Syverio.Export
         public enum ExportType
         {
             Excel,
-            XML
+            XML,
+            ExcelStatistics,
+            XMLStatistics
         }
 
         #endregion
@@ -60,6 +62,12 @@ namespace CYTATOR.Syverio.Export
                     break;
                 case ExportType.XML:
                     this.StartEndOfFrameCoroutine(NewExportRunner.ExportXmlSingleFrameReport);
+                    break;
+                case ExportType.ExcelStatistics:
+                    NewExportRunner.ExportExcelStatisticReport();
+                    break;
+                case ExportType.XMLStatistics:
+                    NewExportRunner.ExportXmlStatisticReport();
                     break;
             }
         }

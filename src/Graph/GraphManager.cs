@@ -489,7 +489,7 @@ namespace CYTATOR.Syverio.Graph
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         private int GetFrame(float time)
-            => StatisticsController.Instance.MocapAnimation.TimeToFrame(time);
+            => Mathf.Min(StatisticsController.Instance.MocapAnimation.TimeToFrame(time), StatisticsController.Instance.MocapAnimation.Frames - 1);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         private RawPostureParameters RawFrame(float time)
