@@ -1,13 +1,16 @@
-// Stand-in for the engine's Texture2D (UnityEngine): a readable 8-bit pixel buffer with real PNG encoding and decoding.
+// Stand-in for the engine's Texture2D (UnityEngine): a readable 8-bit pixel buffer; PNG encoding by StbImageWriteSharp, PNG and JPEG decoding by StbImageSharp.
 using System;
+using System.IO;
+using StbImageSharp;
+using StbImageWriteSharp;
 
 namespace UnityEngine
 {
     /// <summary>
     /// A 2D texture whose pixels live in memory, 8 bits per channel. Pixel (0, 0) is the bottom-left
     /// corner and rows go upwards, as in the engine. <see cref="EncodeToPNG"/> writes a real PNG and
-    /// <see cref="LoadImage(byte[])"/> decodes PNG files; JPEG files only give their size (their pixels
-    /// stay black). Nothing is ever drawn, so <see cref="ReadPixels(Rect, int, int, bool)"/> copies black.
+    /// <see cref="LoadImage(byte[])"/> decodes PNG and JPEG files. Nothing is ever drawn, so
+    /// <see cref="ReadPixels(Rect, int, int, bool)"/> copies black.
     /// </summary>
     public class Texture2D : Texture
     {
@@ -158,8 +161,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Replaces size, format and pixels with a PNG image (format ARGB32) or, for a JPEG image, its
-        /// size (format RGB24, black pixels). False, leaving the texture as it was, for other data.
+        /// Replaces size, format and pixels with a PNG image (format ARGB32) or a JPEG image (format
+        /// RGB24). False, leaving the texture as it was, for other data.
         /// </summary>
         public bool LoadImage(byte[] data)
         {
@@ -168,34 +171,14 @@ namespace UnityEngine
 
         public bool LoadImage(byte[] data, bool markNonReadable)
         {
-            if (data == null || data.Length == 0)
-            {
-                return false;
-            }
-
-            Color32[] pixels;
-            int width;
-            int height;
+            // As in the engine, only PNG and JPEG files are read.
             TextureFormat format;
-            if (PngCodec.IsPng(data))
+            if (data.AsSpan().StartsWith(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }))
             {
-                try
-                {
-                    pixels = PngCodec.Decode(data, out width, out height);
-                }
-                catch (Exception)
-                {
-                    return false;
-                }
                 format = TextureFormat.ARGB32;
             }
-            else if (PngCodec.TryReadJpegSize(data, out width, out height))
+            else if (data.AsSpan().StartsWith(new byte[] { 0xFF, 0xD8 }))
             {
-                pixels = new Color32[width * height];
-                for (int i = 0; i < pixels.Length; i++)
-                {
-                    pixels[i] = new Color32(0, 0, 0, 255);
-                }
                 format = TextureFormat.RGB24;
             }
             else
@@ -203,8 +186,29 @@ namespace UnityEngine
                 return false;
             }
 
-            m_Width = width;
-            m_Height = height;
+            ImageResult image;
+            try
+            {
+                image = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+
+            // The image's rows go from the top down.
+            Color32[] pixels = new Color32[image.Width * image.Height];
+            for (int y = 0; y < image.Height; y++)
+            {
+                int offset = (image.Height - 1 - y) * image.Width * 4;
+                for (int x = 0; x < image.Width; x++, offset += 4)
+                {
+                    pixels[y * image.Width + x] = new Color32(image.Data[offset], image.Data[offset + 1], image.Data[offset + 2], image.Data[offset + 3]);
+                }
+            }
+
+            m_Width = image.Width;
+            m_Height = image.Height;
             m_Format = format;
             m_Pixels = pixels;
             m_IsReadable = !markNonReadable;
@@ -214,7 +218,31 @@ namespace UnityEngine
         /// <summary>A PNG file of the pixels: 8-bit RGBA (8-bit RGB for RGB24 textures).</summary>
         public byte[] EncodeToPNG()
         {
-            return PngCodec.Encode(m_Pixels, m_Width, m_Height, m_Format != TextureFormat.RGB24);
+            bool alpha = m_Format != TextureFormat.RGB24;
+            byte[] data = new byte[m_Width * m_Height * (alpha ? 4 : 3)];
+            int offset = 0;
+            // PNG rows go from the top down.
+            for (int y = m_Height - 1; y >= 0; y--)
+            {
+                for (int x = 0; x < m_Width; x++)
+                {
+                    Color32 pixel = m_Pixels[y * m_Width + x];
+                    data[offset++] = pixel.r;
+                    data[offset++] = pixel.g;
+                    data[offset++] = pixel.b;
+                    if (alpha)
+                    {
+                        data[offset++] = pixel.a;
+                    }
+                }
+            }
+
+            using (MemoryStream png = new MemoryStream())
+            {
+                StbImageWriteSharp.ColorComponents components = alpha ? StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha : StbImageWriteSharp.ColorComponents.RedGreenBlue;
+                new ImageWriter().WritePng(data, m_Width, m_Height, components, png);
+                return png.ToArray();
+            }
         }
 
         private Color32 Store(Color32 color)
