@@ -103,7 +103,10 @@ namespace Host
         /// </summary>
         public static GameObject PrefabObject(string name, params Type[] components) => Carrying(PrefabRoot, name, components);
 
-        private static GameObject Carrying(Transform parent, string name, Type[] components)
+        /// <summary>
+        /// A blank object under the parent carrying the components, their fields filled.
+        /// </summary>
+        public static GameObject Carrying(Transform parent, string name, params Type[] components)
         {
             var gameObject = new GameObject(name, typeof(RectTransform));
             gameObject.transform.SetParent(parent, false);
@@ -326,21 +329,33 @@ namespace Host
         }
 
         /// <summary>
-        /// Adds the component unless the object has one, then gives each abstract component that it
-        /// requires its plainest concrete kind (the engine can't add an abstract one).
+        /// Adds the component unless the object has one. A saved object holds what its components
+        /// require: each abstract component that it requires, which the engine can't add, is there
+        /// as its plainest concrete kind, restored as saved before the component, then given what
+        /// it requires in turn.
         /// </summary>
         private static Component Add(GameObject gameObject, Type type)
         {
+            var saved = new List<Type>();
+            foreach (var required in Requirements(type))
+                if (required.IsAbstract && !gameObject.GetComponent(required) && Concrete(required, type) is { } kind)
+                {
+                    EngineHost.AddSavedComponent(gameObject, kind);
+                    saved.Add(kind);
+                }
             var component = gameObject.GetComponent(type) ?? gameObject.AddComponent(type);
-            foreach (var require in type.GetCustomAttributes<RequireComponent>(true))
-                foreach (var required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                    if (required != null && required.IsAbstract && !gameObject.GetComponent(required))
-                        Add(gameObject, Concrete(required, type));
+            foreach (var kind in saved)
+                foreach (var required in Requirements(kind))
+                    if (!gameObject.GetComponent(required))
+                        Add(gameObject, Concrete(required, kind));
             // A selectable of the program (a range tile, a handle) is drawn by an image.
             if (component is Selectable selectable && !IsEngineType(type) && !selectable.targetGraphic)
                 selectable.targetGraphic = (Graphic)Add(gameObject, typeof(Image));
             return component;
         }
+
+        private static IEnumerable<Type> Requirements(Type type) =>
+            type.GetCustomAttributes<RequireComponent>(true).SelectMany(require => new[] { require.m_Type0, require.m_Type1, require.m_Type2 }).Where(required => required != null);
 
         private static bool IsEngineType(Type type) => type.Assembly == typeof(Object).Assembly || type.Assembly == typeof(Button).Assembly;
 

@@ -35,7 +35,16 @@ namespace Tests
         };
 
         /// <summary>
-        /// Spawns the scene's humanoid; one long frame lets its manipulator reach the start pose.
+        /// The scene's humanoid; one long frame lets its manipulator reach the start pose.
+        /// </summary>
+        internal static SyverioAvatar SceneHumanoid()
+        {
+            EngineHost.Step(1f);
+            return TakeJobsTests.SceneHumanoid().GetComponent<SyverioAvatar>();
+        }
+
+        /// <summary>
+        /// Spawns a humanoid; one long frame lets its manipulator reach the start pose.
         /// </summary>
         internal static SyverioAvatar SpawnHumanoid()
         {
@@ -58,16 +67,13 @@ namespace Tests
         }
 
         [Fact]
-        public void SpawnedHumanoidIsRegisteredFocusedAndStartsTheOnlyLicensedMethod()
+        public void SceneAndSpawnedHumanoidsAreRegisteredAndStartTheOnlyLicensedMethod()
         {
-            LoadScene();
-            var loaded = (RapidAssessment)(-1);
             var checks = 0;
             System.Action counted = () => checks++;
             LicenseManager.OnLicenceChecked += counted;
-            ErgoController.Instance.OnAssessmentLoaded += a => loaded = a;
-            var avatar = SpawnHumanoid();
-            LicenseManager.OnLicenceChecked -= counted;
+            LoadScene();
+            var avatar = SceneHumanoid();
 
             Assert.NotNull(avatar.GetComponent<ParametricBones>());
             Assert.NotNull(avatar.GetComponent<HumanoidRecordable>());
@@ -76,6 +82,15 @@ namespace Tests
             Assert.Equal(1, checks);
             Assert.False(LicenseManager.Checked);
             Assert.IsType<NoneAssessment>(avatar.Assessment);
+            Assert.Equal(RapidAssessment.None, ErgoController.Instance.AssessmentType);
+
+            var loaded = (RapidAssessment)(-1);
+            ErgoController.Instance.OnAssessmentLoaded += a => loaded = a;
+            var spawned = SpawnHumanoid();
+            LicenseManager.OnLicenceChecked -= counted;
+            Assert.Equal(new[] { avatar, spawned }, ErgoController.Instance.Avatars);
+            Assert.Equal(2, checks);
+            Assert.IsType<NoneAssessment>(spawned.Assessment);
             Assert.Equal(RapidAssessment.None, loaded);
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
@@ -106,7 +121,7 @@ namespace Tests
         public void EachMethodScoresTwoPosturesLiveAsItsRulesGive(RapidAssessment method, int neutralScore, int neutralCriticality, int bentScore, int bentCriticality)
         {
             LoadScene();
-            var avatar = SpawnHumanoid();
+            var avatar = SceneHumanoid();
             foreach (var (posture, score, criticality) in new[] { (Neutral, neutralScore, neutralCriticality), (Bent, bentScore, bentCriticality) })
             {
                 avatar.StartAssessment(AssessmentFactory.Create(method));
@@ -133,7 +148,7 @@ namespace Tests
         public void RebaRecordsTheTrunkBandOfAnExtendedTrunk()
         {
             LoadScene();
-            var avatar = SpawnHumanoid();
+            var avatar = SceneHumanoid();
             avatar.StartAssessment(AssessmentFactory.Create(RapidAssessment.Reba));
             Pose(avatar, new[] { (HumanBodyBones.Spine, new Vector3(-15, 0, 0)) });
             EngineHost.Step();
@@ -147,7 +162,7 @@ namespace Tests
         public void MuriScoresATrunkTwistOrSideBendAlikeToEitherSide()
         {
             LoadScene();
-            var avatar = SpawnHumanoid();
+            var avatar = SceneHumanoid();
             avatar.StartAssessment(AssessmentFactory.Create(RapidAssessment.Muri));
             int Score(Vector3 spine)
             {
@@ -166,7 +181,7 @@ namespace Tests
         public void ChosenMethodIsLoadedStoredAndFallsBackToNoneWithoutLicence()
         {
             LoadScene();
-            var avatar = SpawnHumanoid();
+            var avatar = SceneHumanoid();
             var ergo = ErgoController.Instance;
             var loaded = RapidAssessment.None;
             ergo.OnAssessmentLoaded += a => loaded = a;
@@ -194,7 +209,7 @@ namespace Tests
         public void RigRenderersTakeTheGradientColourOfTheirLevel()
         {
             LoadScene();
-            var avatar = SpawnHumanoid();
+            var avatar = SceneHumanoid();
             var renderers = avatar.GetComponentsInChildren<Renderer>().ToDictionary(r => r.name);
             var gradient = ColorTheme.Instance.AvatarGradient;
 
@@ -226,6 +241,8 @@ namespace Tests
                 Object.DestroyImmediate(bone.gameObject);
             }
             Host.Scene.SetField(DeviceSpawner.Instance, "m_Spawnables", new AbstractSpawnable[] { prefab });
+            // The scene's humanoid makes way for one of this rig.
+            DeviceSpawner.Instance.KillHumanoid(TakeJobsTests.SceneHumanoid());
 
             var avatar = SpawnHumanoid();
             Assert.IsType<DummyBone>(avatar.ParametricBones.GetShiftedBone(HumanBodyBones.Neck));
@@ -259,6 +276,7 @@ namespace Tests
                 var arm = avatar.ParametricBones.GetShiftedBone(HumanBodyBones.LeftUpperArm);
                 Assert.IsType<MultiRigBone>(arm);
 
+                Pose(avatar, System.Array.Empty<(HumanBodyBones, Vector3)>());
                 arm.Transform.localRotation = hanging;
                 Assert.True(Quaternion.Angle(Quaternion.identity, arm.LocalRotation) < 0.01f);
                 Assert.True(Quaternion.Angle(Quaternion.identity, arm.Rotation) < 0.01f);
@@ -275,7 +293,7 @@ namespace Tests
         public void LiftingIndexAndCarryingLimitsComeFromLabelMeasuresOverTheTake()
         {
             LoadScene();
-            var avatar = SpawnHumanoid();
+            var avatar = SceneHumanoid();
             // Frames 0-4 straight arms 30° forward, 5-9 raised forward horizontally; the take's
             // avatar (with its 0.113 m chest offset) has the hips at 1 m, the feet at 0.11 m and the
             // hands at 1.134 m and 0.265 m ahead, then at 1.593 m and 0.53 m ahead.
@@ -375,7 +393,7 @@ namespace Tests
         public void PostureDetectorClassifiesTheRigWithTheShippedConfiguration()
         {
             LoadScene();
-            var avatar = SpawnHumanoid();
+            var avatar = SceneHumanoid();
             var bones = avatar.ParametricBones;
             var detector = avatar.gameObject.AddComponent<PostureDetector>();
             var sitting = new[] { (HumanBodyBones.LeftUpperLeg, new Vector3(-90, 0, 0)), (HumanBodyBones.RightUpperLeg, new Vector3(-90, 0, 0)),

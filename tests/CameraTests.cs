@@ -29,13 +29,13 @@ namespace Tests
             Assert.IsType<FlyThroughCamera>(controller.AbstractBehavior);
             Assert.Null(controller.GetComponent<MouseOrbitZoom>());
 
-            // A new humanoid brings the orbit back, around its hips.
-            var humanoid = DeviceSpawner.Instance.InstantiateDevice(Device.Humanoid);
+            // A new humanoid brings the orbit back, around the hips of the focused one, the scene's.
+            DeviceSpawner.Instance.InstantiateDevice(Device.Humanoid);
             EngineHost.Step();
             var orbit = Assert.IsType<MouseOrbitTarget>(controller.AbstractBehavior);
             Assert.Null(controller.GetComponent<FlyThroughCamera>());
-            var hips = humanoid.GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Hips);
-            Assert.Same(ErgoController.Instance.FocusedAvatar.gameObject, humanoid.gameObject);
+            var hips = TakeJobsTests.SceneHumanoid().GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Hips);
+            Assert.Same(ErgoController.Instance.FocusedAvatar.gameObject, TakeJobsTests.SceneHumanoid().gameObject);
             Assert.Same(hips, orbit.Target);
 
             hips.position += new Vector3(3f, 0f, 0f);

@@ -17,7 +17,6 @@ namespace Tests
         public void ChecklistScreenShowsTheLoadedTakeValidatesAndEdits()
         {
             LoadScene();
-            TakeJobsTests.SpawnHumanoid();
             var take = TakeJobsTests.Record(10);
             TakeJobsTests.Replay(take);
             var gui = GuiPanelsManager.GetPanel(GuiPanelType.EnvironmentalChecklist).GetComponent<MentalChecklistGUI>();

@@ -108,7 +108,6 @@ namespace Tests
         public void ReviewRangesRegenerateTheStatisticsOnce()
         {
             LoadScene();
-            TakeJobsTests.SpawnHumanoid();
             TakeJobsTests.Replay(TakeJobsTests.Record(10));
 
             var statistics = StatisticsController.Instance;

@@ -59,7 +59,6 @@ namespace Tests
         public void ExportButtonWritesTheFocusedPostureToAWorkbookWithViewsOrToXml()
         {
             LoadScene();
-            TakeJobsTests.SpawnHumanoid();
             StatisticJobsTests.Pose(10);
             ErgoController.Instance.LoadAssessment(RapidAssessment.Rula);
             EngineHost.Step();

@@ -48,7 +48,6 @@ namespace Tests
         public void DashboardPlotsTheTakeThroughItsFiltersColoursAndZoom()
         {
             LoadScene();
-            TakeJobsTests.SpawnHumanoid();
             // A take longer than the first 10 s window, so that the zoom can move: a frame each
             // half second.
             TakeJobsTests.Replay(TakeJobsTests.Record(21, frame => { StatisticJobsTests.Pose(frame); Thread.Sleep(frame == 0 ? 0 : 530); }));

@@ -33,7 +33,6 @@ namespace Tests
         private static T Dashboard<T>(int frames) where T : Component
         {
             LoadScene();
-            TakeJobsTests.SpawnHumanoid();
             TakeJobsTests.Replay(TakeJobsTests.Record(frames));
             TakeJobsTests.CloseMessages();
             return GuiPanelsManager.GetPanel(GuiPanelType.DashboardTimeline).GetComponentInChildren<T>(true);
@@ -106,7 +105,6 @@ namespace Tests
         public void TakeLabelsAndTechnicalActionsSaveAndReload()
         {
             LoadScene();
-            TakeJobsTests.SpawnHumanoid();
             var storageTake = TakeJobsTests.Record(20);
             TakeJobsTests.Replay(storageTake);
             var takes = TakeManager.Instance;
@@ -145,13 +143,21 @@ namespace Tests
             var loadedAction = configuration.TechnicalActions.TechnicalActionsSet["Screw"];
             Assert.Equal((Color)new Color32(10, 20, 30, 255), loadedAction.Color);
             Assert.Equal(new[] { (0.2f, 0.5f) }, Bounds(configuration.TechnicalActions));
+
+            // The labels' tab is open: the period shows once its tab is, the locked label stays.
+            var dashboard = GuiPanelsManager.GetPanel(GuiPanelType.DashboardTimeline);
+            (int, int) Shown() => (dashboard.GetComponentsInChildren<LabelGui>().Length, dashboard.GetComponentsInChildren<PeriodGui>().Length);
+            Assert.Equal((1, 0), Shown());
+            var tab = (Toggle)typeof(DashboardTimeline).GetField("m_TechnicalActionsTabToggle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dashboard.GetComponentInChildren<DashboardTimeline>());
+            ExecuteEvents.Execute(tab.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Assert.Equal((1, 1), Shown());
         }
 
         [Fact]
         public void LiveLabellingStampsTheRecordTime()
         {
             LoadScene();
-            var labelling = TakeJobsTests.SpawnHumanoid().GetComponent<HumanoidLabelingRecorder>();
+            var labelling = TakeJobsTests.SceneHumanoid().GetComponent<HumanoidLabelingRecorder>();
             var recorder = TakeManager.Instance.Recorder;
             float actionBegin = 0, labelBegin = 0, actionEnd = 0;
             void Stamp(ref float time, System.Action act)
@@ -184,7 +190,6 @@ namespace Tests
         public void LabelsSetTheFocusedAvatarsMeasuresWhileReplayIsInTheirRanges()
         {
             LoadScene();
-            TakeJobsTests.SpawnHumanoid();
             TakeJobsTests.Replay(TakeJobsTests.Record(30));
             var takes = TakeManager.Instance;
             var labels = takes.OpenedTake.RangeConfiguration;
@@ -229,7 +234,7 @@ namespace Tests
             void AddPeriod(float time, string name, int existing = 0)
             {
                 TakeManager.Instance.Replayer.SeekTime(time);
-                widget.OpenPeriodCreationPopup();
+                TakeJobsTests.Click("NewPeriod");
                 Popup<PeriodCreatorPopup>().GetComponentInChildren<Dropdown>(true).value = existing;
                 Popup<PeriodCreatorPopup>().GetComponentInChildren<InputField>(true).text = name;
                 Validate<PeriodCreatorPopup>();
@@ -257,12 +262,15 @@ namespace Tests
             var action = actions.TechnicalActionsSet["Screwing"];
             Assert.Equal(("Screwing", Color.green), (action.Name, action.Color));
 
-            widget.ReviewAllTechnicalActions();
+            TakeJobsTests.Click("ReviewAll");
             Assert.Equal(2, StatisticsController.Instance.Results.Ranges.Count);
             Menu(widget.GetComponentsInChildren<PeriodGui>().First(), "Remove");
             Validate<MessageBox>();
             Assert.Equal(periods.Skip(1), Bounds(action));
             Assert.Equal(1, StatisticsController.Instance.Results.Ranges.Count);
+            // Clearing the selection reviews the whole take again.
+            TakeJobsTests.Click("ClearSelection");
+            Assert.Equal(100, StatisticsController.Instance.StatisticsData.Frames);
         }
 
         [Fact]
@@ -273,7 +281,7 @@ namespace Tests
             var labels = TakeManager.Instance.OpenedTake.RangeConfiguration.Labels;
             InputField Name() => Popup<LabelConfigurationPopup>().GetComponentsInChildren<InputField>(true).Single(field => field.name == "m_InputLabelName");
 
-            widget.OpenLabelCreationPopup();
+            TakeJobsTests.Click("NewLabel");
             Name().text = "Carry";
             var measure = Popup<LabelConfigurationPopup>().GetComponentsInChildren<ToggleMeasureGui>(true).First();
             measure.GetComponent<Toggle>().isOn = true;
@@ -296,6 +304,13 @@ namespace Tests
             Assert.Empty(widget.GetComponentsInChildren<LabelGui>());
             header.ShowToggle.isOn = true;
 
+            // The tile's menu holds the widget's items; a click outside closes it.
+            widget.GetComponentInChildren<LabelGui>().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Right });
+            Assert.Equal(new[] { "Duplicate", "Remove", "Edit" }, ContextMenuGUI.Instance.GetComponentsInChildren<Button>().Select(button => button.GetComponentInChildren<Text>().text));
+            var layer = ContextMenuGUI.Instance.transform.parent.gameObject;
+            layer.GetComponent<EventTrigger>().OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.False(layer.activeSelf);
+            EngineHost.Step();
             Menu(widget.GetComponentInChildren<LabelGui>(), "Duplicate");
             Assert.Equal(new[] { (0f, 1f), (2f, 3f) }, Bounds(label));
             Menu(widget.GetComponentInChildren<LabelGui>(), "Remove");

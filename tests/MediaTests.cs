@@ -42,10 +42,8 @@ namespace Tests
         {
             LoadScene();
             var media = MediaPlatform.Instance;
-            var screen = new GameObject("Screen", typeof(RectTransform)).AddComponent<RawImage>();
+            var screen = TakeJobsTests.Control<RawImage>("VideoScreen");
             screen.rectTransform.sizeDelta = new Vector2(64f, 48f);
-            media.SetUpScreen(screen);
-            TakeJobsTests.SpawnHumanoid();
             var filmed = TakeJobsTests.Record(10);
             var storage = AbstractTakeStorage.Instance;
             storage.InsertVideo(filmed.ID, 10, 100);

@@ -100,7 +100,6 @@ namespace Tests
         /// </summary>
         private static (ITake, ITake) RecordTwoTakes()
         {
-            TakeJobsTests.SpawnHumanoid();
             TakeJobsTests.CloseMessages();
             var first = TakeJobsTests.Record(3);
             var second = TakeJobsTests.Record(3);
@@ -228,7 +227,6 @@ namespace Tests
         public void RecorderPanelRecordsANamedTakeAndTimesIt()
         {
             Open();
-            TakeJobsTests.SpawnHumanoid();
             var recorder = Panel<RecorderGUI>(GuiPanelType.Recorder);
             var timer = Panel<RecordTimerGui>(GuiPanelType.Recorder);
             var takes = TakeManager.Instance;
@@ -340,8 +338,7 @@ namespace Tests
         public void LiveViewsFollowTheFocusedAvatarAndItsMethod()
         {
             Open();
-            var avatar = CYTATOR.Syverio.Devices.DeviceSpawner.Instance.InstantiateDevice(CYTATOR.Syverio.Devices.Device.Humanoid).GetComponent<SyverioAvatar>();
-            EngineHost.Step(1f);
+            var avatar = AssessmentJobsTests.SceneHumanoid();
             TakeJobsTests.CloseMessages();
             var ergo = ErgoController.Instance;
             ergo.LoadAssessment(RapidAssessment.ErgoSquare);
@@ -404,7 +401,6 @@ namespace Tests
             Open();
             var panel = GuiPanelsManager.GetPanel(GuiPanelType.MSDStatistics);
             Assert.False(Panel<LimbStatisticsGUI>(GuiPanelType.MSDStatistics).gameObject.activeSelf);
-            TakeJobsTests.SpawnHumanoid();
             TakeJobsTests.Replay(TakeJobsTests.Record(20, StatisticJobsTests.Pose));
             TakeJobsTests.CloseMessages();
             var stats = StatisticsController.Instance;
@@ -419,6 +415,12 @@ namespace Tests
             Assert.False(sliders[(int)StatsBone.Legs].transform.parent.parent.gameObject.activeSelf);
             Panel<AvatarLimbSelector>(GuiPanelType.MSDStatistics).Limbs[(int)StatsBone.LeftShoulder].isOn = true;
             Assert.EndsWith(StatsBone.LeftShoulder.GetTranslation(), Panel<StatisticStampFactory>(GuiPanelType.MSDStatistics).ReviewedBoneTitle.text);
+            // A card for each of the five classes of the upper arm, sharing the whole take (the
+            // trunk's cards go at the frame's end).
+            EngineHost.Step();
+            var cards = Panel<StatisticStampFactory>(GuiPanelType.MSDStatistics).GetComponentsInChildren<StatisticStampGui>();
+            Assert.Equal(5, cards.Length);
+            Assert.Equal(100, cards.Sum(card => int.Parse(card.Value.TrimEnd('%'))));
             var distance = Panel<StatisticsThumbnail>(GuiPanelType.MSDStatistics).InfoStamps[(int)StampType.Distance];
             Assert.NotEqual("", distance.ValueText.text);
             var period = Panel<ReviewedPeriodText>(GuiPanelType.MSDStatistics).GetComponent<Text>();
@@ -448,7 +450,6 @@ namespace Tests
         public void DashboardTimelineShowsTheOpenedTakeAndMovesItsZoomRange()
         {
             Open();
-            TakeJobsTests.SpawnHumanoid();
             var take = TakeJobsTests.Record(20, StatisticJobsTests.Pose);
             TakeJobsTests.Replay(take);
             TakeJobsTests.CloseMessages();
@@ -483,7 +484,6 @@ namespace Tests
         public void ManualHandlingViewListsTheLiftsOfTheOpenedTakeByMethod()
         {
             Open();
-            TakeJobsTests.SpawnHumanoid();
             var take = TakeJobsTests.Record(20, StatisticJobsTests.Pose);
             TakeJobsTests.Replay(take);
             TakeJobsTests.CloseMessages();
@@ -504,44 +504,36 @@ namespace Tests
             var x35109 = Panel<X35109StatisticsGUI>(GuiPanelType.ManualHandlingStatistics);
             Assert.Equal((true, false), (niosh.gameObject.activeSelf, x35109.gameObject.activeSelf));
             Assert.Equal(2, niosh.GetComponentsInChildren<NioshStatisticsItem>().Length);
-            Field<Dropdown>(view, "m_ManualHandlingDropdown").value = 1;
+            // The dashboard's tiles score their lifts as they start; a view shows them when opened.
+            EngineHost.Step();
+            var dropdown = Field<Dropdown>(view, "m_ManualHandlingDropdown");
+            dropdown.value = 1;
             Assert.Equal((false, true), (niosh.gameObject.activeSelf, x35109.gameObject.activeSelf));
-            Assert.Equal("X35109", Assert.Single(x35109.GetComponentsInChildren<X35109StatisticsItem>()).GetComponentsInChildren<Text>(true).First().text);
+            var row = Assert.Single(x35109.GetComponentsInChildren<X35109StatisticsItem>());
+            Assert.Equal("X35109", row.GetComponentsInChildren<Text>(true).First().text);
+            // 12 kg is over the 10 kg maximum: shown under the last marker.
+            var weight = Field<Text>(row, "m_WeightText");
+            Assert.Equal(("12 Kg", "m_Thresholds.AboveMax"), (weight.text, weight.transform.parent.name));
+            dropdown.value = 0;
+            Assert.All(niosh.GetComponentsInChildren<NioshStatisticsItem>(), item => Assert.NotEqual("0.0 Kg", Field<Text>(item, "m_RwlText").text));
+            // A lift's tile tells on hover that the licence refuses NIOSH (its tooltip is set on the
+            // first hover, shown from the next).
+            var tile = Panel<CYTATOR.Syverio.Labeling.UI.NioshLabelGui>(GuiPanelType.DashboardTimeline).gameObject;
+            ExecuteEvents.Execute(tile, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            ExecuteEvents.Execute(tile, new PointerEventData(EventSystem.current), ExecuteEvents.pointerExitHandler);
+            ExecuteEvents.Execute(tile, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            Assert.True(Tooltip.Instance.gameObject.activeSelf);
+            Assert.Equal("Your license prevents you from using Niosh.", Tooltip.Instance.TooltipText.text);
             Assert.False(PopupManager.IsPopupOpened);
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
 
         [Fact]
-        public void TooltipsContextMenusAndExpandableSectionsAnswerThePointer()
+        public void ExpandableSectionsShowAndHideTheirContent()
         {
             Open();
             var screen = GuiPanelsManager.GetPanel(GuiPanelType.Projects).transform;
             T Part<T>() where T : Component => UnityEngine.Object.Instantiate(Host.Placeholders.Prefab<T>(), screen);
-
-            var tooltipable = Part<RichTextTooltipable>();
-            tooltipable.TooltipText = "<tr>Weight</tr>:<br/>12 kg";
-            tooltipable.OnPointerEnter(new PointerEventData(EventSystem.current));
-            EngineHost.Step();
-            Assert.True(Tooltip.Instance.gameObject.activeSelf);
-            Assert.Equal("Weight:" + Environment.NewLine + "12 kg", Tooltip.Instance.TooltipText.text);
-            tooltipable.OnPointerExit(new PointerEventData(EventSystem.current));
-            Assert.False(Tooltip.Instance.gameObject.activeSelf);
-
-            var trigger = Part<ContextMenuTrigger>();
-            UnityEngine.Object chosen = null;
-            trigger.ContextMenu.Clear();
-            trigger.ContextMenu.AddMenuItem("Remove", target => chosen = target);
-            trigger.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Right });
-            var layer = ContextMenuGUI.Instance.transform.parent.gameObject;
-            Assert.True(layer.activeSelf);
-            var item = Assert.Single(ContextMenuGUI.Instance.GetComponentsInChildren<Button>());
-            Assert.Equal("Remove", item.GetComponentInChildren<Text>().text);
-            item.onClick.Invoke();
-            Assert.Equal(trigger.gameObject, chosen);
-            Assert.False(layer.activeSelf);
-            trigger.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Right });
-            layer.GetComponent<EventTrigger>().OnPointerClick(new PointerEventData(EventSystem.current));
-            Assert.False(layer.activeSelf);
 
             var section = Part<ExpandableSectionController>();
             EngineHost.Step();

@@ -19,6 +19,7 @@ namespace Tests
             Assert.Equal(59, EngineHost.Run(59));
 
             Assert.Equal(0, EngineHost.ExceptionCount);
+            Assert.Equal(0, EngineHost.ErrorCount);
             Assert.True(ErgoController.Instantiated);
             Assert.True(TakeManager.Instantiated);
             Assert.True(DataService.Initialized);

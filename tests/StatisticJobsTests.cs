@@ -34,7 +34,6 @@ namespace Tests
         internal static Take LoadTake()
         {
             LoadScene();
-            TakeJobsTests.SpawnHumanoid();
             TakeJobsTests.Replay(TakeJobsTests.Record(20, frame => { Pose(frame); Thread.Sleep(60); }));
             return TakeManager.Instance.OpenedTake;
         }

@@ -12,6 +12,7 @@ using CYTATOR.Syverio.Storage.FileStorage;
 using CYTATOR.Syverio.Tracker;
 using CYTATOR.Syverio.UI.Popups;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Tests
@@ -21,6 +22,22 @@ namespace Tests
     /// </summary>
     public class TakeJobsTests : EngineScene
     {
+        /// <summary>
+        /// The humanoid placed in the scene.
+        /// </summary>
+        internal static HumanoidSpawnable SceneHumanoid() => (HumanoidSpawnable)DeviceSpawner.Instance.Spawned[0];
+
+        /// <summary>
+        /// The scene's active control of the type and name.
+        /// </summary>
+        internal static T Control<T>(string name) where T : Component => UnityEngine.Object.FindObjectsOfType<T>().Single(c => c.name == name);
+
+        /// <summary>
+        /// Clicks the scene's active button of the name.
+        /// </summary>
+        internal static void Click(string button) =>
+            ExecuteEvents.Execute(Control<UnityEngine.UI.Button>(button).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+
         /// <summary>
         /// Spawns a humanoid as the device menu does and runs its first frame.
         /// </summary>
@@ -167,7 +184,6 @@ namespace Tests
         {
             LoadScene();
             SpawnHumanoid();
-            SpawnHumanoid();
             var recorded = new System.Collections.Generic.List<ITake>();
             TakeManager.Instance.OnTakeRecorded += recorded.Add;
             Record(6);
@@ -180,7 +196,7 @@ namespace Tests
                 Assert.StartsWith("MotionCapture-", mocap.Filename);
                 Assert.Equal(6, mocap.FrameCount);
                 Assert.Equal(new FileInfo(take.TakeFile(mocap.Filename)).Length, mocap.Weight);
-                Assert.Equal(nameof(TrackingSystem.None), mocap.Tracking);
+                Assert.Equal(nameof(TrackingSystem.SyverioMocap), mocap.Tracking);
             });
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
@@ -189,7 +205,6 @@ namespace Tests
         public void EachRecordingHoldsOnlyItsOwnFrames()
         {
             LoadScene();
-            SpawnHumanoid();
             Record(4);
             var second = Record(2);
 
@@ -205,13 +220,12 @@ namespace Tests
         public void ReplayDrivesTheAvatarToTheRecordedPose()
         {
             LoadScene();
-            var humanoid = SpawnHumanoid();
+            var humanoid = SceneHumanoid();
             humanoid.GetComponent<HumanoidManipulator>().ApplyPoseImmediately(CalibrationPosture.TPose);
+            // A method is loaded, and the take is shorter than the dashboard's first window.
+            ErgoController.Instance.LoadAssessment(RapidAssessment.Rula);
             var arm = Bone(humanoid, HumanBodyBones.LeftLowerArm);
             var take = Record(10, frame => arm.localRotation = Quaternion.Euler(0f, frame < 5 ? 10f : 80f, 0f));
-            DeviceSpawner.Instance.KillHumanoid(humanoid);
-            EngineHost.Step();
-            Assert.Null(ErgoController.Instance.FocusedAvatar);
             Assert.Equal("Take", take.Name);
 
             CYTATOR.Syverio.Core.Take loaded = null;
@@ -219,8 +233,9 @@ namespace Tests
             takes.OnTakeLoaded += t => loaded = t;
             Replay(take);
             var avatar = ErgoController.Instance.FocusedAvatar;
-            Assert.NotNull(avatar);
+            Assert.Same(humanoid.gameObject, avatar.gameObject);
             Assert.Equal(take.ID, loaded.StorageTake.ID);
+            Assert.IsType<Rula>(avatar.Assessment);
             Assert.Equal(TrackingSystem.SyverioMocap, TrackingManager.GetTrackerType(avatar));
             arm = Bone(avatar, HumanBodyBones.LeftLowerArm);
             var duration = takes.Replayer.Duration;
@@ -248,7 +263,14 @@ namespace Tests
             takes.StopReplay();
             Assert.True(unloaded);
             Assert.False(takes.TakeOpened);
-            Assert.Equal(TrackingSystem.None, TrackingManager.GetTrackerType(avatar));
+            Assert.Equal(TrackingSystem.SyverioMocap, TrackingManager.GetTrackerType(avatar));
+
+            // With no avatar focused, the replay spawns one.
+            DeviceSpawner.Instance.KillHumanoid(humanoid);
+            EngineHost.Step();
+            Assert.Null(ErgoController.Instance.FocusedAvatar);
+            Replay(take);
+            Assert.NotNull(ErgoController.Instance.FocusedAvatar);
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
 
@@ -256,7 +278,6 @@ namespace Tests
         public void ReplayOfATakeWithoutMocapEndsInAnErrorMessage()
         {
             LoadScene();
-            SpawnHumanoid();
             var take = AbstractTakeStorage.Instance.InsertTakeCurrentProject("Empty", DateTime.Now, "");
             TakeManager.Instance.StartReplay(take.ID);
             EngineHost.Step();
@@ -266,38 +287,43 @@ namespace Tests
         }
 
         [Fact]
-        public void EveryHumanoidHasATrackerAndAMocapFileDrivesTheFocusedOne()
+        public void MocapFileOpenedFromTheButtonIsPlayedByTheSceneHumanoidAndRecorded()
         {
             LoadScene();
-            var humanoid = SpawnHumanoid();
+            CloseMessages();
+            var humanoid = SceneHumanoid();
+            Assert.Equal(TrackingSystem.SyverioMocap, TrackingManager.GetTrackerType(humanoid.GetComponent<SyverioAvatar>()));
             humanoid.GetComponent<HumanoidManipulator>().ApplyPoseImmediately(CalibrationPosture.TPose);
             var arm = Bone(humanoid, HumanBodyBones.LeftLowerArm);
             var take = Record(4, _ => arm.localRotation = Quaternion.Euler(0f, 40f, 0f));
-            var second = SpawnHumanoid();
-            CloseMessages();
-            Assert.Equal(TrackingSystem.None, TrackingManager.GetTrackerType(second.GetComponent<SyverioAvatar>()));
+            arm.localRotation = Quaternion.identity;
 
-            TrackingManager.Instance.LoadFocusedTracker(TrackingSystem.SyverioMocap);
             Console.SetIn(new StringReader(take.TakeFile(AbstractTakeStorage.Instance.GetMocap(take.ID).Filename) + "\n"));
-            TrackingManager.Instance.OpenMocapFile();
+            Click("OpenMocapFile");
             StepUntil(() => UnityEngine.Object.FindObjectsOfType<MessageBox>().Any());
             Assert.Contains("successfully", UnityEngine.Object.FindObjectOfType<MessageBox>().Text.text);
             CloseMessages();
+            EngineHost.Step();
             Assert.Equal(40f, arm.localEulerAngles.y, 1);
 
             var replayed = Record(2);
             Assert.Equal(nameof(TrackingSystem.SyverioMocap), AbstractTakeStorage.Instance.GetMocap(replayed.ID).Tracking);
+            // Every new humanoid gets the default tracker too.
+            Assert.Equal(TrackingSystem.SyverioMocap, TrackingManager.GetTrackerType(SpawnHumanoid().GetComponent<SyverioAvatar>()));
             Assert.Equal(0, EngineHost.ExceptionCount);
         }
 
         [Fact]
-        public void CalibrationPosesTheAvatarAndItsFileRestoresTheBones()
+        public void CalibrationControlsPoseTheAvatarAndItsFileRestoresTheBones()
         {
             LoadScene();
-            var humanoid = SpawnHumanoid();
+            var humanoid = SceneHumanoid();
             var manipulator = humanoid.GetComponent<HumanoidManipulator>();
             var upperArm = Bone(humanoid, HumanBodyBones.LeftUpperArm);
-            manipulator.StartPose(CalibrationPosture.NPose);
+            CloseMessages();
+            // No motion capture drives the avatar while it is calibrated.
+            TrackingManager.Instance.UnloadFocusedTracker();
+            Click("StartPose");
             EngineHost.Run(100, 0.1f);
             Assert.Equal(90f, upperArm.localEulerAngles.z, 0);
             manipulator.ApplyPoseImmediately(CalibrationPosture.TPose);
@@ -307,12 +333,14 @@ namespace Tests
             var folder = Path.Combine(Application.streamingAssetsPath, "human_calibration_files", "Placeholder");
             try
             {
-                manipulator.GenerateHumanSizeData();
-                Assert.True(File.Exists(Path.Combine(folder, "Male_1.80m.txt")));
+                Control<UnityEngine.UI.Slider>("Height").value = 38;
+                Control<UnityEngine.UI.Dropdown>("Sex").value = (int)Sexe.Female;
+                Click("GenerateHumanSizeData");
+                Assert.True(File.Exists(Path.Combine(folder, "Female_1.90m.txt")));
                 var hand = Bone(humanoid, HumanBodyBones.LeftHand);
                 var calibrated = hand.localPosition;
                 hand.localPosition = Vector3.zero;
-                manipulator.LoadCalibrationFile();
+                Click("LoadCalibrationFile");
                 EngineHost.Run(60, 0.25f);
                 Assert.True(Vector3.Distance(calibrated, hand.localPosition) < 1e-3f);
             }

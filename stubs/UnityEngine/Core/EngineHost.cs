@@ -114,6 +114,12 @@ namespace UnityEngine
             Resources.Register(path, asset);
         }
 
+        /// <summary>Adds a component as a loaded scene restores a saved one: its RequireComponent attributes are not applied, as the saved object holds what it requires.</summary>
+        public static Component AddSavedComponent(GameObject gameObject, Type type)
+        {
+            return gameObject.GetComponent(type) ?? gameObject.AddComponentInternal(type, true, false);
+        }
+
         internal static void RaiseEndOfFrame()
         {
             Action handler = EndOfFrame;

@@ -1,6 +1,7 @@
-// Stand-in for the engine's event types (UnityEngine.Events): UnityEvent with run-time listeners and the UnityAction delegates.
+// Stand-in for the engine's event types (UnityEngine.Events): UnityEvent with saved and run-time listeners and the UnityAction delegates.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -19,14 +20,54 @@ namespace UnityEngine.Events
     /// <summary>Callback of a UnityEvent with 4 argument(s).</summary>
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
-    /// <summary>Base class of the UnityEvent types. Persistent (inspector) listeners do not exist here.</summary>
+    /// <summary>A listener saved with its event (set in the inspector): a method of an object, called with the event's arguments or with none.</summary>
+    [Serializable]
+    internal sealed class PersistentCall
+    {
+        [SerializeField] internal Object m_Target;
+        [SerializeField] internal MethodInfo m_Method;
+    }
+
+    /// <summary>Base class of the UnityEvent types: holds the persistent (inspector) listeners, which are copied with their object and called before the run-time ones.</summary>
     [Serializable]
     public abstract class UnityEventBase
     {
-        /// <summary>Number of listeners set in the inspector: always 0 here.</summary>
+        [SerializeField]
+        private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        /// <summary>Number of listeners set in the inspector.</summary>
         public int GetPersistentEventCount()
         {
-            return 0;
+            return m_PersistentCalls.Count;
+        }
+
+        internal void AddPersistentCall(Delegate call)
+        {
+            if (!(call.Target is Object target) || call.Method.IsStatic)
+            {
+                throw new ArgumentException("A persistent listener must be a method of an engine object.", nameof(call));
+            }
+            m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_Method = call.Method });
+        }
+
+        /// <summary>Calls the persistent listeners whose object is alive, with the arguments their method takes; an exception is logged and the next listener runs.</summary>
+        protected void InvokePersistentCalls(params object[] args)
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                if (call.m_Target == null)
+                {
+                    continue;
+                }
+                try
+                {
+                    call.m_Method.Invoke(call.m_Target, call.m_Method.GetParameters().Length == 0 ? null : args);
+                }
+                catch (TargetInvocationException exception)
+                {
+                    Debug.LogException(exception.InnerException ?? exception);
+                }
+            }
         }
     }
 
@@ -62,6 +103,7 @@ namespace UnityEngine.Events
         /// <summary>Calls the listeners registered when the call starts; an exception is logged and the next listener runs.</summary>
         public void Invoke()
         {
+            InvokePersistentCalls();
             if (m_Listeners == null || m_Listeners.Count == 0)
             {
                 return;
@@ -112,6 +154,7 @@ namespace UnityEngine.Events
         /// <summary>Calls the listeners registered when the call starts; an exception is logged and the next listener runs.</summary>
         public void Invoke(T0 arg0)
         {
+            InvokePersistentCalls(arg0);
             if (m_Listeners == null || m_Listeners.Count == 0)
             {
                 return;
@@ -162,6 +205,7 @@ namespace UnityEngine.Events
         /// <summary>Calls the listeners registered when the call starts; an exception is logged and the next listener runs.</summary>
         public void Invoke(T0 arg0, T1 arg1)
         {
+            InvokePersistentCalls(arg0, arg1);
             if (m_Listeners == null || m_Listeners.Count == 0)
             {
                 return;
@@ -212,6 +256,7 @@ namespace UnityEngine.Events
         /// <summary>Calls the listeners registered when the call starts; an exception is logged and the next listener runs.</summary>
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {
+            InvokePersistentCalls(arg0, arg1, arg2);
             if (m_Listeners == null || m_Listeners.Count == 0)
             {
                 return;
@@ -262,6 +307,7 @@ namespace UnityEngine.Events
         /// <summary>Calls the listeners registered when the call starts; an exception is logged and the next listener runs.</summary>
         public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
         {
+            InvokePersistentCalls(arg0, arg1, arg2, arg3);
             if (m_Listeners == null || m_Listeners.Count == 0)
             {
                 return;

@@ -168,7 +168,8 @@ namespace UnityEngine
             return AddComponentInternal(componentType, true);
         }
 
-        internal Component AddComponentInternal(Type componentType, bool runLifecycle)
+        /// <param name="applyRequirements">False where the component is restored as saved (a loaded scene): its RequireComponent attributes are not applied.</param>
+        internal Component AddComponentInternal(Type componentType, bool runLifecycle, bool applyRequirements = true)
         {
             if (componentType == null)
             {
@@ -202,7 +203,7 @@ namespace UnityEngine
                 Debug.LogError("Can't add component '" + componentType.Name + "' to " + name + " because such a component is already added to the game object!");
                 return null;
             }
-            foreach (RequireComponent require in componentType.GetCustomAttributes<RequireComponent>(true))
+            foreach (RequireComponent require in applyRequirements ? componentType.GetCustomAttributes<RequireComponent>(true) : Array.Empty<RequireComponent>())
             {
                 foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
                 {
