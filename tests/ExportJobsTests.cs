@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml.Serialization;
 using CYTATOR.Syverio.Ergo;
 using CYTATOR.Syverio.Export;
@@ -50,8 +49,7 @@ namespace Tests
         /// </summary>
         private static void Click(ExportRunnerBehaviour.ExportType type)
         {
-            var field = typeof(ExportRunnerBehaviour).GetField("m_SelectedType", BindingFlags.Instance | BindingFlags.NonPublic);
-            var button = UnityEngine.Object.FindObjectsOfType<ExportRunnerBehaviour>().Single(b => (ExportRunnerBehaviour.ExportType)field.GetValue(b) == type);
+            var button = UnityEngine.Object.FindObjectsOfType<ExportRunnerBehaviour>().Single(b => ScreenTests.Field<ExportRunnerBehaviour.ExportType>(b, "m_SelectedType") == type);
             ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }
 

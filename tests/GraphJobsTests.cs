@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using CYTATOR.Syverio.Ergo;
 using CYTATOR.Syverio.Graph;
@@ -33,7 +32,7 @@ namespace Tests
         /// The curve's sampled points, in the axes' local coordinates.
         /// </summary>
         private static List<Vector2> Points(AbstractGraphWidget graph) =>
-            (List<Vector2>)typeof(AbstractGraphWidget).GetField("Points", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(graph);
+            ScreenTests.Field<List<Vector2>>(graph, "Points");
 
         /// <summary>
         /// The filters' state outlives the scene: the next test starts from the first one.
@@ -73,7 +72,7 @@ namespace Tests
 
             // Picking a limb shows its graph while its tab is open, or once it is locked.
             var shoulder = graphs.GetErgonomicsGraph(StatsBone.LeftShoulder);
-            var assessmentTab = (Toggle)typeof(GraphManager).GetField("m_AssessmentGraphsTabToggle", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(graphs);
+            var assessmentTab = ScreenTests.Field<Toggle>(graphs, "m_AssessmentGraphsTabToggle");
             Click(assessmentTab);
             Click(Find<AvatarLimbSelector>().Limbs[(int)StatsBone.LeftShoulder]);
             Assert.True(shoulder.gameObject.activeSelf);

@@ -148,7 +148,7 @@ namespace Tests
             var dashboard = GuiPanelsManager.GetPanel(GuiPanelType.DashboardTimeline);
             (int, int) Shown() => (dashboard.GetComponentsInChildren<LabelGui>().Length, dashboard.GetComponentsInChildren<PeriodGui>().Length);
             Assert.Equal((1, 0), Shown());
-            var tab = (Toggle)typeof(DashboardTimeline).GetField("m_TechnicalActionsTabToggle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dashboard.GetComponentInChildren<DashboardTimeline>());
+            var tab = ScreenTests.Field<Toggle>(dashboard.GetComponentInChildren<DashboardTimeline>(), "m_TechnicalActionsTabToggle");
             ExecuteEvents.Execute(tab.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             Assert.Equal((1, 1), Shown());
         }

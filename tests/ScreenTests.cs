@@ -23,7 +23,7 @@ namespace Tests
         /// <summary>
         /// A serialized field of a screen, as the scene wired it.
         /// </summary>
-        private static T Field<T>(object target, string name)
+        internal static T Field<T>(object target, string name)
         {
             for (var type = target.GetType(); type != null; type = type.BaseType)
                 if (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly) is { } field)
