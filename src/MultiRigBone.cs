@@ -5,18 +5,21 @@ namespace CYTATOR.Syverio
 {
     /// <summary>
     /// Bone of a rig whose reference pose differs from the others: its rotations are read through
-    /// the inverse of the rig's shift for this bone and written back with the shift, so that every
-    /// rig gives the same rotations for the same posture.
+    /// the inverse of the rig's shift for this bone (and its parent's, for a local rotation) and
+    /// written back with the shift, so that every rig gives the same rotations for the same posture.
     /// </summary>
     public class MultiRigBone : SimpleBone
     {
         private readonly Quaternion m_LocalShift;
         private readonly Quaternion m_WorldShift;
+        /// <summary>World rotation of the parent in the rig's reference pose.</summary>
+        private readonly Quaternion m_ParentShift;
 
         public MultiRigBone(HumanBodyBones bone, Transform transform, Quaternion localShift, Quaternion worldShift) : base(bone, transform)
         {
             m_LocalShift = localShift;
             m_WorldShift = worldShift;
+            m_ParentShift = worldShift * Quaternion.Inverse(localShift);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -33,8 +36,8 @@ namespace CYTATOR.Syverio
 
         public override Quaternion LocalRotation
         {
-            get => Transform.localRotation * InverseLocalShift();
-            set => Transform.localRotation = value * m_LocalShift;
+            get => m_ParentShift * Transform.localRotation * InverseWorldShift();
+            set => Transform.localRotation = Quaternion.Inverse(m_ParentShift) * value * m_WorldShift;
         }
 
         public override Quaternion Rotation

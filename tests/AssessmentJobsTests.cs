@@ -261,11 +261,18 @@ namespace Tests
         public void RigWithAMultiRigFileReadsItsBonesThroughTheShifts()
         {
             LoadScene();
-            // The rig's reference pose has the left arm hanging: its rotations read from there.
+            var plain = SceneHumanoid();
+            var take = TakeJobsTests.Record(3, _ => Pose(plain, new[] { (HumanBodyBones.Neck, new Vector3(15, 0, 0)) }));
+            // The rig's reference pose has the left arm hanging, and the upper chest turned a
+            // quarter about the vertical with its children turned back: its rotations read from there.
             var hanging = Quaternion.Euler(0, 0, 90);
+            var turned = Quaternion.Euler(0, 90, 0);
             var configuration = new CYTATOR.Syverio.Animation.MultiRigConfiguration();
             for (var i = 0; i < configuration.LocalShifts.Length; i++)
                 configuration.LocalShifts[i] = configuration.WorldShifts[i] = i == (int)HumanBodyBones.LeftUpperArm ? hanging : Quaternion.identity;
+            configuration.LocalShifts[(int)HumanBodyBones.UpperChest] = configuration.WorldShifts[(int)HumanBodyBones.UpperChest] = turned;
+            foreach (var child in new[] { HumanBodyBones.Neck, HumanBodyBones.LeftShoulder, HumanBodyBones.RightShoulder })
+                configuration.LocalShifts[(int)child] = Quaternion.Inverse(turned);
             var directory = CYTATOR.Syverio.Animation.MultiRigConfigurationSerializable.MultiRigDirectory;
             System.IO.Directory.CreateDirectory(directory);
             var file = directory + "MultiRig_Placeholder.bin";
@@ -282,6 +289,17 @@ namespace Tests
                 Assert.True(Quaternion.Angle(Quaternion.identity, arm.Rotation) < 0.01f);
                 arm.LocalRotation = Quaternion.Euler(30, 0, 0);
                 Assert.True(Quaternion.Angle(Quaternion.Euler(30, 0, 0) * hanging, arm.Transform.localRotation) < 0.01f);
+
+                // A take recorded on the plain rig, replayed on this one, gives the recorded neck.
+                var chest = avatar.Animator.GetBoneTransform(HumanBodyBones.UpperChest);
+                chest.localRotation = turned;
+                foreach (Transform child in chest)
+                    (child.localPosition, child.localRotation) = (Quaternion.Inverse(turned) * child.localPosition, Quaternion.Inverse(turned));
+                ErgoController.Instance.NextAvatar();
+                TakeJobsTests.Replay(take);
+                EngineHost.Run(2);
+                var posture = avatar.AssessmentAvatar.PostureParameters;
+                Assert.Equal((15f, 0f), ((float)System.Math.Round(posture.NeckFlexionExtension, 1), (float)System.Math.Round(posture.NeckLateralBending, 1)));
             }
             finally
             {

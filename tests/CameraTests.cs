@@ -21,6 +21,7 @@ namespace Tests
         public void KeysSwitchModesAndOrbitFollowsFocusedHumanoidsHips()
         {
             LoadScene();
+            TakeJobsTests.CloseMessages();
             var controller = MainCameraController.Instance;
             var keys = InputManager.Instance;
             Assert.Equal(CameraBehavior.MouseOrbitalZoom, controller.BehaviorType);

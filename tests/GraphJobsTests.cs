@@ -70,19 +70,24 @@ namespace Tests
                     graphs.GetAngulationGraph(StatsBone.LeftShoulder, StatsRotation.Forward).Function(Time(frame)));
             }
 
-            // Picking a limb shows its graph while its tab is open, or once it is locked.
+            // Picking a limb shows its graph while its tab is open, or once it is locked; closing
+            // the tab hides it unless it is locked.
             var shoulder = graphs.GetErgonomicsGraph(StatsBone.LeftShoulder);
             var assessmentTab = ScreenTests.Field<Toggle>(graphs, "m_AssessmentGraphsTabToggle");
+            var labelsTab = ScreenTests.Field<Toggle>(graphs.GetComponent<DashboardTimeline>(), "m_LabelsTabToggle");
             Click(assessmentTab);
             Click(Find<AvatarLimbSelector>().Limbs[(int)StatsBone.LeftShoulder]);
             Assert.True(shoulder.gameObject.activeSelf);
-            Click(assessmentTab);
-            Click(Find<AvatarLimbSelector>().Limbs[(int)StatsBone.Trunk]);
+            Click(labelsTab);
             Assert.False(shoulder.gameObject.activeSelf);
             Click(Find<AvatarLimbSelector>().Limbs[(int)StatsBone.LeftShoulder]);
+            Assert.False(shoulder.gameObject.activeSelf);
             var header = Find<AssessmentGraphHeader>(h => h.name == "GraphBone [LeftShoulder]");
             Click(header.LockToggle);
             Assert.True(GraphFilterSubject.Instance.Locked(StatsBone.LeftShoulder));
+            Assert.True(shoulder.gameObject.activeSelf);
+            Click(assessmentTab);
+            Click(labelsTab);
             Assert.True(shoulder.gameObject.activeSelf);
 
             // An angle is shown with its toggle of the angular filter, locked to stay shown.

@@ -43,6 +43,9 @@ namespace Tests
         public void WithoutLicenceFileButtonGrantsNothingAndRegistrationReportsUnreadableOsKey()
         {
             LoadScene();
+            // The start warns as the button does.
+            Assert.Equal($"No licence file was found at {LicenseManager.LicenseFilePath}.", LastPopup<MessageBox>().Text.text);
+            TakeJobsTests.CloseMessages();
             var dropdown = new GameObject("Assessments").AddComponent<RapidAssessmentsDropdown>().GetComponent<Dropdown>();
 
             Assert.Equal(1, ClickLicenceButton());

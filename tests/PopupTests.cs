@@ -17,6 +17,7 @@ namespace Tests
         public void MessageBoxesAnswerWithTheClickedButtonAndClose()
         {
             LoadScene();
+            TakeJobsTests.CloseMessages();
             bool? validated = null;
             var box = PopupManager.OpenMessageBox("Text", args => validated = args.Validated, PopupType.Warning, "Yes", "No");
             Assert.True(PopupManager.IsPopupOpened);
@@ -50,6 +51,7 @@ namespace Tests
         public void InputDialogAndColorPickerReturnWhatWasChosen()
         {
             LoadScene();
+            TakeJobsTests.CloseMessages();
             string input = null;
             var dialog = PopupManager.OpenInputDialog("Name", "Default", args => input = args.Validated ? args.Input : "cancelled");
             Assert.Equal("Default", dialog.Input.text);
@@ -72,6 +74,7 @@ namespace Tests
         public void LoadingDialogClosesWhenItsWorkEndsAndShowsTheCloseError()
         {
             LoadScene();
+            TakeJobsTests.CloseMessages();
             var worked = 0;
             var closed = false;
             PopupManager.OpenLoadingDialog(() => { Thread.Sleep(50); worked = Thread.CurrentThread.ManagedThreadId; }, null, () => closed = true);
@@ -103,6 +106,7 @@ namespace Tests
         public void ProgressDialogFollowsItsHandlerAndCustomPopupsOpenAndClose()
         {
             LoadScene();
+            TakeJobsTests.CloseMessages();
             var handler = new ProgressHandler(4f, popupMessage: "Deleting");
             handler.IncreaseProgress(3f);
             EngineHost.Step();

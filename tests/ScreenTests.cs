@@ -39,7 +39,7 @@ namespace Tests
         private static void Open()
         {
             LoadScene();
-            EngineHost.Step();
+            TakeJobsTests.CloseMessages();
         }
 
         /// <summary>
@@ -503,9 +503,10 @@ namespace Tests
             var niosh = Panel<NioshStatisticsGUI>(GuiPanelType.ManualHandlingStatistics);
             var x35109 = Panel<X35109StatisticsGUI>(GuiPanelType.ManualHandlingStatistics);
             Assert.Equal((true, false), (niosh.gameObject.activeSelf, x35109.gameObject.activeSelf));
-            Assert.Equal(2, niosh.GetComponentsInChildren<NioshStatisticsItem>().Length);
-            // The dashboard's tiles score their lifts as they start; a view shows them when opened.
-            EngineHost.Step();
+            // The view scores the lifts that it shows, before their tiles start.
+            var rows = niosh.GetComponentsInChildren<NioshStatisticsItem>();
+            Assert.Equal(2, rows.Length);
+            Assert.All(rows, item => Assert.NotEqual("0.0 Kg", Field<Text>(item, "m_RwlText").text));
             var dropdown = Field<Dropdown>(view, "m_ManualHandlingDropdown");
             dropdown.value = 1;
             Assert.Equal((false, true), (niosh.gameObject.activeSelf, x35109.gameObject.activeSelf));
@@ -514,13 +515,9 @@ namespace Tests
             // 12 kg is over the 10 kg maximum: shown under the last marker.
             var weight = Field<Text>(row, "m_WeightText");
             Assert.Equal(("12 Kg", "m_Thresholds.AboveMax"), (weight.text, weight.transform.parent.name));
-            dropdown.value = 0;
-            Assert.All(niosh.GetComponentsInChildren<NioshStatisticsItem>(), item => Assert.NotEqual("0.0 Kg", Field<Text>(item, "m_RwlText").text));
-            // A lift's tile tells on hover that the licence refuses NIOSH (its tooltip is set on the
-            // first hover, shown from the next).
+            // A lift's tile tells on its first hover that the licence refuses NIOSH.
+            EngineHost.Step();
             var tile = Panel<CYTATOR.Syverio.Labeling.UI.NioshLabelGui>(GuiPanelType.DashboardTimeline).gameObject;
-            ExecuteEvents.Execute(tile, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
-            ExecuteEvents.Execute(tile, new PointerEventData(EventSystem.current), ExecuteEvents.pointerExitHandler);
             ExecuteEvents.Execute(tile, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
             Assert.True(Tooltip.Instance.gameObject.activeSelf);
             Assert.Equal("Your license prevents you from using Niosh.", Tooltip.Instance.TooltipText.text);

@@ -258,12 +258,17 @@ namespace Tests
             EngineHost.Run(3, 0.02f);
             Assert.Equal(paused, takes.Replayer.Timer);
 
+            // The replayer's stop button rewinds the take before it is closed.
+            ScreenTests.Field<UnityEngine.UI.Button>(UnityEngine.Object.FindObjectOfType<CYTATOR.Syverio.UI.ReplayerGUI>(), "m_StopButton").onClick.Invoke();
             var unloaded = false;
             takes.OnTakeUnloaded += () => unloaded = true;
             takes.StopReplay();
             Assert.True(unloaded);
             Assert.False(takes.TakeOpened);
             Assert.Equal(TrackingSystem.SyverioMocap, TrackingManager.GetTrackerType(avatar));
+            // Opened again, the take starts on its own first frame.
+            Replay(take);
+            Assert.Equal(10f, arm.localEulerAngles.y, 1);
 
             // With no avatar focused, the replay spawns one.
             DeviceSpawner.Instance.KillHumanoid(humanoid);

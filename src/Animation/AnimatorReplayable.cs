@@ -121,6 +121,7 @@ namespace CYTATOR.Syverio.Animation
         public override void Load(MocapAnimation clip)
         {
             AutoUpdate = false;
+            lastFrame = -1;
             wrappers.Clear();
             Duration = clip.Duration;
             TotalFrame = clip.Frames;

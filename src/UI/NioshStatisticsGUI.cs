@@ -58,6 +58,11 @@ namespace CYTATOR.Syverio.UI
         {
             base.RefreshStatistics();
             TakeManager takeManager = TakeManager.Instance;
+            // Each lift is scored before it is read, as its tile scores it only once it starts.
+            foreach (LabelLine label in takeManager.OpenedTake.RangeConfiguration.Labels.FindAll(label => label.Assessment == Assessment.Niosh))
+            {
+                label.Ranges.ForEach(range => ((NioshRange)range).UpdateScore());
+            }
             // The score is recomputed from the current range configuration on every refresh, so
             // rows never outlive a label edit.
             Score nioshScore = NioshMultiTask.ComputeScore(takeManager.OpenedTake.RangeConfiguration);

@@ -39,6 +39,8 @@ namespace CYTATOR.Syverio.UI
             var x35109Ranges = rangeConfiguration.Labels.Where(label => label.Assessment == Ergo.Assessment.X35109).SelectMany(label => label.Ranges);
             foreach (X35109Range x35109Range in x35109Ranges)
             {
+                // Scored before it is read, as its tile scores it only once it starts.
+                x35109Range.UpdateScore();
                 var statisticsItem = m_ItemPool.GetObject(m_X35109View.content);
                 statisticsItem.SetUp(x35109Range);
             }

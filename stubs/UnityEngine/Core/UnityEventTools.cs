@@ -17,5 +17,11 @@ namespace UnityEditor.Events
         {
             unityEvent.AddPersistentCall(call);
         }
+
+        /// <summary>Saves a method of an engine object that takes no argument as a listener of the event.</summary>
+        public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call)
+        {
+            unityEvent.AddPersistentCall(call);
+        }
     }
 }
