@@ -299,7 +299,8 @@ namespace Tests
                 TakeJobsTests.Replay(take);
                 EngineHost.Run(2);
                 var posture = avatar.AssessmentAvatar.PostureParameters;
-                Assert.Equal((15f, 0f), ((float)System.Math.Round(posture.NeckFlexionExtension, 1), (float)System.Math.Round(posture.NeckLateralBending, 1)));
+                Assert.Equal(15f, posture.NeckFlexionExtension, 1);
+                Assert.Equal(0f, posture.NeckLateralBending, 1);
             }
             finally
             {
