@@ -80,8 +80,7 @@ namespace CYTATOR.Syverio.Animation
                 return null;
             }
 
-            // If parsing throws, this default-constructed configuration is returned instead of
-            // null. Null comes back only for an empty path or a missing file.
+            // If parsing throws, null is returned, as for an empty path or a missing file.
             MultiRigConfiguration multiRigConfiguration = new MultiRigConfiguration();
 
             using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
@@ -96,6 +95,7 @@ namespace CYTATOR.Syverio.Animation
                 catch (Exception e)
                 {
                     Debug.Log("MultiRigConfiguration : " + e.Message);
+                    multiRigConfiguration = null;
                 }
             }
 
