@@ -28,9 +28,8 @@ namespace CYTATOR.Syverio.Checklist
 				// If the Question is taken into account
 				if (Is(1))
 				{
-					// Starts from the cached Score, which UpdateSelectedAnswer keeps in sync with
-					// the answer.
-					result = Score;
+					// Starts from the score of the current answer.
+					result = ComputeScore();
 					if (result == MentalScore.Bad)
 					{
 						return MentalScore.Bad;
