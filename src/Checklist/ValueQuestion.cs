@@ -50,9 +50,9 @@ namespace CYTATOR.Syverio.Checklist
 				MaxAnswer = valueQuestionSerializable.MinAnswer;
 			}
 
-			// m_Answer starts at 0, so a default of 0 skips the setter's update and leaves the
-			// index at 0 even if 0 lies in another range.
+			// m_Answer starts as NaN, so the setter always runs its update for the default answer.
 			m_Index = 0;
+			m_Answer = float.NaN;
 			Ranges = valueQuestionSerializable.Ranges;
 			DefaultAnswer = valueQuestionSerializable.DefaultAnswer;
 			ContentType = valueQuestionSerializable.ContentType;
