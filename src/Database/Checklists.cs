@@ -45,8 +45,9 @@ namespace CYTATOR.Syverio.Database
 
         public static int DeleteFromTakeId(int take_id)
         {
-            // Throws when the take has no checklist row.
-            return Delete<Checklists>(Checklists.SelectFromTakeId(take_id).id);
+            // Deletes nothing when the take has no checklist row.
+            var checklist = Checklists.SelectFromTakeId(take_id);
+            return checklist == null ? 0 : Delete<Checklists>(checklist.id);
         }
     }
 }

@@ -45,8 +45,9 @@ namespace CYTATOR.Syverio.Database
 
         public static int DeleteFromTakeId(int take_id)
         {
-            // Throws when the take has no configuration row.
-            return Delete<Configuration>(Configuration.SelectFromTakeId(take_id).lc_id);
+            // Deletes nothing when the take has no configuration row.
+            var configuration = Configuration.SelectFromTakeId(take_id);
+            return configuration == null ? 0 : Delete<Configuration>(configuration.lc_id);
         }
     }
 }

@@ -101,8 +101,9 @@ namespace CYTATOR.Syverio.Database
 
         public static int DeleteFromTakeId(int take_id)
         {
-            // Throws when the take has no mocap row.
-            return Delete<Mocap>(Mocap.SelectFromTakeId(take_id).m_id);
+            // Deletes nothing when the take has no mocap row.
+            var mocap = Mocap.SelectFromTakeId(take_id);
+            return mocap == null ? 0 : Delete<Mocap>(mocap.m_id);
         }
     }
 }

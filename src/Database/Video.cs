@@ -83,8 +83,9 @@ namespace CYTATOR.Syverio.Database
 
         public static int DeleteFromTakeId(int take_id)
         {
-            // Throws when the take has no video row.
-            return Delete<Video>(Video.SelectFromTakeId(take_id).v_id);
+            // Deletes nothing when the take has no video row.
+            var video = Video.SelectFromTakeId(take_id);
+            return video == null ? 0 : Delete<Video>(video.v_id);
         }
     }
 }
