@@ -83,11 +83,11 @@ namespace CYTATOR.Syverio.Database
         }
 
         /// <summary>
-        /// Depends on the base hash and ignores t_id.
+        /// Depends only on t_id.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return t_id.GetHashCode();
         }
     }
 }
