@@ -84,7 +84,10 @@ namespace CYTATOR.Syverio.Devices
         /// </summary>
         private void FocusHumanoid(SyverioAvatar avatar)
         {
-            FocusedHumanoid = this;
+            if (avatar == Avatar)
+            {
+                FocusedHumanoid = this;
+            }
         }
     }
 }
