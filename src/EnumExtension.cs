@@ -30,7 +30,7 @@ public static class EnumExtension
 		// Returns null for a value with no named field, such as combined flags or an undefined
 		// number, since GetField then finds nothing.
 		FieldInfo fieldInfo = source.GetType().GetField(source.ToString());
-		return fieldInfo.GetCustomAttribute<AttributeType>(false);
+		return fieldInfo == null ? null : fieldInfo.GetCustomAttribute<AttributeType>(false);
 	}
 
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
