@@ -98,9 +98,13 @@ namespace CYTATOR.Syverio.Ergo
 
         private int AsymetricEffectCompute(int[] frames, float[] durationResult)
         {
-            // The Update methods always increment a bucket before calling this, so total is at
-            // least 1 on that path.
+            // The Update methods always increment a bucket before calling this; the public
+            // getters can run with no frame counted, which scores 0.
             float total = (float)frames.Sum();
+            if (total == 0)
+            {
+                return 0;
+            }
             float[] framesRatio = frames.Divide(total);
             float effectSum = 0;
             float maxIntensity = IntensitiesResults.Last();
