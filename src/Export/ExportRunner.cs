@@ -176,6 +176,9 @@ namespace CYTATOR.Syverio.Export
             // Temporary texture and camera object are destroyed after encoding so repeated exports
             // do not leave objects in the scene.
             UnityEngine.Object.Destroy(texture2D);
+            camera.targetTexture = null;
+            renderTexture.Release();
+            UnityEngine.Object.Destroy(renderTexture);
             UnityEngine.Object.Destroy(cameraObject);
 
             return bytes;
