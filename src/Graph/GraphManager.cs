@@ -148,8 +148,9 @@ namespace CYTATOR.Syverio.Graph
             }
             else
             {
-                // This hides the angulation prefab, not the filled one, so every angle graph
-                // cloned from it starts inactive and UpdateView sees them as hidden.
+                // This hides both prefabs, so every graph cloned from them starts inactive and
+                // UpdateView sees them as hidden.
+                m_FilledGraphPrefab.gameObject.SetActive(false);
                 m_GraphPrefab.gameObject.SetActive(false);
             }
             if (!m_Grid)
