@@ -15,7 +15,7 @@ namespace CYTATOR.Syverio
         /// Searched in this order; a key found in a later folder overrides one from an earlier
         /// folder.
         /// </summary>
-        public static string[] LocalesResources { get; } = new string[2] { @"Locales\", @"InternalLocales\" };
+        public static string[] LocalesResources { get; } = new string[2] { "Locales/", "InternalLocales/" };
 
         private static JSONNode m_TranslationPart = null;
         private static readonly List<JSONNode> m_TranslationParts = new List<JSONNode>();

@@ -6,7 +6,7 @@ using System.IO;
 namespace UnityEngine
 {
     /// <summary>
-    /// Loads assets by path (relative to a Resources folder, without extension). Host-registered objects come first;
+    /// Loads assets by path (relative to a Resources folder, with forward slashes, without extension). Host-registered objects come first;
     /// otherwise files under <c>Application.dataPath/Resources</c>: images as Texture2D or Sprite, anything else as TextAsset.
     /// The same path and type give the same object while it is alive.
     /// </summary>
@@ -81,7 +81,7 @@ namespace UnityEngine
 
         private static string Normalize(string path)
         {
-            return path.Replace('\\', '/').Trim('/');
+            return path.Trim('/');
         }
 
         private static bool IsImage(string file)
