@@ -16,9 +16,12 @@ namespace CYTATOR.Syverio.IO
         {
             UnityWebRequest request = UnityWebRequestTexture.GetTexture(PROTOCOL + imageFullPath);
             yield return request.SendWebRequest();
-            // The request result is not checked; a failed load reaches this line with whatever
-            // texture the handler holds.
+            // A failed load, or one that yields no texture, ends here without invoking the callback.
+            if (!string.IsNullOrEmpty(request.error))
+                yield break;
             var texture = (request.downloadHandler as DownloadHandlerTexture).texture;
+            if (texture == null)
+                yield break;
             onSpriteLoaded.Invoke(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f)));
         }
 
