@@ -63,9 +63,9 @@ namespace CYTATOR.Syverio.Labeling
         /// <inheritdoc cref="TimeRange.Clone()"/>
         public override TimeRange Clone()
         {
-            // The clone shares the same compute and evaluation objects, so updating the score of
-            // either range affects both.
-            var clone = new NioshRange(RangeLine, RangeData, NioshCompute, NioshEvaluation);
+            // The clone gets its own compute and evaluation objects; its score is set by its own
+            // call to UpdateScore.
+            var clone = new NioshRange(RangeLine, RangeData, new NioshCompute(), new NioshEvaluation());
             clone.SetRange(this);
             return clone;
         }

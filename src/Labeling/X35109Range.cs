@@ -3,8 +3,7 @@ using CYTATOR.Syverio.Ergo;
 namespace CYTATOR.Syverio.Labeling
 {
     /// <summary>
-    /// A label range scored by X35109. Clones share the compute and evaluation objects with the
-    /// original.
+    /// A label range scored by X35109. Clones get their own compute and evaluation objects.
     /// </summary>
     public class X35109Range : AssessmentRange
     {
@@ -25,9 +24,9 @@ namespace CYTATOR.Syverio.Labeling
 
         public override TimeRange Clone()
         {
-            // Passing the same compute and evaluation makes a score update on a clone visible
-            // through the original.
-            var clonedRange = new X35109Range(RangeLine, RangeData, X35109Compute, X35109Evaluation);
+            // The clone gets its own compute and evaluation objects; its score is set by its own
+            // call to UpdateScore.
+            var clonedRange = new X35109Range(RangeLine, RangeData, new X35109Compute(), new X35109Evaluation());
             clonedRange.SetRange(this);
             return clonedRange;
         }
