@@ -203,7 +203,7 @@ namespace CYTATOR.Syverio.Labeling
                         Name = name,
                         Locked = false,
                         Shown = true,
-                        Assessment = (int)MonoBehaviourSingleton<ErgoController>.Instance.FocusedAvatar?.Assessment.AssessmentType,
+                        Assessment = (int)(MonoBehaviourSingleton<ErgoController>.Instance.FocusedAvatar?.Assessment.AssessmentType ?? RapidAssessment.None),
                         Measures = LabelParameters.GetSerializableMeasures().ToArray()
                     };
 
