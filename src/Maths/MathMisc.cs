@@ -123,6 +123,7 @@ namespace CYTATOR.Syverio.Maths
             // itself.
             int behind = severity / 2;
             int ahead = severity - behind;
+            double[] original = signal.ToArray();
 
             for (int i = 0; i < signal.Count; i++)
             {
@@ -132,9 +133,8 @@ namespace CYTATOR.Syverio.Maths
                 int end = i + ahead < signal.Count ? i + ahead : signal.Count;
                 double sum = 0;
                 for (int j = start; j < end; j++)
-                    sum += signal[j];
-                // Writing back in place means the values behind index i are already smoothed when
-                // later windows read them.
+                    sum += original[j];
+                // Windows read the original values, so earlier results do not feed later ones.
                 signal[i] = sum / (end - start);
             }
             return signal;

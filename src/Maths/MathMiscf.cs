@@ -150,6 +150,7 @@ namespace CYTATOR.Syverio.Maths
             // A severity of 5 gives 2 behind and 3 ahead, including i itself.
             int behind = severity / 2;
             int ahead = severity - behind;
+            float[] original = signal.ToArray();
 
             for (int i = 0; i < signal.Count; i++)
             {
@@ -157,8 +158,8 @@ namespace CYTATOR.Syverio.Maths
                 int end = i + ahead < signal.Count ? i + ahead : signal.Count;
                 float sum = 0;
                 for (int j = start; j < end; j++)
-                    sum += signal[j];
-                // Earlier values are already smoothed when later windows read them.
+                    sum += original[j];
+                // Windows read the original values, so earlier results do not feed later ones.
                 signal[i] = sum / (end - start);
             }
             return signal;
