@@ -60,9 +60,17 @@ namespace CYTATOR.Syverio.Media
 
         public override void Dispose()
         {
-            ((RenderTexture)PlayerTexture).Release();
+            if (m_Camera)
+            {
+                m_Camera.DestroyGameObject();
+            }
+
+            RenderTexture renderTexture = (RenderTexture)PlayerTexture;
+            renderTexture.Release();
 
             base.Dispose();
+
+            Object.Destroy(renderTexture);
         }
     }
 }
