@@ -157,6 +157,15 @@ namespace CYTATOR.Syverio.Media
             Player.Stop();
         }
 
+        /// <summary>
+        /// The factory reuses one VideoPlayer, so the handler is removed for the next wrapper.
+        /// </summary>
+        public override void Dispose()
+        {
+            Player.prepareCompleted -= SetUpVideoPlayer;
+            base.Dispose();
+        }
+
         public override void SetPlaybackSpeed(float speed)
         {
             Player.playbackSpeed = speed;
