@@ -44,6 +44,8 @@ namespace CYTATOR.Syverio.Statistics {
         /// Compute the occurrences for each muri score for each sub-criteria
         /// </summary>
         private void ComputeOccurrences(AbstractAssessmentScore[] assessments) {
+            for (var criteria = 0; criteria < Muri.CriteriasLength; criteria++)
+                System.Array.Clear(m_CriteriaOccurrence[criteria], 0, m_CriteriaOccurrence[criteria].Length);
             foreach (var assessment in GetRangesScores<BasicAssessmentScore>(assessments)) {
                 var scoreArray = assessment.GetScoreArray(RapidResultArray.MiddleArray);
                 // Indexing by ScoreNumbers minus the score puts the highest score in slot 0, so
