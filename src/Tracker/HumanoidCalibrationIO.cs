@@ -77,11 +77,12 @@ namespace CYTATOR.Syverio.Tracker
 			if(File.Exists(path))
             {
 				// Create readstream with 128 bytes buffer (UTF8)
-                StreamReader fileReader =
+                using (StreamReader fileReader =
                     new StreamReader(
                             File.OpenRead(path)
 							,System.Text.Encoding.UTF8
-							, true, 128);
+							, true, 128))
+                {
 
 				// Each line reads "<Bone> <x> <y> <z>"; any line that does not have exactly four
 				// fields is ignored.
@@ -107,6 +108,7 @@ namespace CYTATOR.Syverio.Tracker
                         loadedHumanoidStruct.Add(new BoneGoal(boneType, vector));
 					}
 				}
+                }
 
                 // If no file exists the returned set is empty, so callers must handle a
                 // calibration with no goals.
