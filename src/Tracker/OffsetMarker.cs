@@ -22,16 +22,16 @@ namespace CYTATOR.Syverio.Tracker
 
         public void InitOffset(Transform a, Transform b)
         {
-            // The rotation is expressed relative to b, but the position is stored as a world-space
-            // difference and is not rotated into b's frame.
+            // The rotation is expressed relative to b, and the position difference is rotated into
+            // b's frame.
             offset.rotation = Quaternion.Inverse(b.rotation) * a.rotation;
-            offset.position = a.position - b.position;
+            offset.position = Quaternion.Inverse(b.rotation) * (a.position - b.position);
         }
 
         public void InitOffset(Displacement a, Displacement b)
         {
             offset.rotation = Quaternion.Inverse(b.rotation) * a.rotation;
-            offset.position = a.position - b.position;
+            offset.position = Quaternion.Inverse(b.rotation) * (a.position - b.position);
         }
 
         public void InitOffset(Displacement d)
