@@ -116,6 +116,11 @@ namespace CYTATOR.Syverio.UI
                 Debug.LogError("Missing link on draggable range : " + Environment.NewLine + e.Message + Environment.NewLine + e.ToString());
             }
         }
+        private void OnDisable()
+        {
+            // Disabling stops running coroutines, so a pending resize event will not clear the flag.
+            rectUpdate = false;
+        }
         private void OnRectTransformDimensionsChange()
         {
             if (!rectUpdate && isActiveAndEnabled)
