@@ -12,8 +12,8 @@ namespace CYTATOR.Syverio.UI {
 
         private float InputFieldValue {
             // Parsing uses the invariant culture so a dot is the decimal mark on every system; an
-            // empty or lone "." text throws here.
-            get => float.Parse(Input.text, CultureInfo.InvariantCulture.NumberFormat);
+            // empty or lone "." text reads as the default value.
+            get => float.TryParse(Input.text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture.NumberFormat, out var parsed) ? parsed : defaultValue;
             set => Input.text = value.ToString(CultureInfo.InvariantCulture.NumberFormat);
         }
 
