@@ -100,18 +100,19 @@ namespace CYTATOR.Syverio.UI.Popups
         }
 
         /// <summary>
-        /// The dialog is closed on both paths, including from the finalizer.
+        /// The dialog is closed only on the explicit path, never from the finalizer.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
             if (disposing)
             {
                 timer = null;
+
+                // The null-conditional call makes a second dispose do nothing, which matters because
+                // reaching the goal disposes too.
+                ProgressDialog?.Close();
             }
 
-            // The null-conditional call makes a second dispose do nothing, which matters because
-            // reaching the goal disposes too.
-            ProgressDialog?.Close();
             ProgressDialog = null;
         }
 
@@ -143,9 +144,9 @@ namespace CYTATOR.Syverio.UI.Popups
         /// <returns>True if the popup should be updated (next subgoal or goal reached), false if a redraw can be skipped.</returns>
         public bool IncreaseProgressProportion(float proportion)
         {
-            // With goalProgress 2, subGoal 6 and proportion 0.5, this adds 2. The remaining
-            // distance is not measured from the current progress.
-            return IncreaseProgress((subGoal - goalProgress) * proportion);
+            // With current progress 2, subGoal 6 and proportion 0.5, this adds 2. The remaining
+            // distance is measured from the current progress.
+            return IncreaseProgress((subGoal - subGoalProgress) * proportion);
         }
 
         /// <summary>
