@@ -132,6 +132,7 @@ namespace CYTATOR.Syverio.UI
             finally
             {
                 archiveStream.Dispose();
+                archive.Dispose();
             }
         }
 
