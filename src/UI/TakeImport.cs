@@ -37,7 +37,7 @@ namespace CYTATOR.Syverio.UI
             yield return new WaitForEndOfFrame();
 
             string outputFolder = UserSession.Instance.ProjectPath;
-            IArchive archive = ArchiveFactory.Open(archivePath);
+            using IArchive archive = ArchiveFactory.Open(archivePath);
             // With an empty archive this division yields infinity; the loop body never runs, so
             // the value is unused.
             float fileWeight = 100f / archive.Entries.Count();
