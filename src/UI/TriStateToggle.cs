@@ -68,6 +68,10 @@ namespace CYTATOR.Syverio.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
+            if (eventData.button != PointerEventData.InputButton.Left || !IsInteractable())
+            {
+                return;
+            }
             // Only FullyUnchecked checks everything. A click from Partially or Fully checked
             // clears every sub-toggle.
             SetAllSubTogglesOn(Status == ToggleStatus.FullyUnchecked, NotifySubToggles);
