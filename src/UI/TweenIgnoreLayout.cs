@@ -19,11 +19,11 @@ namespace CYTATOR.Syverio.UI
         }
 
         /// <summary>
-        /// A bool cannot blend, so ignoreLayout is true below factor 0.5 and false from 0.5 on.
+        /// A bool cannot blend, so ignoreLayout takes the from value below factor 0.5 and the to value from 0.5 on.
         /// </summary>
         public override void OnTween(float factor)
         {
-            current = factor < 0.5f;
+            current = factor < 0.5f ? from : to;
         }
     }
 }
