@@ -26,7 +26,7 @@ namespace CYTATOR.Syverio.camera
             // instead of snapping to zero. Pitch is negated because the rotation is built around
             // Vector3.left.
             rotationX = transform.localRotation.eulerAngles.y;
-            rotationY = -transform.localRotation.eulerAngles.x;
+            rotationY = -Mathf.DeltaAngle(0f, transform.localRotation.eulerAngles.x);
         }
 
         private void Update()
