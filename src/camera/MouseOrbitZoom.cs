@@ -50,9 +50,9 @@ namespace CYTATOR.Syverio.camera
             position = transform.position;
             rotation = transform.rotation;
             desiredRotation = transform.rotation;
-            // Vector3.Angle returns 0–180 degrees with no sign.
-            xDeg = Vector3.Angle(Vector3.right, transform.right);
-            yDeg = Vector3.Angle(Vector3.up, transform.up);
+            // Yaw and pitch are read from Euler angles, with pitch mapped to the signed range -180–180 degrees.
+            xDeg = transform.eulerAngles.y;
+            yDeg = Mathf.DeltaAngle(0f, transform.eulerAngles.x);
         }
 
         protected virtual void Update()
