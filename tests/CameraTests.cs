@@ -48,12 +48,14 @@ namespace Tests
         public void HeadsetViewWithoutHeadsetKeepsTheCamera()
         {
             LoadScene();
+            TakeJobsTests.CloseMessages();
             var controller = MainCameraController.Instance;
+            var orbit = controller.GetComponent<MouseOrbitTarget>();
 
             Press(InputManager.Instance.headsetViewCameraTargetKey);
 
             Assert.Equal(CameraBehavior.MouseOrbitalZoom, controller.BehaviorType);
-            Assert.NotNull(controller.GetComponent<MouseOrbitTarget>());
+            Assert.Same(orbit, controller.GetComponent<MouseOrbitTarget>());
         }
     }
 }

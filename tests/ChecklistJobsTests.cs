@@ -71,6 +71,17 @@ namespace Tests
         }
 
         [Fact]
+        public void DefaultAnswersScoreAsTheyRead()
+        {
+            var boolean = new BooleanQuestionSerializable { Flags = 1, DefaultAnswer = false }.LoadChecklistComponent();
+            Assert.Equal(MentalScore.Bad, boolean.MentalScore);
+            // A default of 0 lies in the second range.
+            var value = (ValueQuestion)new ValueQuestionSerializable { Flags = 1, MinAnswer = -40, MaxAnswer = 60,
+                Ranges = new[] { new FloatRangeSerializable(18, 24), new FloatRangeSerializable(-40, 60) } }.LoadChecklistComponent();
+            Assert.Equal((1, MentalScore.Bad), (value.Index, value.MentalScore));
+        }
+
+        [Fact]
         public void AnswersKeepTheirChecklistWhenAnotherDefinitionIsMissing()
         {
             var dataPath = Path.Combine(UserFolder, "Data");

@@ -261,6 +261,8 @@ namespace Tests
             Validate<PeriodEditorPopup>();
             var action = actions.TechnicalActionsSet["Screwing"];
             Assert.Equal(("Screwing", Color.green), (action.Name, action.Color));
+            var actionGui = widget.GetComponentInChildren<TechnicalActionGui>(true);
+            Assert.Equal(("Screwing", "Screwing"), (actionGui.Header.RangeName, actionGui.RangesComponents.First().Name));
 
             TakeJobsTests.Click("ReviewAll");
             Assert.Equal(2, StatisticsController.Instance.Results.Ranges.Count);

@@ -80,6 +80,9 @@ namespace Tests
             ErgoController.Instance.LoadAssessment(RapidAssessment.Muri);
             Assert.IsType<MuriStatisticResult>(stats.Results);
             Assert.InRange(stats.StatisticsData.MeanScore, 9, 27);
+            // A label change scores the take again: each criterion's shares still add up to 100 %.
+            stats.UpdateFromLabel();
+            Assert.All(((MuriStatisticResult)stats.Results).SubScoreExposition, shares => Assert.Equal(100, shares.Sum()));
             ErgoController.Instance.LoadAssessment(RapidAssessment.None);
             Assert.IsType<NoneStatisticResult>(stats.Results);
 
