@@ -49,10 +49,10 @@ namespace CYTATOR.Syverio.UI {
         return;
       }
       PopupManager.OpenMessageBox
-               (I18n.Tr("Do you really want to remove the take \"{0}\" ?", new object[1] {(object) Take.Name}), (Action<MessageBox.MessageBoxArgs>)(popup => {
+               (I18n.Tr("Do you really want to remove the take \"{0}\" ?", new object[1] {Take.Name}), popup => {
       // Deletion only happens when the user confirms with the Yes button.
       if (popup.Validated) { Take.Delete(); }
-}), PopupType.Warning, I18n.Tr("Yes", Array.Empty<object>()), I18n.Tr("No", Array.Empty<object>()));
+}, PopupType.Warning, I18n.Tr("Yes", Array.Empty<object>()), I18n.Tr("No", Array.Empty<object>()));
     }
     private void SetTakeDuration(int takeId) {
       // Video length wins; mocap is used only when no video exists for this take.
@@ -64,7 +64,7 @@ namespace CYTATOR.Syverio.UI {
       else {
         var mocap = MonoBehaviourSingleton<AbstractTakeStorage>.Instance.GetMocap(takeId);
         // Mocap duration assumes 30 frames per second, e.g. 900 frames give 30 seconds.
-        if (mocap != null) duration = mocap.FrameCount * (1f / 30f);
+        if (mocap != null) duration = mocap.FrameCount * RecordHandler.RECORDING_REFRESH_TIME;
       }
 
       m_DurationText.text =

@@ -84,8 +84,8 @@ namespace CYTATOR.Syverio.UI
                 // For BasicPostureState the row label is the stored number cast to
                 // BasicEawsPosture, so the label names the posture while the value column keeps
                 // the raw number.
-                var value = type.Equals(EawsPostureScore.BasicPostureState) ? ((BasicEawsPosture) assessmentScore).ToString() : type.ToString();
-                GUI.Label(new Rect(m_Position.x + 5, m_Position.y + 45 + 20 * i, 160, 20), value,GUIStyle);
+                var label = type.Equals(EawsPostureScore.BasicPostureState) ? ((BasicEawsPosture) assessmentScore).ToString() : type.ToString();
+                GUI.Label(new Rect(m_Position.x + 5, m_Position.y + 45 + 20 * i, 160, 20), label,GUIStyle);
                 GUI.Label(new Rect(m_Position.x + 170, m_Position.y + 45 + 20 * i, 100, 20), assessmentScore.ToString(),GUIStyle);
                 i += 1;
             }

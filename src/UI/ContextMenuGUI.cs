@@ -41,9 +41,9 @@ namespace CYTATOR.Syverio.UI
                 Debug.LogError("ContextMenuGUI: missing ContextMenuItemPrefab reference.");
 
             // Add EventTrigger PointerClick to close context menu on click
-            var eventTrigger = new EventTrigger.TriggerEvent();
-            eventTrigger.AddListener((eventData) => CloseCurrentContextMenu());
-            transform.parent.GetAddComponent<EventTrigger>().triggers.Add(new EventTrigger.Entry() { eventID = EventTriggerType.PointerClick, callback = eventTrigger });
+            var triggerEvent = new EventTrigger.TriggerEvent();
+            triggerEvent.AddListener((eventData) => CloseCurrentContextMenu());
+            transform.parent.GetAddComponent<EventTrigger>().triggers.Add(new EventTrigger.Entry() { eventID = EventTriggerType.PointerClick, callback = triggerEvent });
 
             transform.parent.gameObject.SetActive(false);
         }

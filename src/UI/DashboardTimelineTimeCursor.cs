@@ -156,13 +156,13 @@ namespace CYTATOR.Syverio.UI
         {
             if (TakeManager.Instance.Replayer.Replaying)
             {
-                StatisticsController bar = StatisticsController.Instance;
-                int index = bar.MocapAnimation.TimeToFrame(m_CursorTime);
+                StatisticsController statisticsController = StatisticsController.Instance;
+                int index = statisticsController.MocapAnimation.TimeToFrame(m_CursorTime);
                 // Uses <=, so index equal to Frames is accepted; Scores must therefore have at
                 // least Frames + 1 entries.
-                if (index <= bar.MocapAnimation.Frames)
+                if (index <= statisticsController.MocapAnimation.Frames)
                 {
-                    if (bar.Scores[index] is BasicAssessmentScore basicScore)
+                    if (statisticsController.Scores[index] is BasicAssessmentScore basicScore)
                     {
                         // For two-sided scores, the worse (higher) of the first two results is
                         // shown.

@@ -28,11 +28,11 @@ namespace CYTATOR.Syverio.UI {
             }
 
             set {
-                var value2 = (Measure<int>)value;
+                var flagsMeasure = (Measure<int>)value;
                 for (var flagIndex = 0; flagIndex < flags.Length; flagIndex++) {
                     // Sets each toggle from its bit; with value 5 the toggles 0 and 2 turn on and
                     // the rest turn off.
-                    flags[flagIndex].isOn = Measure.ContainsFlags(value2.Value, 1 << flagIndex);
+                    flags[flagIndex].isOn = Measure.ContainsFlags(flagsMeasure.Value, 1 << flagIndex);
                 }
             }
         }

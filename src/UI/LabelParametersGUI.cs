@@ -27,11 +27,11 @@ namespace CYTATOR.Syverio.UI
             var middle = Enum.GetNames(typeof(AssessmentMeasure)).Length / 2;
             // Measures are read through GetMeasure on every OnGUI call, so the table always shows
             // the current values.
-            var m_LabelParameters = FocusedAvatar.AssessmentAvatar.LabelParameters;
+            var labelParameters = FocusedAvatar.AssessmentAvatar.LabelParameters;
 
             foreach (AssessmentMeasure type in Enum.GetValues(typeof(AssessmentMeasure)))
             {
-                var measure = m_LabelParameters.GetMeasure(type);
+                var measure = labelParameters.GetMeasure(type);
 
                 // j restarts the row count at 0 for the right column so both columns begin at the
                 // top.

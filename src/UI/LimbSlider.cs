@@ -49,8 +49,7 @@ namespace CYTATOR.Syverio.UI
 
 		public void UpdateColor(int score, int max)
 		{
-			Color color = SyverioColor.ScoresColors[ColorIndexFromLimbScore(score, max)];
-			FillColor.color = color;
+			FillColor.color = SyverioColor.ScoresColors[ColorIndexFromLimbScore(score, max)];
 		}
 
 		/// <summary>

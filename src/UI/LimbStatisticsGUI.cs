@@ -105,14 +105,14 @@ namespace CYTATOR.Syverio.UI
             {
                 // The grandparent of the third slider is only shown for REBA; RULA hides that
                 // whole row.
-                LimbSliders[2].transform.parent.parent.gameObject.SetActive(rapid == RapidAssessment.Reba);
+                LimbSliders[(int)StatsBone.Legs].transform.parent.parent.gameObject.SetActive(rapid == RapidAssessment.Reba);
 
                 // Maxima are set before UpdateStatistics because the bar colour is chosen relative
                 // to the slider's maxValue.
-                int[] tMaxScores = assessment.LimbsMaxScores;
+                int[] limbsMaxScores = assessment.LimbsMaxScores;
                 for (int index = 0; index < EnumExtension.Count<StatsBone>(); index++)
                 {
-                    LimbSliders[index].UpdateSliderMax(tMaxScores[index]);
+                    LimbSliders[index].UpdateSliderMax(limbsMaxScores[index]);
                 }
 
                 UpdateStatistics();

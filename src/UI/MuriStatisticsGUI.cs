@@ -69,7 +69,7 @@ namespace CYTATOR.Syverio.UI
         /// <param name="result">The MURI score date to be displayed.</param>
         void UpdateGlobalItem(MuriStatisticResult result)
         {
-            var subScoreExprs = result.SubScoreExposition;
+            var subScoreExpositions = result.SubScoreExposition;
             for (var ruleIdx = 0; ruleIdx < System.Enum.GetNames(typeof(MuriScore)).Length; ruleIdx++)
             {
                 for (var j = 0; j < m_GlobalActivityItem.Criterias[ruleIdx].ExpositionText.Length; j++)
@@ -77,10 +77,10 @@ namespace CYTATOR.Syverio.UI
                     m_GlobalActivityItem.Criterias[ruleIdx].ExpositionText[j].GetComponentInParent<Image>().color = m_BackgroundColor;
                 }
 
-                m_GlobalActivityItem.Expose((MuriScore)ruleIdx, subScoreExprs[ruleIdx]);
+                m_GlobalActivityItem.Expose((MuriScore)ruleIdx, subScoreExpositions[ruleIdx]);
                 // CriteriaResult is expected to be 1..3. Text slot 3 - r shows the result, e.g.
                 // r=1 paints slot 2 with ScoresColors[0]; other values index out of range.
-                m_GlobalActivityItem.Criterias[ruleIdx].ExpositionText[3 - result.CriteriaResult[ruleIdx]].GetComponentInParent<Image>().color = SyverioColor.ScoresColors[result.CriteriaResult[ruleIdx] - 1]; // Paint the displayed score according to its value
+                m_GlobalActivityItem.Criterias[ruleIdx].ExpositionText[Muri.ScoreNumbers - result.CriteriaResult[ruleIdx]].GetComponentInParent<Image>().color = SyverioColor.ScoresColors[result.CriteriaResult[ruleIdx] - 1]; // Paint the displayed score according to its value
             }
 
             m_GlobalActivityItem.MuriScore.text = result.MeanScore.ToString();
@@ -117,11 +117,11 @@ namespace CYTATOR.Syverio.UI
                 // Numbering starts at 1 because the global item uses 0.
                 item.Describe(m_ActivityItems.Count + 1, ta.Name);
 
-                var subScoreExprs = actionResult.SubScoreExposition;
+                var subScoreExpositions = actionResult.SubScoreExposition;
                 for (var ruleIdx = 0; ruleIdx < System.Enum.GetNames(typeof(MuriScore)).Length; ruleIdx++)
                 {
-                    item.Expose((MuriScore) ruleIdx, subScoreExprs[ruleIdx]);
-                    item.Criterias[ruleIdx].ExpositionText[3 - actionResult.CriteriaResult[ruleIdx]].GetComponentInParent<Image>().color = SyverioColor.ScoresColors[actionResult.CriteriaResult[ruleIdx] - 1]; // Paint the displayed score according to its value
+                    item.Expose((MuriScore) ruleIdx, subScoreExpositions[ruleIdx]);
+                    item.Criterias[ruleIdx].ExpositionText[Muri.ScoreNumbers - actionResult.CriteriaResult[ruleIdx]].GetComponentInParent<Image>().color = SyverioColor.ScoresColors[actionResult.CriteriaResult[ruleIdx] - 1]; // Paint the displayed score according to its value
                 }
                 
                 item.MuriScore.text = actionResult.MeanScore.ToString();
