@@ -74,7 +74,7 @@ namespace CYTATOR.Syverio.Ergo
         protected bool IsAboveForearmTolerance(float forearmPronosupinationAngle)
         {
 	        // The limit is strict, so exactly 20 degrees either way is still within tolerance.
-	        return Math.Abs(forearmPronosupinationAngle) > 20.0f;
+	        return Math.Abs(forearmPronosupinationAngle) > AnglesTolerance.FOREARM_TOLERANCE;
         }
 
         /// <summary>

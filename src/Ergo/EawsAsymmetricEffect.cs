@@ -100,7 +100,7 @@ namespace CYTATOR.Syverio.Ergo
         {
             // The Update methods always increment a bucket before calling this; the public
             // getters can run with no frame counted, which scores 0.
-            float total = (float)frames.Sum();
+            float total = frames.Sum();
             if (total == 0)
             {
                 return 0;
@@ -131,7 +131,7 @@ namespace CYTATOR.Syverio.Ergo
         /// </summary>
         private float GetIntensityApproximation(int[] frames)
         {
-            float total = (float)frames.Sum();
+            float total = frames.Sum();
             float sum = 0;
             for (int i = 0; i < frames.Length; ++i)
             {

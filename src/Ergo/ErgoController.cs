@@ -102,7 +102,7 @@ namespace CYTATOR.Syverio.Ergo
 
             // Recorded before adding, since the list is never empty afterwards; only the first
             // avatar takes focus.
-            var focusedWasNull = IsAvatarsEmpty;
+            var wasEmpty = IsAvatarsEmpty;
             if (Avatars.Contains(avatar) || !avatar)
             {
                 Debug.LogWarning("ErgoController: could not add the specified avatar, it is null or already added.");
@@ -115,7 +115,7 @@ namespace CYTATOR.Syverio.Ergo
 
             OnAvatarAdded?.Invoke(avatar);
 
-            if (!focusedWasNull)
+            if (!wasEmpty)
                 return;
 
             FocusedAvatar = avatar;

@@ -22,7 +22,7 @@ namespace CYTATOR.Syverio.Ergo
 		/// <summary>
 		/// Returns 20 entries, each set to 3.
 		/// </summary>
-		public override int[] MaxColorLevels => new int[20].Populate(3); 
+		public override int[] MaxColorLevels => new int[(int)ColoredBone.LastBone].Populate(3); 
 		
 		public ErgoSquarePostureParameters ErgoSquareParameters { get; private set; } = new ErgoSquarePostureParameters();
 

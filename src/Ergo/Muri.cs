@@ -58,18 +58,18 @@ namespace CYTATOR.Syverio.Ergo
 
 			// The slot indices are not in body order. The colour grouping in UpdateColorLevels
 			// depends on this slot layout.
-			m_Score.MiddleSideTab[0] = trunkLevels.ClosestTo(m_MuriParam.TrunkFlexionExtensionDegree) + 1;
-			m_Score.MiddleSideTab[1] = trunkLateralBendingLevels.ClosestTo(Mathf.Abs(m_MuriParam.TrunkLateralBendingDegree)) + 1;
+			m_Score.MiddleSideTab[(int)MuriScore.Trunk] = trunkLevels.ClosestTo(m_MuriParam.TrunkFlexionExtensionDegree) + 1;
+			m_Score.MiddleSideTab[(int)MuriScore.TrunkLateralBending] = trunkLateralBendingLevels.ClosestTo(Mathf.Abs(m_MuriParam.TrunkLateralBendingDegree)) + 1;
 			// For example, a rotation of 50° either way is closest to 45°, which is index 1, so the score is
 			// 2.
-			m_Score.MiddleSideTab[6] = trunkTwistLevels.ClosestTo(Mathf.Abs(m_MuriParam.TrunkAxialRotationDegree)) + 1;
-			m_Score.MiddleSideTab[4] = ComputeWristTwist(m_MuriParam.LeftForearmPronosupinationDegree, m_MuriParam.RightForearmPronosupinationDegree);
-			m_Score.MiddleSideTab[2] = ComputeWristAltitude(m_MuriParam.LeftHandAltitude, m_MuriParam.RightHandAltitude, m_MuriParam.LeftShoulderAltitude, m_MuriParam.RightShoulderAltitude);
-			m_Score.MiddleSideTab[5] = (int) m_MuriParam.LiftQuality + 1;
-			m_Score.MiddleSideTab[8] = ComputeTransport(m_MuriParam.LiftWeight);
-			m_Score.MiddleSideTab[3] = ComputeLegsFlexion(m_MuriParam.LeftKneeDegree, m_MuriParam.RightKneeDegree);
-			// Slot 7 is fixed at 1, so it always adds its minimum to the total.
-			m_Score.MiddleSideTab[7] = 1;
+			m_Score.MiddleSideTab[(int)MuriScore.TrunkTwist] = trunkTwistLevels.ClosestTo(Mathf.Abs(m_MuriParam.TrunkAxialRotationDegree)) + 1;
+			m_Score.MiddleSideTab[(int)MuriScore.WristTwist] = ComputeWristTwist(m_MuriParam.LeftForearmPronosupinationDegree, m_MuriParam.RightForearmPronosupinationDegree);
+			m_Score.MiddleSideTab[(int)MuriScore.WristAltitude] = ComputeWristAltitude(m_MuriParam.LeftHandAltitude, m_MuriParam.RightHandAltitude, m_MuriParam.LeftShoulderAltitude, m_MuriParam.RightShoulderAltitude);
+			m_Score.MiddleSideTab[(int)MuriScore.LiftGrip] = (int) m_MuriParam.LiftQuality + 1;
+			m_Score.MiddleSideTab[(int)MuriScore.LiftWeight] = ComputeTransport(m_MuriParam.LiftWeight);
+			m_Score.MiddleSideTab[(int)MuriScore.Legs] = ComputeLegsFlexion(m_MuriParam.LeftKneeDegree, m_MuriParam.RightKneeDegree);
+			// The walk slot is fixed at 1, so it always adds its minimum to the total.
+			m_Score.MiddleSideTab[(int)MuriScore.Walk] = 1;
 			
 			m_Score.Result[0] = m_Score.MiddleSideTab.Sum();
 		}
@@ -79,21 +79,21 @@ namespace CYTATOR.Syverio.Ergo
 			ColorLevels.SetColorLevel(ColoredBone.HeadColor, m_Score.Result[0]);
 			// Each -3 or -2 removes the per-slot minimum of 1, so a colour level starts at 0. The
 			// trunk level therefore runs 0..6.
-			var tronk =
-				m_Score.MiddleSideTab[0] +
-				m_Score.MiddleSideTab[6] +
-				m_Score.MiddleSideTab[1]
+			var trunk =
+				m_Score.MiddleSideTab[(int)MuriScore.Trunk] +
+				m_Score.MiddleSideTab[(int)MuriScore.TrunkTwist] +
+				m_Score.MiddleSideTab[(int)MuriScore.TrunkLateralBending]
 				- 3;
 
-			ColorLevels.SetColorLevel(ColoredBone.LeftClavicularColor, tronk);
-			ColorLevels.SetColorLevel(ColoredBone.RightClavicularColor, tronk);
-			ColorLevels.SetColorLevel(ColoredBone.LumbarColor, tronk);
-			ColorLevels.SetColorLevel(ColoredBone.ThoracicColor, tronk);
-			ColorLevels.SetColorLevel(ColoredBone.WaistColor, tronk);
+			ColorLevels.SetColorLevel(ColoredBone.LeftClavicularColor, trunk);
+			ColorLevels.SetColorLevel(ColoredBone.RightClavicularColor, trunk);
+			ColorLevels.SetColorLevel(ColoredBone.LumbarColor, trunk);
+			ColorLevels.SetColorLevel(ColoredBone.ThoracicColor, trunk);
+			ColorLevels.SetColorLevel(ColoredBone.WaistColor, trunk);
 
 			var arms =
-				m_Score.MiddleSideTab[8] +
-				m_Score.MiddleSideTab[5]
+				m_Score.MiddleSideTab[(int)MuriScore.LiftWeight] +
+				m_Score.MiddleSideTab[(int)MuriScore.LiftGrip]
 				- 2;
 
 			ColorLevels.SetColorLevel(ColoredBone.LeftArmColor, arms);
@@ -102,16 +102,16 @@ namespace CYTATOR.Syverio.Ergo
 			ColorLevels.SetColorLevel(ColoredBone.RightForearmColor, arms);
 
 			var hands =
-				m_Score.MiddleSideTab[2] +
-				m_Score.MiddleSideTab[4]
+				m_Score.MiddleSideTab[(int)MuriScore.WristAltitude] +
+				m_Score.MiddleSideTab[(int)MuriScore.WristTwist]
 				- 2;
 
 			ColorLevels.SetColorLevel(ColoredBone.LeftHandColor, hands);
 			ColorLevels.SetColorLevel(ColoredBone.RightHandColor, hands);
 
 			var legs =
-				m_Score.MiddleSideTab[3] +
-				m_Score.MiddleSideTab[7]
+				m_Score.MiddleSideTab[(int)MuriScore.Legs] +
+				m_Score.MiddleSideTab[(int)MuriScore.Walk]
 				- 2;
 
 			ColorLevels.SetColorLevel(ColoredBone.LeftThighColor, legs);

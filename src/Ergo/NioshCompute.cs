@@ -17,7 +17,7 @@ namespace CYTATOR.Syverio.Ergo
 		/// <summary>
 		/// Load constant in kilograms, the value every multiplier scales down.
 		/// </summary>
-		private const int WEIGHT_MULTIPLIER = 23;
+		private const int LOAD_CONSTANT = 23;
 
 		/// <summary>
 		/// Rows come from the Standing test and columns from the Grip enum value, so the enum order
@@ -145,10 +145,10 @@ namespace CYTATOR.Syverio.Ergo
 		private float ComputeLiftingIndex(float rwl) => Weight / rwl;
 
 		private float ComputeRwl(float horizontalMultiplier, float verticalMultiplier) =>
-			WEIGHT_MULTIPLIER * horizontalMultiplier * verticalMultiplier * AsymmetricMultiplier * DistanceMultiplier * CouplingMultiplier *
+			LOAD_CONSTANT * horizontalMultiplier * verticalMultiplier * AsymmetricMultiplier * DistanceMultiplier * CouplingMultiplier *
 			FrequencyMultiplier;
 
 		private float ComputeFirwl(float horizontalMultiplier, float verticalMultiplier) =>
-			WEIGHT_MULTIPLIER * horizontalMultiplier * verticalMultiplier * AsymmetricMultiplier * DistanceMultiplier * CouplingMultiplier;
+			LOAD_CONSTANT * horizontalMultiplier * verticalMultiplier * AsymmetricMultiplier * DistanceMultiplier * CouplingMultiplier;
 	}
 }

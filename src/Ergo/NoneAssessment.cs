@@ -13,7 +13,7 @@ namespace CYTATOR.Syverio.Ergo
 
 		public override int[] Criticalities { get; } = new int[1];
 
-		public override int[] MaxColorLevels => new int[20].Populate(1);
+		public override int[] MaxColorLevels => new int[(int)ColoredBone.LastBone].Populate(1);
 
 		public override void Compute(RawPostureParameters rawPostureParameters, LabelParameters labelParameters, IAssessmentAvatar assessmentAvatar)
 		{

@@ -279,7 +279,7 @@ namespace CYTATOR.Syverio.Ergo
         {
             // Wrist flexion under 6.3 degrees in magnitude is zeroed. Both signs are then compared
             // by magnitude against the 15 degree level.
-            if (Math.Abs(flexion) < 6.3f)
+            if (Math.Abs(flexion) < AnglesTolerance.TOLERANCE)
                 flexion = 0f;
             m_Score.LeftSideTab[(int)RapidSide.Wrist] = MathMiscf.UpperNearIndex(WristLevels, Math.Abs(flexion));
             m_Compute.LeftWrist = WristNotes[m_Score.LeftSideTab[(int)RapidSide.Wrist]];
@@ -306,7 +306,7 @@ namespace CYTATOR.Syverio.Ergo
         {
             // Mirrors the left wrist: flexion under 6.3 degrees in magnitude is treated as neutral
             // before the band lookup.
-            if (Math.Abs(flexion) < 6.3f)
+            if (Math.Abs(flexion) < AnglesTolerance.TOLERANCE)
                 flexion = 0f;
             m_Score.RightSideTab[(int)RapidSide.Wrist] = MathMiscf.UpperNearIndex(WristLevels, Math.Abs(flexion));
             m_Compute.RightWrist = WristNotes[m_Score.RightSideTab[(int)RapidSide.Wrist]];
@@ -333,12 +333,12 @@ namespace CYTATOR.Syverio.Ergo
         {
             // Flexion from -12.6 up to the 20 degree boundary is forced to 0, so slight extension
             // scores as the neutral neck band instead of the extension band.
-            if (flexion.IsBetween(-12.6f, NeckLevels[1]))
+            if (flexion.IsBetween(-AnglesTolerance.HIGH_TOLERANCE, NeckLevels[1]))
                 flexion = 0f;
             m_Score.MiddleSideTab[(int)RapidMiddle.Neck] = MathMiscf.UpperNearIndex(NeckLevels, flexion);
             int score = NeckNotes[m_Score.MiddleSideTab[(int)RapidMiddle.Neck]];
-            score += m_Score.MiddleSideTab[(int)RapidMiddle.NeckBending] = Math.Abs(lateral) > 10 ? 1 : 0;
-            score += m_Score.MiddleSideTab[(int)RapidMiddle.NeckAxialRotation] = Math.Abs(twist) > 10 ? 1 : 0;
+            score += m_Score.MiddleSideTab[(int)RapidMiddle.NeckBending] = Math.Abs(lateral) > AnglesTolerance.NECK_BENDING ? 1 : 0;
+            score += m_Score.MiddleSideTab[(int)RapidMiddle.NeckAxialRotation] = Math.Abs(twist) > AnglesTolerance.NECK_ROTATION ? 1 : 0;
             // The unclamped neck score is stored for display. Only the clamped value, capped at 3,
             // feeds the REBA computation.
             m_Score.Result[(int)RapidScore.Head] = score;
@@ -362,15 +362,15 @@ namespace CYTATOR.Syverio.Ergo
         {
             // Flexion within ±12.6 degrees is treated as upright. This keeps small sensor noise
             // near zero from landing in the extension band below -1.
-            if (flexion.IsBetween(-12.6f, 12.6f))
+            if (flexion.IsBetween(-AnglesTolerance.HIGH_TOLERANCE, AnglesTolerance.HIGH_TOLERANCE))
                 flexion = 0f;
             m_Score.MiddleSideTab[(int)RapidMiddle.Trunk] = MathMiscf.UpperNearIndex(TrunkLevels, flexion);
             int score = TrunkNotes[m_Score.MiddleSideTab[(int)RapidMiddle.Trunk]];
 
             // Seated is recorded for display only and adds nothing to the trunk score.
             m_Score.MiddleSideTab[(int)RapidMiddle.Seat] = m_RebaParam.Seated  ? 1 : 0;
-            score += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkBending] = Math.Abs(lateral) > 10 ? 1 : 0;
-            score += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkAxialRotation] = Math.Abs(twist) > 10 ? 1 : 0;
+            score += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkBending] = Math.Abs(lateral) > AnglesTolerance.TRUNK_BENDING ? 1 : 0;
+            score += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkAxialRotation] = Math.Abs(twist) > AnglesTolerance.TRUNK_AXIAL_ROTATION ? 1 : 0;
 
             // The unclamped trunk score goes to the results used for colouring. The computation
             // receives it capped at 5.

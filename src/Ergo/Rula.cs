@@ -139,37 +139,37 @@ namespace CYTATOR.Syverio.Ergo
 
             // The flexion band selects the base note, and each flag below adds 1. The assignment
             // inside the addition both records the flag and adds it to the score.
-            int mag = UpperArmNotes[m_Score.LeftSideTab[(int)RapidSide.UpperArm]];
+            int score = UpperArmNotes[m_Score.LeftSideTab[(int)RapidSide.UpperArm]];
 
-            mag += m_Score.LeftSideTab[(int)RapidSide.Shoulder] = shoulderElevation > ShoulderDepression ? 1 : 0;
+            score += m_Score.LeftSideTab[(int)RapidSide.Shoulder] = shoulderElevation > ShoulderDepression ? 1 : 0;
 
-            mag += m_Score.LeftSideTab[(int)RapidSide.Abduction] = lateralFlexion > ShoulderAbdAdd ? 1 : 0;
+            score += m_Score.LeftSideTab[(int)RapidSide.Abduction] = lateralFlexion > ShoulderAbdAdd ? 1 : 0;
 
             // A supported arm removes 1 point, but never takes the score below 1. For example, a
             // base of 2 with support becomes 1, while a base of 1 stays 1.
-            mag = mag - (m_RulaParam.LeftArmSupporting && (mag > 1) ? 1 : 0);
+            score = score - (m_RulaParam.LeftArmSupporting && (score > 1) ? 1 : 0);
 
             // RaisedArm records the support flag, not an elevation angle.
             m_Score.LeftSideTab[(int)RapidSide.SupportedArm] = m_RulaParam.LeftArmSupporting ? 1 : 0;
 
-            m_Compute.LeftUpperArm = m_Score.Result[(int)RapidScore.LeftUpperArm] = mag;
+            m_Compute.LeftUpperArm = m_Score.Result[(int)RapidScore.LeftUpperArm] = score;
         }
 
         private void SetRightUpperArmLevel(float flexion, float lateralFlexion, float shoulderElevation)
         {
             m_Score.RightSideTab[(int)RapidSide.UpperArm] = MathMiscf.UpperNearIndex(ShoulderLevels, flexion);
 
-            int mag = UpperArmNotes[m_Score.RightSideTab[(int)RapidSide.UpperArm]];
+            int score = UpperArmNotes[m_Score.RightSideTab[(int)RapidSide.UpperArm]];
 
-            mag += m_Score.RightSideTab[(int)RapidSide.Shoulder] = shoulderElevation > ShoulderDepression ? 1 : 0;
+            score += m_Score.RightSideTab[(int)RapidSide.Shoulder] = shoulderElevation > ShoulderDepression ? 1 : 0;
 
-            mag += m_Score.RightSideTab[(int)RapidSide.Abduction] = lateralFlexion > ShoulderAbdAdd ? 1 : 0;
+            score += m_Score.RightSideTab[(int)RapidSide.Abduction] = lateralFlexion > ShoulderAbdAdd ? 1 : 0;
 
-            mag = mag - (m_RulaParam.RightArmSupporting && (mag > 1) ? 1 : 0);
+            score = score - (m_RulaParam.RightArmSupporting && (score > 1) ? 1 : 0);
 
             m_Score.RightSideTab[(int)RapidSide.SupportedArm] = m_RulaParam.RightArmSupporting ? 1 : 0;
 
-            m_Compute.RightUpperArm = m_Score.Result[(int)RapidScore.RightUpperArm] = mag;
+            m_Compute.RightUpperArm = m_Score.Result[(int)RapidScore.RightUpperArm] = score;
         }
 
         private void SetLeftLowerArmLevel(float flexion, bool crossMiddle)
@@ -177,107 +177,107 @@ namespace CYTATOR.Syverio.Ergo
             m_Score.LeftSideTab[(int)RapidSide.LowerArm] = MathMiscf.UpperNearIndex(ElbowLevels, flexion);
             // Band 1 covers 60 to 100 degrees of flexion and scores 1; flexion below 60 or above
             // 100 scores 2.
-            int mag = LowerArmNotes[m_Score.LeftSideTab[(int)RapidSide.LowerArm]];
+            int score = LowerArmNotes[m_Score.LeftSideTab[(int)RapidSide.LowerArm]];
 
             m_Score.LeftSideTab[(int)RapidSide.MiddleLine] = crossMiddle ? 1 : 0;
             // Crossing the body midline adds 1.
-            mag += crossMiddle ? 1 : 0;
-            m_Compute.LeftLowerArm = m_Score.Result[(int)RapidScore.LeftLowerArm] = mag;
+            score += crossMiddle ? 1 : 0;
+            m_Compute.LeftLowerArm = m_Score.Result[(int)RapidScore.LeftLowerArm] = score;
         }
 
         private void SetRightLowerArmLevel(float flexion, bool crossMiddle)
         {
             m_Score.RightSideTab[(int)RapidSide.LowerArm] = MathMiscf.UpperNearIndex(ElbowLevels, flexion);
-            int mag = LowerArmNotes[m_Score.RightSideTab[(int)RapidSide.LowerArm]];
+            int score = LowerArmNotes[m_Score.RightSideTab[(int)RapidSide.LowerArm]];
 
             m_Score.RightSideTab[(int)RapidSide.MiddleLine] = crossMiddle ? 1 : 0;
 
-            mag += crossMiddle ? 1 : 0;
-            m_Compute.RightLowerArm = m_Score.Result[(int)RapidScore.RightLowerArm] = mag;
+            score += crossMiddle ? 1 : 0;
+            m_Compute.RightLowerArm = m_Score.Result[(int)RapidScore.RightLowerArm] = score;
         }
 
         private void SetLeftWristLevel(float flexion, float deviation, float forearmPronosupination)
         {
             // setting a deadzone because sometimes raw positions can bring irrelevant variations
-            if (Math.Abs(flexion) < 6.3f)
+            if (Math.Abs(flexion) < AnglesTolerance.TOLERANCE)
                 flexion = 0;
 
             // Flexion and extension are scored by absolute angle, so both directions land in the
             // same bands.
             m_Score.LeftSideTab[(int)RapidSide.Wrist] = MathMiscf.UpperNearIndex(WristLevels, Math.Abs(flexion));
 
-            int mag = WristNotes[m_Score.LeftSideTab[(int)RapidSide.Wrist]];
+            int score = WristNotes[m_Score.LeftSideTab[(int)RapidSide.Wrist]];
 
-            mag += m_Score.LeftSideTab[(int)RapidSide.WristDeviation] = IsAboveForearmTolerance(deviation) ? 1 : 0;
+            score += m_Score.LeftSideTab[(int)RapidSide.WristDeviation] = IsAboveForearmTolerance(deviation) ? 1 : 0;
 
 
             // The wrist score is kept without pronosupination, which is stored separately in
             // m_Compute; the Result entry includes both.
-            m_Compute.LeftWrist = mag;
+            m_Compute.LeftWrist = score;
             m_Compute.LeftForearmPronosupination = m_Score.LeftSideTab[(int)RapidSide.ForearmPronoSupination] = IsAboveForearmTolerance(forearmPronosupination) ? 1 : 0;
 
-            m_Score.Result[(int)RapidScore.LeftWrist] = mag + m_Compute.LeftForearmPronosupination;
+            m_Score.Result[(int)RapidScore.LeftWrist] = score + m_Compute.LeftForearmPronosupination;
         }
 
         private void SetRightWristLevel(float flexion, float deviation, float forearmPronosupination)
         {
 
             // setting a deadzone because sometimes raw positions can bring irrelevant variations
-            if (Math.Abs(flexion) < 6.3f)
+            if (Math.Abs(flexion) < AnglesTolerance.TOLERANCE)
                 flexion = 0;
 
             m_Score.RightSideTab[(int)RapidSide.Wrist] = MathMiscf.UpperNearIndex(WristLevels, Math.Abs(flexion));
 
-            int mag = WristNotes[m_Score.RightSideTab[(int)RapidSide.Wrist]];
+            int score = WristNotes[m_Score.RightSideTab[(int)RapidSide.Wrist]];
 
-            mag += m_Score.RightSideTab[(int)RapidSide.WristDeviation] = IsAboveForearmTolerance(deviation) ? 1 : 0;
+            score += m_Score.RightSideTab[(int)RapidSide.WristDeviation] = IsAboveForearmTolerance(deviation) ? 1 : 0;
 
 
-            m_Compute.RightWrist = mag;
+            m_Compute.RightWrist = score;
             m_Compute.RightForearmPronosupination = m_Score.RightSideTab[(int)RapidSide.ForearmPronoSupination] = IsAboveForearmTolerance(forearmPronosupination) ? 1 : 0;
 
-            m_Score.Result[(int)RapidScore.RightWrist] = mag + m_Compute.RightForearmPronosupination;
+            m_Score.Result[(int)RapidScore.RightWrist] = score + m_Compute.RightForearmPronosupination;
         }
 
         private void SetNeckLevel(float flexion, float lateralBending, float axialRotation)
         {
             // Small extension down to -12.6 degrees is treated as neutral, so mild extension does
             // not fall into the extension band that scores 4.
-            if (flexion.IsBetween(-12.6f, NeckLevels[1]))
+            if (flexion.IsBetween(-AnglesTolerance.HIGH_TOLERANCE, NeckLevels[1]))
                 flexion = 0;
 
             m_Score.MiddleSideTab[(int)RapidMiddle.Neck] = MathMiscf.UpperNearIndex(NeckLevels, flexion);
 
-            int mag = NeckNotes[m_Score.MiddleSideTab[(int)RapidMiddle.Neck]];
+            int score = NeckNotes[m_Score.MiddleSideTab[(int)RapidMiddle.Neck]];
 
-            mag += m_Score.MiddleSideTab[(int)RapidMiddle.NeckBending] =
-                (Math.Abs(lateralBending) > 10) ? 1 : 0;
-            mag += m_Score.MiddleSideTab[(int)RapidMiddle.NeckAxialRotation] =
-                (Math.Abs(axialRotation) > 10) ? 1 : 0;
+            score += m_Score.MiddleSideTab[(int)RapidMiddle.NeckBending] =
+                (Math.Abs(lateralBending) > AnglesTolerance.NECK_BENDING) ? 1 : 0;
+            score += m_Score.MiddleSideTab[(int)RapidMiddle.NeckAxialRotation] =
+                (Math.Abs(axialRotation) > AnglesTolerance.NECK_ROTATION) ? 1 : 0;
 
-            m_Compute.NeckScore = m_Score.Result[(int)RapidScore.Head] = mag;
+            m_Compute.NeckScore = m_Score.Result[(int)RapidScore.Head] = score;
         }
 
         private void SetTrunkLevel(float flexion, float lateral, float rotation)
         {
             // A dead zone of plus or minus 12.6 degrees snaps trunk flexion to 0, which lands in
             // the lowest band.
-            if (flexion.IsBetween(-12.6f, 12.6f))
+            if (flexion.IsBetween(-AnglesTolerance.HIGH_TOLERANCE, AnglesTolerance.HIGH_TOLERANCE))
                 flexion = 0;
 
             m_Score.MiddleSideTab[(int)RapidMiddle.Trunk] = MathMiscf.UpperNearIndex(TrunkLevels, flexion);
 
-            int mag = TrunkNotes[m_Score.MiddleSideTab[(int)RapidMiddle.Trunk]];
+            int score = TrunkNotes[m_Score.MiddleSideTab[(int)RapidMiddle.Trunk]];
 
             // The seated flag is only recorded here; it does not change the trunk score.
             m_Score.MiddleSideTab[(int)RapidMiddle.Seat] = m_RulaParam.Seated ? 1 : 0;
 
-            mag += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkBending] =
-                (Math.Abs(lateral) > 10) ? 1 : 0;
-            mag += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkAxialRotation] =
-                (Math.Abs(rotation) > 10) ? 1 : 0;
+            score += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkBending] =
+                (Math.Abs(lateral) > AnglesTolerance.TRUNK_BENDING) ? 1 : 0;
+            score += m_Score.MiddleSideTab[(int)RapidMiddle.TrunkAxialRotation] =
+                (Math.Abs(rotation) > AnglesTolerance.TRUNK_AXIAL_ROTATION) ? 1 : 0;
 
-            m_Compute.TrunkScore = m_Score.Result[(int)RapidScore.Trunk] = mag;
+            m_Compute.TrunkScore = m_Score.Result[(int)RapidScore.Trunk] = score;
         }
 
         private void SetLegsPositionLevel()

@@ -60,7 +60,7 @@ namespace CYTATOR.Syverio.Ergo
             x35109Evaluation.HandFactor = GetHandFactor(label.GetMeasure(Labeling.AssessmentMeasure.OneHandManipulation, out measure) && ((Labeling.Measure<bool>)measure).Value);
             x35109Evaluation.ConditionFactor = GetConditionFactor(label.GetMeasure(Labeling.AssessmentMeasure.ManipulationConditions, out measure) ? ((Labeling.Measure<int>)measure).Value : 0);
             x35109Evaluation.EnvironmentFactor = GetConditionFactor(label.GetMeasure(Labeling.AssessmentMeasure.OperationEnvironment, out measure) ? ((Labeling.Measure<int>)measure).Value : 0);
-            x35109Evaluation.OrganizationFactor = GetOrganizationConstraints(label.GetMeasure(Labeling.AssessmentMeasure.OrganizationConstraints, out measure) ? ((Labeling.Measure<int>)measure).Value : 0);
+            x35109Evaluation.OrganizationFactor = GetOrganizationFactor(label.GetMeasure(Labeling.AssessmentMeasure.OrganizationConstraints, out measure) ? ((Labeling.Measure<int>)measure).Value : 0);
             x35109Evaluation.Duration = label.GetMeasure(Labeling.AssessmentMeasure.X35WorkDurationHours, out measure) ? ((Labeling.Measure<int>)measure).Value : 0;
             x35109Evaluation.ForceFrequency = (Labeling.X35Frequency)(label.GetMeasure(Labeling.AssessmentMeasure.X35PullFrequency, out measure) ? ((Labeling.Measure<int>)measure).Value : 1);
             x35109Evaluation.WeightHandled = label.GetMeasure(Labeling.AssessmentMeasure.WeightHandled, out measure) ? ((Labeling.Measure<float>)measure).Value : 0f;
@@ -86,7 +86,7 @@ namespace CYTATOR.Syverio.Ergo
             // factors 0.6, 0.8, 1, 1, 1, 1 give a combined factor of 0.48.
             System.Array.Sort(factors);
 
-            var df = factors[0] * factors[1];
+            var combinedFactor = factors[0] * factors[1];
 
             var count = EnumExtension.Count<X35109Threshold>();
             var duration = x35109Evaluation.Duration;
@@ -99,19 +99,19 @@ namespace CYTATOR.Syverio.Ergo
                 {
                     // The mass limit scales with the combined factor: with a factor of 0.48 the
                     // middle row gives 15 × 0.48 = 7.2 kg.
-                    x35109Evaluation.Results[i] = df * m_MassReferences[i];
-                    x35109Evaluation.TonnageResults[i] = df * m_TonsReferences[i, duration];
+                    x35109Evaluation.Results[i] = combinedFactor * m_MassReferences[i];
+                    x35109Evaluation.TonnageResults[i] = combinedFactor * m_TonsReferences[i, duration];
                     x35109Evaluation.HoldResults[i] = 0f;
                 }
             else
                 for (var i = 0; i < count; i++)
                 {
-                    x35109Evaluation.Results[i] = df * m_ForceReferences[i, frequency];
+                    x35109Evaluation.Results[i] = combinedFactor * m_ForceReferences[i, frequency];
                     x35109Evaluation.TonnageResults[i] = 0f;
-                    x35109Evaluation.HoldResults[i] = df * m_HoldReferences[i, frequency];
+                    x35109Evaluation.HoldResults[i] = combinedFactor * m_HoldReferences[i, frequency];
                 }
 
-            x35109Evaluation.X35Factor = df;
+            x35109Evaluation.X35Factor = combinedFactor;
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace CYTATOR.Syverio.Ergo
             return Maths.MathMisc.HammingWeight(flags) <= 1 ? 0.8f : 0.7f;
         }
 
-        private float GetOrganizationConstraints(int flags)
+        private float GetOrganizationFactor(int flags)
         {
             return flags == 0 ? 1f : 0.9f;
         }
@@ -174,17 +174,17 @@ namespace CYTATOR.Syverio.Ergo
             }
             else
             {
-                var avg = 0f;
+                var heightSum = 0f;
                 for (var i = start; i < end; i++)
                 {
-                    avg += mocapAnalyzer.GetAvatar(i).Position(UnityEngine.HumanBodyBones.LeftHand).y
+                    heightSum += mocapAnalyzer.GetAvatar(i).Position(UnityEngine.HumanBodyBones.LeftHand).y
                         + mocapAnalyzer.GetAvatar(i).Position(UnityEngine.HumanBodyBones.RightHand).y;
                 }
 
                 // Each frame adds two hands, so the sum is halved and then divided by the frame
                 // count. When start equals end the divisor is zero and the float result is NaN,
                 // which reaches the lowest factor.
-                return GetVerticalFactor(avg / 2 / (end - start));
+                return GetVerticalFactor(heightSum / 2 / (end - start));
             }
         }
 

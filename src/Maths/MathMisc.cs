@@ -160,7 +160,7 @@ namespace CYTATOR.Syverio.Maths
         /// </summary>
         public static List<double> HighPass(IList<double> signal, int windowSize = 5)
         {
-            List<double> high3 = new List<double>(signal.Count);
+            List<double> highPassed = new List<double>(signal.Count);
             for (int i = 0; i < signal.Count; i++)
             {
                 // With windowSize 5, the sample at i - 3 is used, which for i = 0 wraps to
@@ -179,9 +179,9 @@ namespace CYTATOR.Syverio.Maths
                 // Divides by the full windowSize even though the loop sums exactly windowSize
                 // terms, i, i-1 ... i-windowSize+1.
                 mean /= windowSize;
-                high3.Add(x0 - mean);
+                highPassed.Add(x0 - mean);
             }
-            return high3;
+            return highPassed;
         }
 
         /// <summary>
@@ -258,7 +258,7 @@ namespace CYTATOR.Syverio.Maths
         {
             // Counts that do not add up to sum can make the total drift away from 100, so the
             // shortfall loop may run too far or not at all.
-            int[] pourcentageSum = new int[occurrences.Length];
+            int[] roundedPercentages = new int[occurrences.Length];
             (float, int)[] decimals = new (float, int)[occurrences.Length];
             int sumInts = 0;
             for (int i = 0; i < occurrences.Length; i++)
@@ -269,7 +269,7 @@ namespace CYTATOR.Syverio.Maths
                 int percentInt = (int)percent;
                 // The index is stored with the fraction so it survives the sort.
                 decimals[i] = (percent, i); // percent as decimal, value as index
-                pourcentageSum[i] = percentInt;
+                roundedPercentages[i] = percentInt;
                 decimals[i].Item1 -= percentInt; // decimals only
                 sumInts += percentInt; // sum of integers only till now
             }
@@ -277,8 +277,8 @@ namespace CYTATOR.Syverio.Maths
             System.Array.Sort(decimals, (first, second) => second.Item1.CompareTo(first.Item1));
             // adds the difference of decimal values to reach 100.
             for (int i = 0; i < 100 - sumInts; i++)
-                pourcentageSum[decimals[i].Item2]++;
-            return pourcentageSum;
+                roundedPercentages[decimals[i].Item2]++;
+            return roundedPercentages;
         }
     }
 }

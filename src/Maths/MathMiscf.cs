@@ -203,7 +203,7 @@ namespace CYTATOR.Syverio.Maths
 
         public static List<float> HighPass(IList<float> signal, int windowSize = 5)
         {
-            List<float> high3 = new List<float>(signal.Count);
+            List<float> highPassed = new List<float>(signal.Count);
             for (int i = 0; i < signal.Count; i++)
             {
                 // With windowSize 5 the delayed sample is at i - 3, wrapping once to the end of
@@ -221,9 +221,9 @@ namespace CYTATOR.Syverio.Maths
                 }
                 // Exactly windowSize samples are summed, so this is their true mean.
                 mean /= windowSize;
-                high3.Add(x0 - mean);
+                highPassed.Add(x0 - mean);
             }
-            return high3;
+            return highPassed;
         }
 
         public static int ClosestTo(this float[] collection, float target)

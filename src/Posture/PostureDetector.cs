@@ -185,7 +185,7 @@ namespace CYTATOR.Syverio.Posture
         {
             // Each value is the angle, in degrees from 0 to 180, between a bone's up axis and
             // world up; for example, an upright segment gives 0 and a horizontal one gives 90.
-            return new double[8] {
+            return new double[AVATAR_DATA_NUMBER] {
                 Vector3.Angle(hipsRotation, Vector3.up),
                 Vector3.Angle(chestRotation, Vector3.up),
                 Vector3.Angle(leftLegRotation, Vector3.up),

@@ -30,7 +30,7 @@ namespace CYTATOR.Syverio.Ergo.ReachZones
 
         public override RapidAssessment AssessmentType => RapidAssessment.ReachZones;
 
-        public override int[] MaxColorLevels => ArrayExtension.Populate(new int[20], 2);
+        public override int[] MaxColorLevels => ArrayExtension.Populate(new int[(int)ColoredBone.LastBone], 2);
 
         public override int ScoreTicks => EnumExtension.Count<ErgonomicsCriticality>();
 
@@ -81,11 +81,11 @@ namespace CYTATOR.Syverio.Ergo.ReachZones
         /// </summary>
         private ErgonomicsCriticality GetCriticality(Vector3 point, Vector3 zonesCenter)
         {
-            float DistanceFromTrunk = Vector3Extension.SquaredDistanceToLine(point, zonesCenter, Vector3.up);
-            if (point.y.IsBetween(zonesCenter.y - LOW_ZONE_HALF_HEIGHT, zonesCenter.y + LOW_ZONE_HALF_HEIGHT) && DistanceFromTrunk <= LOW_ZONE_SQUARED_RADIUS)
+            float squaredDistanceFromAxis = Vector3Extension.SquaredDistanceToLine(point, zonesCenter, Vector3.up);
+            if (point.y.IsBetween(zonesCenter.y - LOW_ZONE_HALF_HEIGHT, zonesCenter.y + LOW_ZONE_HALF_HEIGHT) && squaredDistanceFromAxis <= LOW_ZONE_SQUARED_RADIUS)
                 return ErgonomicsCriticality.Low;
 
-            if (point.y.IsBetween(zonesCenter.y - MEDIUM_ZONE_HALF_HEIGHT, zonesCenter.y + MEDIUM_ZONE_HALF_HEIGHT) && DistanceFromTrunk <= MEDIUM_ZONE_SQUARED_RADIUS)
+            if (point.y.IsBetween(zonesCenter.y - MEDIUM_ZONE_HALF_HEIGHT, zonesCenter.y + MEDIUM_ZONE_HALF_HEIGHT) && squaredDistanceFromAxis <= MEDIUM_ZONE_SQUARED_RADIUS)
                 return ErgonomicsCriticality.Medium;
 
             return ErgonomicsCriticality.High;
