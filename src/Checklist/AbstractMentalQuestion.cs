@@ -26,7 +26,7 @@ namespace CYTATOR.Syverio.Checklist
 				MentalScore result = MentalScore.Good;
 				
 				// If the Question is taken into account
-				if (Is(1))
+				if (Is(QuestionFlags.Evaluated))
 				{
 					// Starts from the score of the current answer.
 					result = ComputeScore();
@@ -36,7 +36,7 @@ namespace CYTATOR.Syverio.Checklist
 					}
 				}
 
-				if (Is(2))
+				if (Is(QuestionFlags.Conditional))
 				{
 					// With flag 2, each child is the branch for one answer index, and only the
 					// selected branch's children are scored.
@@ -83,19 +83,19 @@ namespace CYTATOR.Syverio.Checklist
 		{
 			MentalScore definedScore = ComputeScore();
 
-			if (Is(1))
+			if (Is(QuestionFlags.Evaluated))
 			{
 				// This relies on the MentalScore values being 0 to 2, so that they can serve
 				// directly as array indexes.
 				scoreSums[(int)definedScore]++;
-				if (Is(8) && definedScore == MentalScore.Bad)
+				if (Is(QuestionFlags.Marked) && definedScore == MentalScore.Bad)
 				{
 					// Slot 3 is the extra slot added in MentalScoreSums.
 					scoreSums[3]++;
 				}
 			}
 
-			if (Is(2))
+			if (Is(QuestionFlags.Conditional))
 			{
 				int selectedIndex = Index;
 

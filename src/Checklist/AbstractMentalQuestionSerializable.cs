@@ -9,7 +9,7 @@ namespace CYTATOR.Syverio.Checklist
 		[XmlElement(ElementName = "Question", DataType = "string")]
 		public string Question = string.Empty;
 		[XmlElement(ElementName = "Flags", DataType = "int")]
-		public int Flags = 0x5;
+		public int Flags = QuestionFlags.Default;
 
 		public AbstractMentalQuestionSerializable()
 		{

@@ -81,27 +81,27 @@ namespace CYTATOR.Syverio.Labeling
             // two poses, not the frames between them.
             int startFrame = statisticsController.MocapAnimation.TimeToFrame(BeginTime);
             int endFrame = statisticsController.MocapAnimation.TimeToFrame(EndTime);
-            IAssessmentAvatar currentAvatar1 = statisticsController.MocapAnalyzer.GetAvatar(startFrame);
-            IAssessmentAvatar currentAvatar2 = statisticsController.MocapAnalyzer.GetAvatar(endFrame);
+            IAssessmentAvatar startAvatar = statisticsController.MocapAnalyzer.GetAvatar(startFrame);
+            IAssessmentAvatar endAvatar = statisticsController.MocapAnalyzer.GetAvatar(endFrame);
 
             // hips position
-            NioshCompute.HipsStart = currentAvatar1.Position(HumanBodyBones.Hips);
-            NioshCompute.HipsEnd = currentAvatar2.Position(HumanBodyBones.Hips);
+            NioshCompute.HipsStart = startAvatar.Position(HumanBodyBones.Hips);
+            NioshCompute.HipsEnd = endAvatar.Position(HumanBodyBones.Hips);
 
             // hands position at start
-            Vector3 leftHadPositionStart = currentAvatar1.Position(HumanBodyBones.LeftHand);
-            Vector3 rightHandPositionStart = currentAvatar1.Position(HumanBodyBones.RightHand);
-            NioshCompute.SetHandsAtStart(leftHadPositionStart, rightHandPositionStart);
+            Vector3 leftHandPositionStart = startAvatar.Position(HumanBodyBones.LeftHand);
+            Vector3 rightHandPositionStart = startAvatar.Position(HumanBodyBones.RightHand);
+            NioshCompute.SetHandsAtStart(leftHandPositionStart, rightHandPositionStart);
 
             // hands position at end
-            Vector3 leftHadPositionEnd = currentAvatar2.Position(HumanBodyBones.LeftHand);
-            Vector3 rightHandPositionEnd = currentAvatar2.Position(HumanBodyBones.RightHand);
-            NioshCompute.SetHandsAtEnd(leftHadPositionEnd, rightHandPositionEnd);
+            Vector3 leftHandPositionEnd = endAvatar.Position(HumanBodyBones.LeftHand);
+            Vector3 rightHandPositionEnd = endAvatar.Position(HumanBodyBones.RightHand);
+            NioshCompute.SetHandsAtEnd(leftHandPositionEnd, rightHandPositionEnd);
 
             // feet position
-            Vector3 leftFootPosition = currentAvatar1.Position(HumanBodyBones.LeftFoot);
+            Vector3 leftFootPosition = startAvatar.Position(HumanBodyBones.LeftFoot);
             // The feet are taken at the start pose only.
-            Vector3 rightFootPosition = currentAvatar1.Position(HumanBodyBones.RightFoot);
+            Vector3 rightFootPosition = startAvatar.Position(HumanBodyBones.RightFoot);
             NioshCompute.SetFeetAtStart(leftFootPosition, rightFootPosition);
 
 

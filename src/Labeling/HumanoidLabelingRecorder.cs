@@ -144,8 +144,7 @@ namespace CYTATOR.Syverio.Labeling
 
             var labels = m_RecordLabels.Values.ToArray();
             var technicalActions = m_RecordTechnicalActions.Values.ToArray();
-            RangeConfigurationSerializable rangeConfigurationSerializable = new RangeConfigurationSerializable( labels, technicalActions);
-            return rangeConfigurationSerializable;
+            return new RangeConfigurationSerializable( labels, technicalActions);
         }
 
         /// <summary>
@@ -197,9 +196,9 @@ namespace CYTATOR.Syverio.Labeling
 
                 EndLabel(name);
 
-                if (!m_RecordLabels.TryGetValue(name, out RecordLabelSerializable outValue))
+                if (!m_RecordLabels.TryGetValue(name, out RecordLabelSerializable recordLabel))
                 {
-                    outValue = new RecordLabelSerializable() {
+                    recordLabel = new RecordLabelSerializable() {
                         Name = name,
                         Locked = false,
                         Shown = true,
@@ -207,12 +206,12 @@ namespace CYTATOR.Syverio.Labeling
                         Measures = LabelParameters.GetSerializableMeasures().ToArray()
                     };
 
-                    m_RecordLabels.Add(name, outValue);
+                    m_RecordLabels.Add(name, recordLabel);
                 }
 
                 // Several labels with different names can be open at the same time, each with its
                 // own start time.
-                m_CurrentLabels.Add(name, new StampedRangeLine<RecordLabelSerializable>(outValue, (float)m_Recorder.Time));
+                m_CurrentLabels.Add(name, new StampedRangeLine<RecordLabelSerializable>(recordLabel, (float)m_Recorder.Time));
             }
         }
 

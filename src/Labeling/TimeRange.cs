@@ -41,10 +41,9 @@ namespace CYTATOR.Syverio.Labeling
             switch (labelLine.Assessment)
             {
                 case Ergo.Assessment.Niosh:
-                    // The casts need no check because LabelLine derives from AbstractRangeLine.
-                    return new NioshRange((AbstractRangeLine)labelLine, labelLine.RangeData);
+                    return new NioshRange(labelLine, labelLine.RangeData);
                 case Ergo.Assessment.X35109:
-                    return new X35109Range((AbstractRangeLine)labelLine, labelLine.RangeData);
+                    return new X35109Range(labelLine, labelLine.RangeData);
                 default:
                     return new TimeRange(labelLine, labelLine.RangeData);
             }

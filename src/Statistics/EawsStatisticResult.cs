@@ -60,7 +60,7 @@ namespace CYTATOR.Syverio.Statistics {
             }
             var basicPostureEAWScoreSum    = EawsPostureStats.Sum((eps) => eps.BasicPostureEffect);
             // Only the asymmetric total is capped: raw parts adding up to 55 contribute 40.
-            var asymmetricEAWScoreSum   = Math.Min(EawsPostureStats.Sum((eps) => eps.AsymmetricEffect), 40);
+            var asymmetricEAWScoreSum   = Math.Min(EawsPostureStats.Sum((eps) => eps.AsymmetricEffect), EawsAsymmetricEffect.ASYMMETRIC_MAX);
 
             MeanScore = Convert.ToInt32(basicPostureEAWScoreSum + asymmetricEAWScoreSum);
         }

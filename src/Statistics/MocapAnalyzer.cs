@@ -22,7 +22,7 @@ namespace CYTATOR.Syverio.Statistics
             m_FrameAvatars = new StatisticsAssessmentAvatar[mocap.Frames];
             // Expects all 20 bone slots to be filled. A missing bone leaves null and throws below,
             // and so does a bone with fewer keyframes than mocap.Frames.
-            Displacement[][] bonesMovement = new Displacement[20][];
+            Displacement[][] bonesMovement = new Displacement[StatisticsAssessmentAvatar.BONES_COUNT][];
             foreach (var motion in mocap.MotionContainers)
             {
                 if (motion.Bone.IsSyverioBone())
@@ -31,8 +31,8 @@ namespace CYTATOR.Syverio.Statistics
 
             for (int i = 0; i < mocap.Frames; i++)
             {
-                var bonesDisplacement = new Displacement[20];
-                for (int j = 0; j < 20; j++)
+                var bonesDisplacement = new Displacement[StatisticsAssessmentAvatar.BONES_COUNT];
+                for (int j = 0; j < StatisticsAssessmentAvatar.BONES_COUNT; j++)
                     bonesDisplacement[j] = new Displacement(bonesMovement[j][i]);
 
                 m_FrameAvatars[i] = new StatisticsAssessmentAvatar(bonesDisplacement);

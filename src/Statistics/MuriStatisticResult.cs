@@ -25,9 +25,9 @@ namespace CYTATOR.Syverio.Statistics {
             CriteriaResult       = new int[Muri.CriteriasLength];
 
             for(var criteria = 0; criteria < Muri.CriteriasLength; criteria++) {
-                // Three slots per criterion, so Muri.ScoreNumbers must not exceed 3.
-                m_CriteriaOccurrence[criteria] = new int[3];
-                SubScoreExposition[criteria] = new int[3];
+                // One slot per MURI score.
+                m_CriteriaOccurrence[criteria] = new int[Muri.ScoreNumbers];
+                SubScoreExposition[criteria] = new int[Muri.ScoreNumbers];
                 CriteriaResult[criteria]     = 0;
             }
         }

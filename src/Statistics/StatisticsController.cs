@@ -109,10 +109,10 @@ namespace CYTATOR.Syverio.Statistics
 			float time = 0;
 
 			var parameters = avatar.AssessmentAvatar.LabelParameters;
-			var rula = avatar.Assessment;
+			var assessment = avatar.Assessment;
 			// Eaws keeps per-frame state, so it is reset and sized to the frame count before the
 			// loop feeds it.
-			if (rula is Eaws eaws)
+			if (assessment is Eaws eaws)
 			{
 				eaws.Clear();
 				eaws.SetFrameCount(MocapAnimation.Frames);
@@ -125,10 +125,10 @@ namespace CYTATOR.Syverio.Statistics
 			for (int i = 0; i < MocapAnimation.Frames; i++)
 			{
 				OnTimeFrameAnalyzing?.Invoke(time);
-				rula.Compute(MocapAnalyzer.GetRawPostureParameters(i), parameters, MocapAnalyzer.GetAvatar(i));
+				assessment.Compute(MocapAnalyzer.GetRawPostureParameters(i), parameters, MocapAnalyzer.GetAvatar(i));
 				// The score object is reused by the assessment on each Compute, so it is cloned to
 				// keep each frame's value.
-				Scores[i] = rula.Score.Clone();
+				Scores[i] = assessment.Score.Clone();
 				time += MocapAnimation.DeltaTime;
 			}
 		}

@@ -29,7 +29,7 @@ namespace CYTATOR.Syverio.Labeling.UI
         {
             get
             {
-                return (IRangeManagerGui<TRangeGui>)RangeLineGui;
+                return RangeLineGui;
             }
         }
 

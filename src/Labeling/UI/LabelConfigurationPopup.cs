@@ -66,12 +66,12 @@ namespace CYTATOR.Syverio.Labeling.UI
             // and the popup stays open.
             try
             {
-                var allDirtyMeasures = m_MeasureController.GetCustomizedMeasures().SelectMany(container => container.Measures);
-                foreach (var dirtyMeasure in allDirtyMeasures)
+                var allMeasureGuis = m_MeasureController.GetCustomizedMeasures().SelectMany(container => container.Measures);
+                foreach (var measureGui in allMeasureGuis)
                 {
-                    if (m_EditedLabelGui.RangeLine.GetMeasure(dirtyMeasure.GetAssessmentMeasureType(), out var measure))
+                    if (m_EditedLabelGui.RangeLine.GetMeasure(measureGui.GetAssessmentMeasureType(), out var measure))
                     {
-                        dirtyMeasure.Value = measure;
+                        measureGui.Value = measure;
                     }
                 }
             }
@@ -122,7 +122,7 @@ namespace CYTATOR.Syverio.Labeling.UI
             var currentTime = TakeManager.Instance.Replayer.Timer;
             // The first range starts at the playhead and covers a quarter of the visible timeline
             // span.
-            var range = RangeFactory.Create(label, currentTime, currentTime + m_LabelsWidget.HorizontalAxis.Range * 0.25f, 1);
+            var range = RangeFactory.Create(label, currentTime, currentTime + m_LabelsWidget.HorizontalAxis.Range * 0.25f, RangeFactory.DEFAULT_MIN_RANGE);
             labelLineGui.InsertRange(LabelGui.Create(m_LabelsWidget.FactoryData, labelLineGui, range));
             m_LabelsWidget.AddLabelLine(labelLineGui);
         }

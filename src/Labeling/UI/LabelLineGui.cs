@@ -80,14 +80,14 @@ namespace CYTATOR.Syverio.Labeling.UI
 
         private void OpenRemovePopup()
         {
-            var button = InteractablePopupWindow.DEFAULT_CANCEL_TEXT;
+            var cancelText = InteractablePopupWindow.DEFAULT_CANCEL_TEXT;
             PopupManager.OpenMessageBox("Do you really want to remove this label ?".Tr(), (MessageBoxArgs popup) =>
             {
                 if (popup.Validated)
                 {
                     LabelsWidget.FindFrom(this).RemoveLabelLine(this);
                 }
-            }, PopupType.Warning, "REMOVE".Tr(), button);
+            }, PopupType.Warning, "REMOVE".Tr(), cancelText);
         }
 
         private void Lock(bool locked)
@@ -107,9 +107,9 @@ namespace CYTATOR.Syverio.Labeling.UI
 
         public void ShowRanges(bool shown)
         {
-            foreach (var modeGui in RangesComponents)
+            foreach (var rangeGui in RangesComponents)
             {
-                modeGui.Show(shown);
+                rangeGui.Show(shown);
             }
         }
 

@@ -222,7 +222,7 @@ namespace CYTATOR.Syverio.Labeling.UI
 
         protected override void OnContextMenuRemove(UnityEngine.Object range)
         {
-            var button = InteractablePopupWindow.DEFAULT_CANCEL_TEXT;
+            var cancelText = InteractablePopupWindow.DEFAULT_CANCEL_TEXT;
             PopupManager.OpenMessageBox("Do you really want to remove this range ?".Tr(), (MessageBoxArgs popup) =>
             {
                 if (popup.Validated)
@@ -244,7 +244,7 @@ namespace CYTATOR.Syverio.Labeling.UI
                         }
                     }
                 }
-            }, PopupType.Warning, "REMOVE".Tr(), button);
+            }, PopupType.Warning, "REMOVE".Tr(), cancelText);
         }
 
         protected override void OnContextMenuEdit(UnityEngine.Object range)

@@ -85,7 +85,7 @@ namespace CYTATOR.Syverio.Labeling.UI
                 {
                     // Like new labels, the period starts at the playhead and spans a quarter of
                     // the visible range.
-                    var range = RangeFactory.Create(technicalActionGui.RangeLine, currentTime, currentTime + m_TechnicalActionsWidget.HorizontalAxis.Range * 0.25f, 1);
+                    var range = RangeFactory.Create(technicalActionGui.RangeLine, currentTime, currentTime + m_TechnicalActionsWidget.HorizontalAxis.Range * 0.25f, RangeFactory.DEFAULT_MIN_RANGE);
                     m_TechnicalActionsWidget.CompositeGui.AddPeriod(m_TechnicalActionsWidget.FactoryData, range, technicalActionGui);
                 }
             }

@@ -112,9 +112,9 @@ namespace CYTATOR.Syverio.Labeling.UI
         {
             // The area is hidden before the base deselection runs, while this period is still the
             // one it follows.
-            var tmpPeriodArea = PeriodArea;
-            if (tmpPeriodArea)
-                tmpPeriodArea.Hide();
+            var periodArea = PeriodArea;
+            if (periodArea)
+                periodArea.Hide();
 
             base.DeselectRange();
         }

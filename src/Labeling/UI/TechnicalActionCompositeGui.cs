@@ -99,8 +99,8 @@ namespace CYTATOR.Syverio.Labeling.UI
         {
             // Technical action objects are named after the action, so lookup by child name finds
             // them; null if no child or no component matches.
-            if (transform.Find(name) is { } technicalAction && technicalAction.TryGetComponent<TechnicalActionGui>(out var techAction))
-                return techAction;
+            if (transform.Find(name) is { } child && child.TryGetComponent<TechnicalActionGui>(out var technicalActionGui))
+                return technicalActionGui;
 
             return null;
         }
@@ -114,8 +114,7 @@ namespace CYTATOR.Syverio.Labeling.UI
 
             RangeLine.TechnicalActionsSet.Add(technicalAction.Name, technicalAction);
 
-            var technicalActionGui = TechnicalActionGui.Create(factoryData, technicalAction, transform);
-            return technicalActionGui;
+            return TechnicalActionGui.Create(factoryData, technicalAction, transform);
         }
 
         public void AddPeriod(TechnicalActionFactoryData factoryData, TimeRange newTimeRange,
