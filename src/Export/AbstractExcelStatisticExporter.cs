@@ -143,15 +143,15 @@ namespace CYTATOR.Syverio.Export
         /// </summary>
         private void PopulateActivy(ExcelDocument excelDocument)
         {
-            var technicalActionComposite = m_ActivityController.TechnicalActionsSet;
+            var technicalActions = m_ActivityController.TechnicalActionsSet;
 
-            if (technicalActionComposite.Count > 0)
+            if (technicalActions.Count > 0)
             {
                 excelDocument.SelectSheet("Activities");
                 excelDocument.CreateRow();
                 CreateActivityHeader(excelDocument);
 
-                foreach (var activity in technicalActionComposite.Values)
+                foreach (var activity in technicalActions.Values)
                 {
                     excelDocument.CreateRow();
                     excelDocument.CreateTextCell(activity.Name);

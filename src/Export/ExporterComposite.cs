@@ -25,13 +25,13 @@ namespace CYTATOR.Syverio.Export
 
         public override void Generate(string path)
         {
-            string fullPath = Path.GetDirectoryName(path);
+            string directory = Path.GetDirectoryName(path);
             string fileName = Path.GetFileNameWithoutExtension(path);
 
             // For example, with path "out/Report.xlsx" and a Reba exporter using an .xlsm
             // template, the output is "out/RebaReport.xlsm". Two exporters that share an
             // assessment write to the same file, and the later one wins.
-            m_Exporters.ForEach(exporter => exporter.Generate(Path.Combine(fullPath, Path.ChangeExtension($"{exporter.Assessment}{fileName}", exporter.Extension))));
+            m_Exporters.ForEach(exporter => exporter.Generate(Path.Combine(directory, Path.ChangeExtension($"{exporter.Assessment}{fileName}", exporter.Extension))));
         }
 
         private readonly List<AbstractExporter> m_Exporters = new List<AbstractExporter>();

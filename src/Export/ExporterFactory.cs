@@ -45,10 +45,10 @@ namespace CYTATOR.Syverio.Export
                     break;
             }
 
-            var statisticsInitializer = MonoBehaviourSingleton<TakeManager>.Instance;
+            var takeManager = MonoBehaviourSingleton<TakeManager>.Instance;
             // The Niosh sheet is added only when the opened take has at least one label with the
             // Niosh assessment.
-            var containsNioshLine = statisticsInitializer.OpenedTake.RangeConfiguration.Labels.Any(label =>
+            var containsNioshLine = takeManager.OpenedTake.RangeConfiguration.Labels.Any(label =>
                 label.Assessment == Assessment.Niosh);
             if (containsNioshLine)
             {

@@ -32,17 +32,16 @@ namespace CYTATOR.Syverio.Export
             // The array is read by index. Any index past its length yields 0.
             var muriScore = assessmentScore.GetScoreArray(RapidResultArray.MiddleArray);
 
-            // The indices are not in field order: for example, TrunkTwist is 6 and
-            // TrunkLateralBending is 1. Keep this mapping when editing.
-            TrunkScore = GetResult(muriScore, 0);
-            TrunkTwistScore = GetResult(muriScore, 6);
-            TrunkLateralBendingScore = GetResult(muriScore, 1);
-            LegsScore = GetResult(muriScore, 3);
-            WristTwistScore = GetResult(muriScore, 4);
-            WristAltitudeScore = GetResult(muriScore, 2);
-            LiftWeightScore = GetResult(muriScore, 8);
-            LiftGripScore = GetResult(muriScore, 5);
-            WalkScore = GetResult(muriScore, 7);
+            // Each field reads the slot of its MURI score, which is not in field order.
+            TrunkScore = GetResult(muriScore, (int)MuriScore.Trunk);
+            TrunkTwistScore = GetResult(muriScore, (int)MuriScore.TrunkTwist);
+            TrunkLateralBendingScore = GetResult(muriScore, (int)MuriScore.TrunkLateralBending);
+            LegsScore = GetResult(muriScore, (int)MuriScore.Legs);
+            WristTwistScore = GetResult(muriScore, (int)MuriScore.WristTwist);
+            WristAltitudeScore = GetResult(muriScore, (int)MuriScore.WristAltitude);
+            LiftWeightScore = GetResult(muriScore, (int)MuriScore.LiftWeight);
+            LiftGripScore = GetResult(muriScore, (int)MuriScore.LiftGrip);
+            WalkScore = GetResult(muriScore, (int)MuriScore.Walk);
         }
     }
 }

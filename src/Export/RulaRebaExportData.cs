@@ -66,60 +66,60 @@ namespace CYTATOR.Syverio.Export
             base.SetData(timeStamp, postureParameters, assessmentScore, activityName);
             // Result array: index 0 left score, 1 right score, up to 10 legs score.
             var resultArray = assessmentScore.GetScoreArray(RapidResultArray.ResultArray);
-            LeftScore = GetResult(resultArray, 0);
-            RightScore = GetResult(resultArray, 1);
-            LeftUpperArmScore = GetResult(resultArray, 2);
-            RightUpperArmScore = GetResult(resultArray, 3);
-            LeftLowerArmScore = GetResult(resultArray, 4);
-            RightLowerArmScore = GetResult(resultArray, 5);
-            LeftWristScore = GetResult(resultArray, 6);
-            RightWristScore = GetResult(resultArray, 7);
-            HeadScore = GetResult(resultArray, 8);
-            TrunkScore = GetResult(resultArray, 9);
-            LegsScore = GetResult(resultArray, 10);
+            LeftScore = GetResult(resultArray, (int)RapidScore.Left);
+            RightScore = GetResult(resultArray, (int)RapidScore.Right);
+            LeftUpperArmScore = GetResult(resultArray, (int)RapidScore.LeftUpperArm);
+            RightUpperArmScore = GetResult(resultArray, (int)RapidScore.RightUpperArm);
+            LeftLowerArmScore = GetResult(resultArray, (int)RapidScore.LeftLowerArm);
+            RightLowerArmScore = GetResult(resultArray, (int)RapidScore.RightLowerArm);
+            LeftWristScore = GetResult(resultArray, (int)RapidScore.LeftWrist);
+            RightWristScore = GetResult(resultArray, (int)RapidScore.RightWrist);
+            HeadScore = GetResult(resultArray, (int)RapidScore.Head);
+            TrunkScore = GetResult(resultArray, (int)RapidScore.Trunk);
+            LegsScore = GetResult(resultArray, (int)RapidScore.Legs);
 
             // Middle array holds neck, trunk, seat, legs, muscle and force parts at indexes 0 to
             // 10.
             var middleArray = assessmentScore.GetScoreArray(RapidResultArray.MiddleArray);
-            NeckFlexionScore = GetResult(middleArray, 0);
-            NeckTwistScore = GetResult(middleArray, 1);
-            NeckBendingScore = GetResult(middleArray, 2);
-            TrunkFlexionScore = GetResult(middleArray, 3);
-            SeatScore = GetResult(middleArray, 4);
-            TrunkTwistScore = GetResult(middleArray, 5);
-            TrunkBendingScore = GetResult(middleArray, 6);
-            LegsMiddleScore = GetResult(middleArray, 7);
-            MuscleScore = GetResult(middleArray, 8);
-            ForceScore = GetResult(middleArray, 9);
-            LegsBendScore = GetResult(middleArray, 10);
+            NeckFlexionScore = GetResult(middleArray, (int)RapidMiddle.Neck);
+            NeckTwistScore = GetResult(middleArray, (int)RapidMiddle.NeckAxialRotation);
+            NeckBendingScore = GetResult(middleArray, (int)RapidMiddle.NeckBending);
+            TrunkFlexionScore = GetResult(middleArray, (int)RapidMiddle.Trunk);
+            SeatScore = GetResult(middleArray, (int)RapidMiddle.Seat);
+            TrunkTwistScore = GetResult(middleArray, (int)RapidMiddle.TrunkAxialRotation);
+            TrunkBendingScore = GetResult(middleArray, (int)RapidMiddle.TrunkBending);
+            LegsMiddleScore = GetResult(middleArray, (int)RapidMiddle.Legs);
+            MuscleScore = GetResult(middleArray, (int)RapidMiddle.Muscle);
+            ForceScore = GetResult(middleArray, (int)RapidMiddle.Force);
+            LegsBendScore = GetResult(middleArray, (int)RapidMiddle.LegsBend);
 
             // Left and right side arrays share one index layout, so index 6 is wrist flexion on
             // either side.
             var leftArray = assessmentScore.GetScoreArray(RapidResultArray.LeftSideArray);
-            LeftUpperArmFlexionScore = GetResult(leftArray, 0);
-            LeftShoulderScore = GetResult(leftArray, 1);
-            LeftAbductionScore = GetResult(leftArray, 2);
-            LeftSupportedArmScore = GetResult(leftArray, 3);
-            LeftLowerArmFlexionScore = GetResult(leftArray, 4);
-            LeftMiddleLineScore = GetResult(leftArray, 5);
-            LeftWristFlexionScore = GetResult(leftArray, 6);
-            LeftWristBentScore = GetResult(leftArray, 7);
-            LeftWristTwistScore = GetResult(leftArray, 8);
-            LeftMuscleScore = GetResult(leftArray, 9);
-            LeftForceScore = GetResult(leftArray, 10);
+            LeftUpperArmFlexionScore = GetResult(leftArray, (int)RapidSide.UpperArm);
+            LeftShoulderScore = GetResult(leftArray, (int)RapidSide.Shoulder);
+            LeftAbductionScore = GetResult(leftArray, (int)RapidSide.Abduction);
+            LeftSupportedArmScore = GetResult(leftArray, (int)RapidSide.SupportedArm);
+            LeftLowerArmFlexionScore = GetResult(leftArray, (int)RapidSide.LowerArm);
+            LeftMiddleLineScore = GetResult(leftArray, (int)RapidSide.MiddleLine);
+            LeftWristFlexionScore = GetResult(leftArray, (int)RapidSide.Wrist);
+            LeftWristBentScore = GetResult(leftArray, (int)RapidSide.WristDeviation);
+            LeftWristTwistScore = GetResult(leftArray, (int)RapidSide.ForearmPronoSupination);
+            LeftMuscleScore = GetResult(leftArray, (int)RapidSide.Muscle);
+            LeftForceScore = GetResult(leftArray, (int)RapidSide.Force);
 
             var rightArray = assessmentScore.GetScoreArray(RapidResultArray.RightSideArray);
-            RightUpperArmFlexionScore = GetResult(rightArray, 0);
-            RightShoulderScore = GetResult(rightArray, 1);
-            RightAbductionScore = GetResult(rightArray, 2);
-            RightSupportedArmScore = GetResult(rightArray, 3);
-            RightLowerArmFlexionScore = GetResult(rightArray, 4);
-            RightMiddleLineScore = GetResult(rightArray, 5);
-            RightWristFlexionScore = GetResult(rightArray, 6);
-            RightWristBentScore = GetResult(rightArray, 7);
-            RightWristTwistScore = GetResult(rightArray, 8);
-            RightMuscleScore = GetResult(rightArray, 9);
-            RightForceScore = GetResult(rightArray, 10);
+            RightUpperArmFlexionScore = GetResult(rightArray, (int)RapidSide.UpperArm);
+            RightShoulderScore = GetResult(rightArray, (int)RapidSide.Shoulder);
+            RightAbductionScore = GetResult(rightArray, (int)RapidSide.Abduction);
+            RightSupportedArmScore = GetResult(rightArray, (int)RapidSide.SupportedArm);
+            RightLowerArmFlexionScore = GetResult(rightArray, (int)RapidSide.LowerArm);
+            RightMiddleLineScore = GetResult(rightArray, (int)RapidSide.MiddleLine);
+            RightWristFlexionScore = GetResult(rightArray, (int)RapidSide.Wrist);
+            RightWristBentScore = GetResult(rightArray, (int)RapidSide.WristDeviation);
+            RightWristTwistScore = GetResult(rightArray, (int)RapidSide.ForearmPronoSupination);
+            RightMuscleScore = GetResult(rightArray, (int)RapidSide.Muscle);
+            RightForceScore = GetResult(rightArray, (int)RapidSide.Force);
         }
     }
 }

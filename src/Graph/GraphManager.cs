@@ -192,7 +192,7 @@ namespace CYTATOR.Syverio.Graph
                 { TrunkFlexionExtension, // AngleExtFlex
                   TrunkLateralBending,   // AngleLatFlex
                   TrunkAxialRotation },  // AngleRotTorsion
-                /* Debug data */
+                /* LEGS: no angulation data */
                 { Zero,
                   Zero,
                   Zero },
@@ -226,7 +226,7 @@ namespace CYTATOR.Syverio.Graph
             {
                 NeckScore,
                 TrunkScore,
-                DebugScore,
+                LegsScore,
                 LeftShoulderScore,
                 RightShoulderScore,
                 LeftElbowScore,
@@ -263,7 +263,7 @@ namespace CYTATOR.Syverio.Graph
                 bGraphs.Ergonomics = Instantiate(m_FilledGraphPrefab, m_GraphsContainer);
                 bGraphs.Ergonomics.name = $"Graph [{bone}]";
                 // boneFunctions and the rows of skeletonFunctions are indexed by the StatsBone
-                // value and must follow its order; the third row is the debug entry.
+                // value and must follow its order; the third row is the legs entry.
                 bGraphs.Ergonomics.Function = boneFunctions[(int)bone];
                 bGraphs.Ergonomics.HorizontalAxis = m_ErgonomicsGraphs.HorizontalAxis;
                 bGraphs.Ergonomics.VerticalAxis = m_ErgonomicsGraphs.VerticalAxis;
@@ -449,18 +449,18 @@ namespace CYTATOR.Syverio.Graph
             var statisticsController = StatisticsController.Instance;
 
             float deltaTime = statisticsController.MocapAnimation.DeltaTime;
-            foreach (var sworm in m_GlobalsGraphs)
+            foreach (var globalGraph in m_GlobalsGraphs)
             {
                 // A curve sampled closer than one frame apart would only repeat values, so the
                 // step is set to the animation's frame time.
-                sworm.MinStep = deltaTime;
+                globalGraph.MinStep = deltaTime;
             }
             foreach (var graphs in m_Graphs)
             {
                 graphs.Ergonomics.MinStep = deltaTime;
-                foreach (var w in graphs.Angulation)
+                foreach (var angulationGraph in graphs.Angulation)
                 {
-                    w.MinStep = deltaTime;
+                    angulationGraph.MinStep = deltaTime;
                 }
             }
 
@@ -560,18 +560,18 @@ namespace CYTATOR.Syverio.Graph
             ?? m_ErgonomicsGraphs.VerticalAxis.Min;
 
         /// <summary>
-        /// Result slots: 2 to 7 hold the shoulder, elbow and wrist scores, left before right; 8 is
-        /// neck, 9 is trunk, 10 is debug.
+        /// Each limb's curve reads its own result slot; the shoulders read the upper arms and the
+        /// elbows the lower arms.
         /// </summary>
-        private float NeckScore(float time) => Result(time, 8);
-        private float TrunkScore(float time) => Result(time, 9);
-        private float DebugScore(float time) => Result(time, 10);
-        private float LeftShoulderScore(float time) => Result(time, 2);
-        private float RightShoulderScore(float time) => Result(time, 3);
-        private float LeftElbowScore(float time) => Result(time, 4);
-        private float RightElbowScore(float time) => Result(time, 5);
-        private float LeftWristScore(float time) => Result(time, 6);
-        private float RightWristScore(float time) => Result(time, 7);
+        private float NeckScore(float time) => Result(time, (int)RapidScore.Head);
+        private float TrunkScore(float time) => Result(time, (int)RapidScore.Trunk);
+        private float LegsScore(float time) => Result(time, (int)RapidScore.Legs);
+        private float LeftShoulderScore(float time) => Result(time, (int)RapidScore.LeftUpperArm);
+        private float RightShoulderScore(float time) => Result(time, (int)RapidScore.RightUpperArm);
+        private float LeftElbowScore(float time) => Result(time, (int)RapidScore.LeftLowerArm);
+        private float RightElbowScore(float time) => Result(time, (int)RapidScore.RightLowerArm);
+        private float LeftWristScore(float time) => Result(time, (int)RapidScore.LeftWrist);
+        private float RightWristScore(float time) => Result(time, (int)RapidScore.RightWrist);
 
         #endregion Graph functions
         #endregion Computed functions

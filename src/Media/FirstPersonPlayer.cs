@@ -15,14 +15,14 @@ namespace CYTATOR.Syverio.Media
         {
             m_Mode = MediaPlayerMode.Replay;
 
-            Transform camera = new GameObject("FirstPersonCamera").transform;
-            camera.parent = head.Transform;
-            camera.localPosition = Vector3.zero;
+            Transform cameraTransform = new GameObject("FirstPersonCamera").transform;
+            cameraTransform.parent = head.Transform;
+            cameraTransform.localPosition = Vector3.zero;
             // Cancels the bone's world shift so the camera looks along the head's actual
             // direction.
-            camera.localRotation = head.InverseWorldShift();
+            cameraTransform.localRotation = head.InverseWorldShift();
 
-            m_Camera = camera.gameObject.AddComponent<Camera>();
+            m_Camera = cameraTransform.gameObject.AddComponent<Camera>();
             m_Camera.targetTexture = renderTexture;
             // A 90 degree field of view with a 0.1 near plane keeps close geometry such as the
             // hands visible.

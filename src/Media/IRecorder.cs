@@ -13,7 +13,7 @@ namespace CYTATOR.Syverio.Media
         /// Takes a generic Texture as the frame source, so any texture can be recorded, not only a
         /// webcam.
         /// </summary>
-        void Record(Texture webcam);
+        void Record(Texture source);
         void Stop(string path);
     }
 }

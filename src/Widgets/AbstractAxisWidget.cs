@@ -24,8 +24,8 @@ namespace CYTATOR.Syverio.Widgets
 
         [SerializeField] private int ticksNumber = 2;
         [SerializeField] private float ticksSize = 5; 
-        [SerializeField] private float labelsOffset = 25f;
-        [SerializeField] private float labelsPadding = 5f;
+        [SerializeField] private float labelsOffset = DEFAULT_LABELS_OFFSET;
+        [SerializeField] private float labelsPadding = DEFAULT_LABELS_PADDING;
 
         public bool DisplayAxis = true;
         public bool DisplayLabels = true;

@@ -243,13 +243,13 @@ namespace CYTATOR.Syverio.Widgets
             {
                 points.RemoveFirst();
             }
-            Vector2 secondPoint = points.First.Value;
-            if (secondPoint.x < minAxis)
+            Vector2 firstPoint = points.First.Value;
+            if (firstPoint.x < minAxis)
             {
-                Vector2 delta = points.First.Next.Value - secondPoint;
+                Vector2 delta = points.First.Next.Value - firstPoint;
                 // The first point is moved along the line to the edge: from (0,0) to (2,4) with
                 // the edge at 1 it becomes (1,2).
-                points.First.Value = new Vector2(minAxis, secondPoint.y + delta.y * (minAxis - secondPoint.x) / delta.x);
+                points.First.Value = new Vector2(minAxis, firstPoint.y + delta.y * (minAxis - firstPoint.x) / delta.x);
             }
             UpdateDrawWidget();
         }

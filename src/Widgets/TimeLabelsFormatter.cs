@@ -5,14 +5,14 @@ namespace CYTATOR.Syverio.Widgets
         public string Format(float value)
         {
             // Truncated to whole units. For example 3725 gives 1:2:5; fields are not zero-padded.
-            var ms = (int)value;
+            var totalSeconds = (int)value;
 
-            if (ms < 60)
-                return $"{ms:F0}";
-            else if (ms < 3600)
-                return $"{ms / 60:F0}:{ms % 60:F0}";  
+            if (totalSeconds < 60)
+                return $"{totalSeconds:F0}";
+            else if (totalSeconds < 3600)
+                return $"{totalSeconds / 60:F0}:{totalSeconds % 60:F0}";  
             else
-                return $"{ms / 3600:F0}:{ms % 3600 / 60:F0}:{ms % 60:F0}";
+                return $"{totalSeconds / 3600:F0}:{totalSeconds % 3600 / 60:F0}:{totalSeconds % 60:F0}";
         }
     }
 }
