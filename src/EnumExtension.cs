@@ -88,8 +88,8 @@ public static class EnumExtension
 		CheckEnumeration(enumerationType);
 
 		T[] values = (T[])Enum.GetValues(enumerationType);
-		int nextIndex = Array.IndexOf(values, src) - 1;
-		return 0 <= nextIndex ? values[nextIndex] : values[values.Length - 1];
+		int previousIndex = Array.IndexOf(values, src) - 1;
+		return 0 <= previousIndex ? values[previousIndex] : values[values.Length - 1];
 	}
 
 	/// <summary>
@@ -116,8 +116,8 @@ public static class EnumExtension
 		CheckEnumeration(enumerationType);
 
 		T[] values = (T[])Enum.GetValues(enumerationType);
-		int nextIndex = Array.IndexOf(values, src) - 1;
-		return 0 <= nextIndex ? values[nextIndex] : values[0];
+		int previousIndex = Array.IndexOf(values, src) - 1;
+		return 0 <= previousIndex ? values[previousIndex] : values[0];
 	}
 
 	/// <summary>

@@ -65,18 +65,18 @@ namespace CYTATOR.Syverio.Common
                 // With 8 pooled and a threshold of 5, three objects are destroyed.
                 for (int i = m_ObjectPool.Count - m_CleaningThreshold; i > 0; i--)
                 {
-                    var tmp = m_ObjectPool.First();
-                    m_ObjectPool.Remove(tmp);
-                    tmp.DestroyGameObject();
+                    var pooledObject = m_ObjectPool.First();
+                    m_ObjectPool.Remove(pooledObject);
+                    pooledObject.DestroyGameObject();
                 }
             }
         }
 
         public void Clear()
         {
-            foreach (var tmp in m_ObjectPool)
+            foreach (var pooledObject in m_ObjectPool)
             {
-                tmp.DestroyGameObject();
+                pooledObject.DestroyGameObject();
             }
 
             // Objects already handed out are not tracked, so they are not destroyed here.

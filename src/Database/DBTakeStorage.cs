@@ -17,7 +17,7 @@ namespace CYTATOR.Syverio.Database
         public override void SetUp()
         {
             // Touching the property opens the database and creates any missing tables.
-            var syverioDatabase = DataService.SQLite;
+            _ = DataService.SQLite;
         }
 
         public override void Dispose()

@@ -203,8 +203,8 @@ namespace CYTATOR.Syverio.Database
                 {
                     // Strips the leading dot, for example ".s3db" becomes "s3db", before comparing
                     // without regard to case.
-                    string filename = file.Extension.Length > 0 ? file.Extension.Remove(0, 1) : file.Extension;
-                    if (filename.Equals(DB_EXTENSION, StringComparison.InvariantCultureIgnoreCase))
+                    string extension = file.Extension.Length > 0 ? file.Extension.Remove(0, 1) : file.Extension;
+                    if (extension.Equals(DB_EXTENSION, StringComparison.InvariantCultureIgnoreCase))
                     {
                         return true;
                     }

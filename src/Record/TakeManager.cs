@@ -238,9 +238,9 @@ namespace CYTATOR.Syverio.Record
 			    UnloadTake();
 	    }
 
-	    private void AbortReplay(string exception)
+	    private void AbortReplay(string reason)
 	    {
-		    PopupManager.OpenMessageBox($"Unable to load the take." + Environment.NewLine + exception, null, PopupType.Error, null, null);
+		    PopupManager.OpenMessageBox($"Unable to load the take." + Environment.NewLine + reason, null, PopupType.Error, null, null);
 		    UnloadTake();
 	    }
 

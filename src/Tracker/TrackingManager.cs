@@ -53,9 +53,9 @@ namespace CYTATOR.Syverio.Tracker
             // never hooked up.
             if (TakeManager.Exists)
             {
-                TakeManager takes = TakeManager.Instance;
-                takes.OnTakeLoaded += LoadMocapAnimation;
-                takes.OnTakeUnloaded += UnloadMocapAnimation;
+                TakeManager takeManager = TakeManager.Instance;
+                takeManager.OnTakeLoaded += LoadMocapAnimation;
+                takeManager.OnTakeUnloaded += UnloadMocapAnimation;
             }
 
             if (DeviceSpawner.Exists)
@@ -84,9 +84,9 @@ namespace CYTATOR.Syverio.Tracker
         {
             if (TakeManager.Exists)
             {
-                TakeManager takes = TakeManager.Instance;
-                takes.OnTakeLoaded -= LoadMocapAnimation;
-                takes.OnTakeUnloaded -= UnloadMocapAnimation;
+                TakeManager takeManager = TakeManager.Instance;
+                takeManager.OnTakeLoaded -= LoadMocapAnimation;
+                takeManager.OnTakeUnloaded -= UnloadMocapAnimation;
             }
 
             if (DeviceSpawner.Exists)
@@ -99,10 +99,10 @@ namespace CYTATOR.Syverio.Tracker
         public void LoadFocusedTracker(TrackingSystem tracking)
         {
             GameObject avatar = AvatarObject;
-            TakeManager takes = TakeManager.Instance;
+            TakeManager takeManager = TakeManager.Instance;
             // Switching is ignored with no focused avatar or while a take is recorded or replayed,
             // so the tracker cannot change under a running take.
-            if (avatar && !takes.Recorder.Recording && !takes.Replayer.Replaying)
+            if (avatar && !takeManager.Recorder.Recording && !takeManager.Replayer.Replaying)
             {
                 LoadTracker(avatar, tracking);
             }
@@ -169,9 +169,9 @@ namespace CYTATOR.Syverio.Tracker
         //==================================================
         public void UnloadTracker(GameObject avatarObject)
         {
-            TakeManager takes = TakeManager.Instance;
+            TakeManager takeManager = TakeManager.Instance;
             // Same rule as loading: the tracker stays in place during recording or replay.
-            if (takes.Recorder.Recording || takes.Replayer.Replaying)
+            if (takeManager.Recorder.Recording || takeManager.Replayer.Replaying)
             {
                 return;
             }
@@ -193,10 +193,10 @@ namespace CYTATOR.Syverio.Tracker
             // existing tracker is only announced so listeners learn of it.
             if (tracker == null || tracker.IsTrackerless)
             {
-                TakeManager takes = TakeManager.Instance;
+                TakeManager takeManager = TakeManager.Instance;
                 // Trackers are not swapped during recording or replay; the avatar then stays
                 // without the default until another load.
-                if (!takes.Recorder.Recording && !takes.Replayer.Replaying)
+                if (!takeManager.Recorder.Recording && !takeManager.Replayer.Replaying)
                 {
                     LoadTracker(humanoid, m_DefaultTrackingSystem);
                 }

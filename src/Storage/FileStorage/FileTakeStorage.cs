@@ -152,9 +152,9 @@ namespace CYTATOR.Syverio.Storage.FileStorage
                 return false;
 
             // The cast throws for any ITake that is not a file-backed Take.
-            var take_ = (Take)take;
-            take_.Project = project;
-            take_.Save();
+            var fileTake = (Take)take;
+            fileTake.Project = project;
+            fileTake.Save();
 
             TriggerTakeProjectChanged(take, project);
 
