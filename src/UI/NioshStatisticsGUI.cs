@@ -133,9 +133,9 @@ namespace CYTATOR.Syverio.UI
             }
         }
 
-        private Color GetLiftingIndexColor(float cli)
+        private Color GetLiftingIndexColor(float liftingIndex)
         {
-            return m_LiftingIndexColors[(int)NioshEvaluation.GetCriticality(cli)];
+            return m_LiftingIndexColors[(int)NioshEvaluation.GetCriticality(liftingIndex)];
         }
 
         private Transform GetLiftingIndexContainer(float li)

@@ -74,13 +74,13 @@ namespace CYTATOR.Syverio.UI
             string workDurationContent = I18n.Tr("Overall work duration:") + " " + DropdownMeasureGui.OverallTime[(int)m_Range.NioshCompute.HandlingDuration] + Environment.NewLine;
             string rwl = string.Format("{0} {1:F2} Kg{2}", I18n.Tr("Recommended weight limit:"), m_Range.NioshEvaluation.RWL, System.Environment.NewLine);
             string firwl = string.Format("{0} {1:F2}{2}", I18n.Tr("Frequency Independent RWL:"), m_Range.NioshEvaluation.FIRWL, System.Environment.NewLine);
-            string sortTimeLiftingIndex = string.Format("{0} {1:F2}{2}", I18n.Tr("Lifting index:"), m_Range.NioshEvaluation.STLI, System.Environment.NewLine);
+            string shortTermLiftingIndex = string.Format("{0} {1:F2}{2}", I18n.Tr("Lifting index:"), m_Range.NioshEvaluation.STLI, System.Environment.NewLine);
             string filLiftingIndex = string.Format("{0} {1:F2}{2}", I18n.Tr("Frequency Independent LI:"), m_Range.NioshEvaluation.FILI, System.Environment.NewLine);
 
             // The popup text is built when the button is pressed, from the range stored by the
             // last SetUp.
             PopupManager.OpenMessageBox(averageWeight + maximumWeight + verticalMultiplier + horizontalMultiplier + asymmetricMultiplier + distanceMultiplier + frequenceMultiplier + gripMenuContent + workDurationContent +
-            rwl + firwl + sortTimeLiftingIndex + filLiftingIndex, null, PopupType.Information);
+            rwl + firwl + shortTermLiftingIndex + filLiftingIndex, null, PopupType.Information);
         }
         #endregion
     }

@@ -79,10 +79,10 @@ namespace CYTATOR.Syverio.UI
 
                 foreach (IProject project in takeStorage.GetProjects())
                 {
-                    ProjectItem pi = InstantiateItem(project);
+                    ProjectItem projectItem = InstantiateItem(project);
                     if (project.ID == currentProjectId)
                     {
-                        SelectProjectItem(pi);
+                        SelectProjectItem(projectItem);
                     }
                 }
 
@@ -308,8 +308,8 @@ namespace CYTATOR.Syverio.UI
 
             //If reached this line, it's a new project
             var takeStorage = AbstractTakeStorage.Instance;
-            ProjectItem pi = InstantiateItem(takeStorage.GetProject(projectId));
-            SelectProjectItem(pi);
+            ProjectItem projectItem = InstantiateItem(takeStorage.GetProject(projectId));
+            SelectProjectItem(projectItem);
         }
 
         private void InsertProject(IProject project)

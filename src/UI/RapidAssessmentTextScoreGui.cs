@@ -52,7 +52,7 @@ namespace CYTATOR.Syverio.UI
 				{
 					case RapidAssessment.Rula:
 					case RapidAssessment.Reba:
-						m_Text.text = string.Format("{0} | {1}", Score.GetResult(0), Score.GetResult(1));
+						m_Text.text = string.Format("{0} | {1}", Score.GetResult((int)RapidScore.Left), Score.GetResult((int)RapidScore.Right));
 						break;
 					case RapidAssessment.Eaws:
 						m_Text.text = string.Format("{0}", Score.GetResult(1));

@@ -66,9 +66,9 @@ namespace CYTATOR.Syverio.UI
 			// Setting value raises onValueChanged, which would otherwise reload the assessment we
 			// are only displaying.
 			dropdown.onValueChanged.RemoveListener(SelectAssessment);
-			string selectedAssessment = assessment.GetTranslation();
+			string assessmentName = assessment.GetTranslation();
 			// FindIndex gives -1 when the assessment is not among the options.
-			dropdown.value = dropdown.options.FindIndex(option => option.text == selectedAssessment);
+			dropdown.value = dropdown.options.FindIndex(option => option.text == assessmentName);
 			dropdown.RefreshShownValue();
 			dropdown.onValueChanged.AddListener(SelectAssessment);
 		}

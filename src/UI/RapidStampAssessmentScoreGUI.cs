@@ -65,7 +65,7 @@ namespace CYTATOR.Syverio.UI {
     private RealTimeBoneAssessmentGUI[] bonesHeaders;
     private ErgoController          m_Ergo;
 
-    private GameObject    ergoSquareGUI;
+    private GameObject    m_ErgoSquareInstance;
     #region Helper properties
     /// <summary>
     /// These read through m_Score, which is null until LoadScore finds a focused avatar, so any
@@ -283,8 +283,8 @@ namespace CYTATOR.Syverio.UI {
 
 
       // The ErgoSquare view is dropped on every switch so only the new assessment's view remains.
-      if (ergoSquareGUI) {
-        Destroy(ergoSquareGUI);
+      if (m_ErgoSquareInstance) {
+        Destroy(m_ErgoSquareInstance);
       }
 
       InitializeStampsCallbacks(assessment);
@@ -310,7 +310,7 @@ namespace CYTATOR.Syverio.UI {
           break;
         case RapidAssessment.ErgoSquare:
           Clear();
-          ergoSquareGUI = Instantiate(ErgoSquareGUI, transform, false);
+          m_ErgoSquareInstance = Instantiate(ErgoSquareGUI, transform, false);
           break;
         default:
           Clear();
@@ -411,19 +411,18 @@ namespace CYTATOR.Syverio.UI {
 
     private void UpdateLimbsHeaders() {
       if (m_Ergo.AssessmentType == RapidAssessment.Rula || m_Ergo.AssessmentType == RapidAssessment.Reba) {
-        // Fixed offsets into the score's Result array; they must match the layout that
-        // SideAssessmentScore fills. Head is at 8, trunk at 9, legs (REBA only) at 10.
-        bonesHeaders[(int) StatsBone.Head].LimbScore            = Results[7 + 1];
-        bonesHeaders[(int) StatsBone.Trunk].LimbScore           = Results[7 + 2];
-        bonesHeaders[(int) StatsBone.LeftElbow].LimbScore    = Results[3 + 1];
-        bonesHeaders[(int) StatsBone.LeftShoulder].LimbScore    = Results[2];
+        // Each limb header reads its RAPID score slot; legs are scored by REBA only.
+        bonesHeaders[(int) StatsBone.Head].LimbScore            = Results[(int) RapidScore.Head];
+        bonesHeaders[(int) StatsBone.Trunk].LimbScore           = Results[(int) RapidScore.Trunk];
+        bonesHeaders[(int) StatsBone.LeftElbow].LimbScore    = Results[(int) RapidScore.LeftLowerArm];
+        bonesHeaders[(int) StatsBone.LeftShoulder].LimbScore    = Results[(int) RapidScore.LeftUpperArm];
 
-        bonesHeaders[(int) StatsBone.LeftWrist].LimbScore        = Results[3 + 3];
-        bonesHeaders[(int) StatsBone.RightElbow].LimbScore   = Results[3 + 2];
-        bonesHeaders[(int) StatsBone.RightShoulder].LimbScore   = Results[3];
-        bonesHeaders[(int) StatsBone.RightWrist].LimbScore       = Results[3 + 4];
+        bonesHeaders[(int) StatsBone.LeftWrist].LimbScore        = Results[(int) RapidScore.LeftWrist];
+        bonesHeaders[(int) StatsBone.RightElbow].LimbScore   = Results[(int) RapidScore.RightLowerArm];
+        bonesHeaders[(int) StatsBone.RightShoulder].LimbScore   = Results[(int) RapidScore.RightUpperArm];
+        bonesHeaders[(int) StatsBone.RightWrist].LimbScore       = Results[(int) RapidScore.RightWrist];
         if (m_Ergo.AssessmentType == RapidAssessment.Reba) {
-          bonesHeaders[(int) StatsBone.Legs].LimbScore = Results[7 + 3];
+          bonesHeaders[(int) StatsBone.Legs].LimbScore = Results[(int) RapidScore.Legs];
         }
       }
     }

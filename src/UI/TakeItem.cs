@@ -71,8 +71,8 @@ namespace CYTATOR.Syverio.UI
 
             takeOverview.EditDescriptionButton.onClick.AddListener(() =>
             {
-                // Only a validated dialog updates the comment; 340 is passed through to the dialog
-                // as given.
+                // Only a validated dialog updates the comment; the default width is passed through
+                // to the dialog as given.
                 PopupManager.OpenInputDialog(I18n.Tr("Edit capture comment."), Take.Comment, inputDialog =>
                 {
                     if (inputDialog.Validated)
@@ -80,7 +80,7 @@ namespace CYTATOR.Syverio.UI
                         Take.Comment = inputDialog.Input;
                         takeOverview.TakeDescription.text = I18n.Tr("Comment: {0}", inputDialog.Input);
                     }
-                }, null, null, 340);
+                }, null, null, InputDialog.DEFAULT_INPUT_WIDTH);
             });
 
             takeOverview.OnClose += (popup) =>

@@ -101,9 +101,9 @@ namespace CYTATOR.Syverio.UI
             }
         }
 
-        protected virtual AbstractTakeItem InstantiateItem(AbstractTakeItem takeItem, RectTransform takeScrollRate)
+        protected virtual AbstractTakeItem InstantiateItem(AbstractTakeItem takeItemPrefab, RectTransform parent)
         {
-            return Instantiate(takeItem, takeScrollRate, false);
+            return Instantiate(takeItemPrefab, parent, false);
         }
 
         void DeleteTakeItem(AbstractTakeItem takeItem)

@@ -142,7 +142,7 @@ namespace CYTATOR.Syverio.UI
         /// Matches Toggle.onValueChanged's bool signature. The value is ignored because the status
         /// is recomputed from every sub-toggle.
         /// </summary>
-        private void RefreshGraphic(bool a)
+        private void RefreshGraphic(bool isOn)
         {
             RefreshGraphic();
         }

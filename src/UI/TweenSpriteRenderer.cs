@@ -6,12 +6,12 @@ namespace CYTATOR.Syverio.UI
     [RequireComponent(typeof(SpriteRenderer))]
     public class TweenSpriteRenderer : TweenFromTo<Sprite>
     {
-        SpriteRenderer sprite => GetComponent<SpriteRenderer>();
+        SpriteRenderer spriteRenderer => GetComponent<SpriteRenderer>();
 
         public override Sprite current
         {
-            get => sprite.sprite;
-            set => sprite.sprite = value;
+            get => spriteRenderer.sprite;
+            set => spriteRenderer.sprite = value;
         }
 
         public override void OnTween(float factor)

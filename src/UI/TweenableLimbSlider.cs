@@ -30,15 +30,15 @@ namespace CYTATOR.Syverio.UI
         public override void UpdateSlider(float meanScore)
         {
             int rounded = Mathf.RoundToInt(meanScore);
-            TweenFromTo<Color> currentColor = SliderColor;
+            TweenFromTo<Color> colorTween = SliderColor;
             // The current values become the tween start, so a new result animates from where the
             // bar is now.
             tweenSlider.SetFromToCurrent();
             tweenSlider.to = rounded;
-            currentColor.SetFromToCurrent();
+            colorTween.SetFromToCurrent();
             // The colour is chosen from the rounded score relative to the slider maximum, so the
             // maximum must be set first.
-            currentColor.to = SyverioColor.ScoresColors[ColorIndexFromLimbScore(rounded, (int)tweenSlider.Slider.maxValue)];
+            colorTween.to = SyverioColor.ScoresColors[ColorIndexFromLimbScore(rounded, (int)tweenSlider.Slider.maxValue)];
         }
     }
 }

@@ -81,15 +81,15 @@ namespace CYTATOR.Syverio.UI
             {
                 ResetWeightText();
             }
-            else if (weight > range.X35109Evaluation.Results[2])
+            else if (weight > range.X35109Evaluation.Results[(int)X35109Threshold.Max])
             {
                 SetAverageWeight(formattedWeight, 3);
             }
-            else if (weight > range.X35109Evaluation.Results[1])
+            else if (weight > range.X35109Evaluation.Results[(int)X35109Threshold.Acceptable])
             {
                 SetAverageWeight(formattedWeight, 2);
             }
-            else if (weight > range.X35109Evaluation.Results[0])
+            else if (weight > range.X35109Evaluation.Results[(int)X35109Threshold.Min])
             {
                 SetAverageWeight(formattedWeight, 1);
             }
@@ -144,11 +144,11 @@ namespace CYTATOR.Syverio.UI
             string hand = I18n.Tr("One handed manipulation:") + " " + handValue + System.Environment.NewLine;
             // Carrying shows the overall duration, which indexes the slider labels directly; other
             // actions show the force frequency.
-            string overallDurationOrForeFrequency = m_Range.X35109Evaluation.IsCarrying ? I18n.Tr("Overall duration:") + " " + SliderMeasureGui.X35Duration[m_Range.X35109Evaluation.Duration] :
+            string overallDurationOrForceFrequency = m_Range.X35109Evaluation.IsCarrying ? I18n.Tr("Overall duration:") + " " + SliderMeasureGui.X35Duration[m_Range.X35109Evaluation.Duration] :
                  I18n.Tr("Event frequency:") + " " + SliderMeasureGui.X35EventFrequency[(int)m_Range.X35109Evaluation.ForceFrequency];
 
             PopupManager.OpenMessageBox(labelHandlingName + verticalFactor + distanceFactor + conditionFactor + environmentFactor + organizationFactor
-                + hand + overallDurationOrForeFrequency, null, PopupType.Information);
+                + hand + overallDurationOrForceFrequency, null, PopupType.Information);
         }
         #endregion
     }

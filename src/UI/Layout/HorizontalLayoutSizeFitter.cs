@@ -51,14 +51,14 @@ namespace CYTATOR.Syverio.UI.Layout
         {
             // The pending flag is saved and restored around the call, since FitWork clears it
             // while a queued coroutine may still be outstanding.
-            var tmp = dirty; // Make sure the container is considered clean
+            var wasDirty = dirty; // Make sure the container is considered clean
 
             LayoutRebuilder.ForceRebuildLayoutImmediate(rectTransform);
             // Running the fit right after the forced rebuild uses the new preferred size in the
             // same frame.
             FitWork();
 
-            dirty = tmp;
+            dirty = wasDirty;
         }
     }
 }

@@ -19,7 +19,7 @@ namespace CYTATOR.Syverio.UI.Popups
         /// <summary>
         /// True while the filled arc grows, false while it shrinks.
         /// </summary>
-        private bool state = true;
+        private bool growing = true;
         /// <summary>
         /// The two speeds are fractions of a full turn per second.
         /// </summary>
@@ -54,7 +54,7 @@ namespace CYTATOR.Syverio.UI.Popups
             // 0.6 per second, a little under two seconds from empty to full.
             var slow = SLOW_SPEED * Time.deltaTime;
             var fast = FAST_SPEED * Time.deltaTime;
-            if (state)
+            if (growing)
             {
                 // While growing, the bar turns slowly and the fill grows. While shrinking, the bar
                 // turns fast and the fill shrinks. Together this gives a spinner that chases its
@@ -72,7 +72,7 @@ namespace CYTATOR.Syverio.UI.Popups
             // either end.
             if (LoadingBar.fillAmount == 0f || LoadingBar.fillAmount == 1f)
             {
-                state = !state;
+                growing = !growing;
             }
 
             // The dialog closes itself on the first frame after the worker ends, whether the

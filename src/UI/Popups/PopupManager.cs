@@ -213,7 +213,7 @@ namespace CYTATOR.Syverio.UI.Popups
         /// <returns>Created input dialog.</returns>
         public static InputDialog OpenInputDialog(string text, string defaultInput = null,
             Action<InputDialog.InputDialogArgs> onClose = null, string validationButtonText = null,
-            string cancelButtonText = null, int inputWidth = 340, 
+            string cancelButtonText = null, int inputWidth = InputDialog.DEFAULT_INPUT_WIDTH, 
             Action<InputField> inputFieldCustomizationCallback = null)
         {
             // Creating the popup needs the singleton Instance to exist; every static Open method

@@ -178,9 +178,8 @@ namespace CYTATOR.Syverio.UI.Popups
         /// <returns>True if the popup should be updated (next subgoal or goal reached), false if a redraw can be skipped.</returns>
         public bool SetGoalProgress(float progress)
         {
-            // This is a whole percentage, not tenths; it is taken before the update so a change of
-            // at least one percent can be detected.
-            var lastTenth = (int)(Progress * 100f);
+            // Taken before the update, so that a change of at least one percent can be detected.
+            var lastPercent = (int)(Progress * 100f);
             // Progress is clamped to the whole goal, not to the current subgoal, so one subgoal
             // may run past its mark.
             subGoalProgress = Mathf.Clamp(progress, 0f, Goal);
@@ -192,7 +191,7 @@ namespace CYTATOR.Syverio.UI.Popups
                 // Reaching the goal always asks for a redraw, whatever the throttle says.
                 return true;
             }
-            else if (timer.ElapsedMilliseconds > REFRESH_TIME && (int)(Progress * 100f) != lastTenth)
+            else if (timer.ElapsedMilliseconds > REFRESH_TIME && (int)(Progress * 100f) != lastPercent)
             {
                 // Enough time has passed and the goal percentage has evolved
                 timer.Restart();
