@@ -12,7 +12,10 @@ namespace CYTATOR.Syverio.Checklist
 		public readonly string	Question;
 		public readonly int		Flags;
 		
-		public MentalScore		Score { get; private set; }
+		/// <summary>
+		/// Computed from the current answer, so it is right from construction on.
+		/// </summary>
+		public MentalScore		Score => ComputeScore();
 
 		public abstract int		Index { get; }
 		public abstract int		AnswerNumber { get;  }
@@ -29,7 +32,7 @@ namespace CYTATOR.Syverio.Checklist
 				if (Is(QuestionFlags.Evaluated))
 				{
 					// Starts from the score of the current answer.
-					result = ComputeScore();
+					result = Score;
 					if (result == MentalScore.Bad)
 					{
 						return MentalScore.Bad;
@@ -121,9 +124,6 @@ namespace CYTATOR.Syverio.Checklist
 
 		protected void UpdateSelectedAnswer()
 		{
-			// Score has to be refreshed before the handlers run, so that they see the new value.
-			Score = ComputeScore();
-
 			if (OnAnswerChanged != null)
 			{
 				OnAnswerChanged();

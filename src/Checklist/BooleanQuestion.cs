@@ -49,7 +49,7 @@ namespace CYTATOR.Syverio.Checklist
 		{
 			DefaultAnswer = booleanQuestionSerializable.DefaultAnswer;
 			// m_Answer starts as false, so a default of false does not trigger
-			// UpdateSelectedAnswer here and Score keeps its initial value.
+			// UpdateSelectedAnswer here.
 			Answer = DefaultAnswer;
 		}
 
