@@ -81,7 +81,7 @@ namespace CYTATOR.Syverio.Animation
             }
 
             // If parsing throws, null is returned, as for an empty path or a missing file.
-            MultiRigConfiguration multiRigConfiguration = new MultiRigConfiguration();
+            MultiRigConfiguration multiRigConfiguration = null;
 
             using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
@@ -95,7 +95,6 @@ namespace CYTATOR.Syverio.Animation
                 catch (Exception e)
                 {
                     Debug.Log("MultiRigConfiguration : " + e.Message);
-                    multiRigConfiguration = null;
                 }
             }
 

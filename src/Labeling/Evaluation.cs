@@ -65,7 +65,7 @@ namespace CYTATOR.Syverio.Labeling
         {
             // The clone gets its own compute and evaluation objects; its score is set by its own
             // call to UpdateScore.
-            var clone = new NioshRange(RangeLine, RangeData, new NioshCompute(), new NioshEvaluation());
+            var clone = new NioshRange(RangeLine, RangeData);
             clone.SetRange(this);
             return clone;
         }

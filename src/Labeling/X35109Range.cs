@@ -26,7 +26,7 @@ namespace CYTATOR.Syverio.Labeling
         {
             // The clone gets its own compute and evaluation objects; its score is set by its own
             // call to UpdateScore.
-            var clonedRange = new X35109Range(RangeLine, RangeData, new X35109Compute(), new X35109Evaluation());
+            var clonedRange = new X35109Range(RangeLine, RangeData);
             clonedRange.SetRange(this);
             return clonedRange;
         }
