@@ -52,6 +52,12 @@ namespace Tests
         }
 
         [Fact]
+        public void AreaOfAUnitSquareIsOne()
+        {
+            Assert.Equal(1f, MathMiscf.Area(new[] { Vector2.zero, Vector2.right, Vector2.one, Vector2.up }));
+        }
+
+        [Fact]
         public void ClosestToKeepsTheFirstOfTies()
         {
             Assert.Equal(1, new[] { 0f, 10f, 20f }.ClosestTo(15f));

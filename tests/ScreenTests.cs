@@ -208,6 +208,18 @@ namespace Tests
             TakeJobsTests.StepUntil(() => !PopupManager.IsPopupOpened);
             Assert.True(System.IO.File.Exists(archive));
             Assert.True(selectAll.FullyUnchecked);
+            // A save that fails on a full disk leaves no archive and does not report one.
+            var full = System.IO.Path.Combine(UserFolder, "Full.syverio");
+            System.IO.File.CreateSymbolicLink(full, "/dev/full");
+            var archived = false;
+            void Logged(LogType type, string message) => archived |= message.StartsWith("Archived");
+            EngineHost.LogMessage += Logged;
+            Row(first).ExportToggle.isOn = true;
+            Console.SetIn(new System.IO.StringReader(full));
+            Field<Button>(export, "m_ExportButton").onClick.Invoke();
+            TakeJobsTests.StepUntil(() => !PopupManager.IsPopupOpened);
+            EngineHost.LogMessage -= Logged;
+            Assert.False(System.IO.File.Exists(full) || archived);
 
             Console.SetIn(new System.IO.StringReader(archive));
             Field<Button>(export, "m_ImportButton").onClick.Invoke();

@@ -129,7 +129,8 @@ namespace Tests
             LoadScene();
             var storage = files ? UseFileStorage() : AbstractTakeStorage.Instance;
             var changed = -1;
-            storage.OnCurrentProjectChanged += id => changed = id;
+            ITake[] listed = null;
+            storage.OnCurrentProjectChanged += id => (changed, listed) = (id, storage.CurrentProjectTakes().ToArray());
             // A new file project lives in the session's project folder, which the current one sets.
             var project = storage.InsertProject("Line 1", "");
             storage.SetCurrentProject(project.ID);
@@ -144,6 +145,11 @@ namespace Tests
             storage.InsertConfiguration(take.ID);
             storage.InsertChecklists(take.ID);
             storage.InsertVideo(take.ID, 5, 20);
+            // The change's listeners read the new project's takes.
+            storage.SetCurrentProject(other.ID);
+            Assert.Empty(listed);
+            storage.SetCurrentProject(project.ID);
+            Assert.Equal(take.ID, listed.Single().ID);
 
             if (files)
                 storage = UseFileStorage();
@@ -303,13 +309,26 @@ namespace Tests
             var take = Record(4, _ => arm.localRotation = Quaternion.Euler(0f, 40f, 0f));
             arm.localRotation = Quaternion.identity;
 
-            Console.SetIn(new StringReader(take.TakeFile(AbstractTakeStorage.Instance.GetMocap(take.ID).Filename) + "\n"));
+            var file = take.TakeFile(AbstractTakeStorage.Instance.GetMocap(take.ID).Filename);
+            Console.SetIn(new StringReader(file + "\n"));
             Click("OpenMocapFile");
             StepUntil(() => UnityEngine.Object.FindObjectsOfType<MessageBox>().Any());
             Assert.Contains("successfully", UnityEngine.Object.FindObjectOfType<MessageBox>().Text.text);
             CloseMessages();
             EngineHost.Step();
             Assert.Equal(40f, arm.localEulerAngles.y, 1);
+            // The last frame reads the full duration, the time that sets it.
+            var replayer = humanoid.GetComponent<AnimatorReplayable>();
+            replayer.SetTime(replayer.Duration);
+            Assert.Equal(replayer.Duration, replayer.GetTime(), 5);
+            // Opened again after some play, the clip replays from its start.
+            replayer.Pause();
+            var played = replayer.timer;
+            Console.SetIn(new StringReader(file + "\n"));
+            Click("OpenMocapFile");
+            StepUntil(() => UnityEngine.Object.FindObjectsOfType<MessageBox>().Any());
+            CloseMessages();
+            Assert.True(replayer.timer < played);
 
             var replayed = Record(2);
             Assert.Equal(nameof(TrackingSystem.SyverioMocap), AbstractTakeStorage.Instance.GetMocap(replayed.ID).Tracking);

@@ -11,8 +11,8 @@ namespace CYTATOR.Syverio.Animation
 
         public float NTime
         {
-            // Divides by TotalFrame, not TotalFrame-1, so the last frame reads below 1.
-            get { return (float)lastFrame / TotalFrame; }
+            // Frames span TotalFrame-1 steps, as in TimeToFrame, so the last frame reads 1.
+            get { return (float)lastFrame / Math.Max(1, TotalFrame - 1); }
         }
 
         public float timer;
@@ -42,7 +42,7 @@ namespace CYTATOR.Syverio.Animation
 
         public override float GetTime()
         {
-            return Duration * lastFrame / TotalFrame;
+            return Duration * lastFrame / Math.Max(1, TotalFrame - 1);
         }
 
         public override void Stop()
@@ -84,7 +84,7 @@ namespace CYTATOR.Syverio.Animation
             else if (0 < lastFrame && lastFrame < TotalFrame)
             {
                 wrappers.ForEach(w => w.PlayFrame(lastFrame));
-                timer = Duration * lastFrame / TotalFrame;
+                timer = Duration * lastFrame / (TotalFrame - 1);
             }
         }
 
@@ -122,6 +122,7 @@ namespace CYTATOR.Syverio.Animation
         {
             AutoUpdate = false;
             lastFrame = -1;
+            timer = 0;
             wrappers.Clear();
             Duration = clip.Duration;
             TotalFrame = clip.Frames;

@@ -49,8 +49,7 @@ namespace CYTATOR.Syverio.Maths
         /// </summary>
         public static float Area(IList<Vector2> vertexes)
         {
-            // Shoelace sum over the closing edge too; this returns twice the area because the
-            // usual halving is not applied.
+            // Shoelace sum over the closing edge too, halved.
             float area = 0;
             // Fewer than three vertexes enclose no area.
             if (vertexes.Count < 3)
@@ -60,7 +59,7 @@ namespace CYTATOR.Syverio.Maths
                 area += (vertexes[i].x * vertexes[i + 1].y - vertexes[i + 1].x * vertexes[i].y);
             }
             area += (vertexes[vertexes.Count - 1].x * vertexes[0].y - vertexes[0].x * vertexes[vertexes.Count - 1].y);
-            return Mathf.Abs(area);
+            return Mathf.Abs(area) / 2;
         }
 
         /// <summary>

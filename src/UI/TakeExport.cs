@@ -98,16 +98,18 @@ namespace CYTATOR.Syverio.UI
             }
 
             // Entries only reference files on disk; their contents are read when ExportWork saves
-            // the archive in the loading dialog, and OnArchived runs after that work.
+            // the archive in the loading dialog, and OnArchived runs after that work if it saved.
+            var archived = false;
             PopupManager.OpenLoadingDialog(
                 () =>
                 {
-                    ExportWork(archivePath, archive);
+                    archived = ExportWork(archivePath, archive);
                 },
                 null,
                 () =>
                 {
-                    OnArchived(archivePath);
+                    if (archived)
+                        OnArchived(archivePath);
                 });
         }
 
@@ -116,22 +118,26 @@ namespace CYTATOR.Syverio.UI
             Debug.Log("Archived : " + archivePath);
         }
 
-        private void ExportWork(string archivePath, ZipArchive archive)
+        private bool ExportWork(string archivePath, ZipArchive archive)
         {
             // FileMode.Create truncates any existing archive at this path.
             FileStream archiveStream = new FileStream(archivePath, System.IO.FileMode.Create);
             try
             {
-                archive.SaveTo(archiveStream, compression);
+                // Closing the stream writes its last buffered bytes, so it can fail too.
+                using (archiveStream)
+                    archive.SaveTo(archiveStream, compression);
+                return true;
             }
             catch (Exception e)
             {
-                // A failed save is only logged; OnArchived still runs afterwards.
+                // A failed save is logged and its partial archive deleted; OnArchived does not run.
                 Debug.LogError("Error while trying to export Takes : " + e.Message);
+                File.Delete(archivePath);
+                return false;
             }
             finally
             {
-                archiveStream.Dispose();
                 archive.Dispose();
             }
         }

@@ -257,11 +257,11 @@ namespace CYTATOR.Syverio.Storage.FileStorage
                 // relative to.
                 session.ProjectPath = m_Projects[projectId].TakesDirectory;
 
-                TriggerCurrentProjectChangedEvent(projectId);
-
-                // Reloads the take cache for the new project after listeners have already been
-                // notified. Handlers that read takes see the old cache.
+                // Reloads the take cache for the new project before listeners are notified, so
+                // handlers that read takes see the new project's.
                 SetUp();
+
+                TriggerCurrentProjectChangedEvent(projectId);
             }
         }
 
