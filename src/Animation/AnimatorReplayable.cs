@@ -84,7 +84,7 @@ namespace CYTATOR.Syverio.Animation
             else if (0 < lastFrame && lastFrame < TotalFrame)
             {
                 wrappers.ForEach(w => w.PlayFrame(lastFrame));
-                timer = Duration * lastFrame / (TotalFrame - 1);
+                timer = GetTime();
             }
         }
 
